@@ -1,0 +1,9 @@
+namespace ZaldaLia
+{
+    /////////////////////////////////////////////////////////////////////////////
+
+    public class EnemyController_FlowerMan : EnemyController_Parasite
+    {
+        
+    }
+}

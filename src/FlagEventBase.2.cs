@@ -1,0 +1,75 @@
+using UnityEngine;
+
+namespace ZaldaLia
+{
+    /// <summary>
+    /// フラグイベントの基底クラス
+    /// </summary>
+    public class FlagEventBase : MonoBehaviour
+    {
+        #region Head - フラグ
+
+        [Header("フラグ")]
+        public Flag m_Flag;
+
+        #endregion
+
+        #region Head - 拒絶フラグ
+
+        [Header("拒絶フラグ")]
+        public Flag m_RejectFlag;
+
+        #endregion
+
+        /// <summary>
+        /// フラグの条件を満たしているか?
+        /// </summary>
+        /// <returns>フラグの条件を満たしているか?</returns>
+        public bool CheckFlag()
+        {
+            // NONE disables that half of the test. The condition holds when m_Flag is set, or
+            // NONE, and m_RejectFlag is not set, or NONE. With both NONE it always holds.
+            if (m_Flag != Flag.NONE)
+            {
+                if (!BitCalculator.FlagCheck(m_Flag))
+                {
+                    return false;
+                }
+
+                if (m_RejectFlag != Flag.NONE)
+                {
+                    if (!BitCalculator.FlagCheck(m_RejectFlag))
+                    {
+                        return true;
+                    }
+
+                    return false;
+                }
+
+                return true;
+            }
+
+            if (m_RejectFlag != Flag.NONE)
+            {
+                if (!BitCalculator.FlagCheck(m_RejectFlag))
+                {
+                    return true;
+                }
+
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// イベントを実行する
+        /// </summary>
+        public virtual void Execute() { }
+
+        /// <summary>
+        /// Does nothing by default. Only subclasses that override it react.
+        /// </summary>
+        public virtual void SwitchExecute() { }
+    }
+}
