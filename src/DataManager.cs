@@ -58,7 +58,7 @@ namespace ZaldaLia
         /// Writes one kind of data. The index only matters for game saves, where it becomes part of
         /// the file name (index 3 gives ".savedata3.bytes").
         /// </summary>
-        public static void Save(Data data, int index)
+        public static void Save(Data data, int index = 0)
         {
             string path = "";
 
@@ -117,7 +117,7 @@ namespace ZaldaLia
         /// Returns false when the file is missing and leaves the current GManager data unchanged; a
         /// file that fails to decrypt throws.
         /// </summary>
-        public static bool Load(Data data, int index)
+        public static bool Load(Data data, int index = 0)
         {
             string path = "";
 

@@ -77,7 +77,7 @@ namespace ZaldaLia
         public override void Execute()
         {
             // NONE means no requirement. Otherwise the button does nothing until the flag is set.
-            if (m_Flag != Flag.NONE)
+            if (m_Flag != Flag.なし)
             {
                 if (!BitCalculator.FlagCheck(m_Flag))
                 {

@@ -51,8 +51,8 @@ public class ElevatorDoorInsideButton : FurnitureController
             m_Doors[i].ElevatorDoorHandler();
         }
 
-        // doesSE is false because the elevator sound already played above.
-        StartCoroutine(SceneManager.instance.LoadScene(m_SceneName, m_InitPosNum, doesBlackout: true, doesSE: false));
+        // The screen blacks out at once; the elevator sound already played above.
+        StartCoroutine(SceneManager.instance.LoadScene(m_SceneName, m_InitPosNum, fadeOutDisabled: true, noWait: false));
     }
 }
 

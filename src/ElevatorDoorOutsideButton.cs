@@ -15,8 +15,8 @@ public class ElevatorDoorOutsideButton : FurnitureController
 
     public override void Execute()
     {
-        // Flag.None means no requirement.
-        if (m_RequiredFlag != Flag.None && !BitCalculator.FlagCheck(m_RequiredFlag))
+        // Flag.なし means no requirement.
+        if (m_RequiredFlag != Flag.なし && !BitCalculator.FlagCheck(m_RequiredFlag))
         {
             return;
         }

@@ -42,10 +42,10 @@ namespace ZaldaLia
 			if (DeadCheck()) return false;
 
 			// 消失フラグ
-			if ((m_InactivateFlag != Flag.None) && BitCalculator.FlagCheck(m_InactivateFlag)) return false;
+			if ((m_InactivateFlag != Flag.なし) && BitCalculator.FlagCheck(m_InactivateFlag)) return false;
 
 			// 出現フラグ
-			if ((m_ActivateFlag != Flag.None) && !BitCalculator.FlagCheck(m_ActivateFlag)) return false;
+			if ((m_ActivateFlag != Flag.なし) && !BitCalculator.FlagCheck(m_ActivateFlag)) return false;
 
 			// Spawning is allowed only when not dead, the vanish flag is not set, and the appear
 			// flag, if any, is set.

@@ -47,13 +47,13 @@ namespace ZaldaLia
             //パーティクルを発生させる
             ps.Emit(100);
             //damage後装置が壊れているか
-            source.PlayOneShot(SoundManager.instance.m_SeArray[(int)SoundManager.SE.敵のアーマーの装着音]);
+            source.PlayOneShot(SoundManager.instance.m_SeArray[(int)SE.敵のアーマーの装着音]);
             // Every hit emits 100 particles and a sound; the breaking hit emits another 100 and a
             // second sound before hiding the armour.
             if (ArmorHP <= 0)
             {
                 ps.Emit(100);
-                source.PlayOneShot(SoundManager.instance.m_SeArray[(int)SoundManager.SE.敵のアーマーの破壊音]);
+                source.PlayOneShot(SoundManager.instance.m_SeArray[(int)SE.敵のアーマーの破壊音]);
                 //追加音と消去
                 m_ArmorObj.SetActive(false);
             }

@@ -91,7 +91,7 @@ namespace ZaldaLia
                 case EnemyWeaponName.弱拳:
                     return new EnemyAttackName[]
                     {
-                        EnemyAttackName.拳,
+                        EnemyAttackName.殴る,
                     };
                 case EnemyWeaponName.小型ナイフ:
                     return new EnemyAttackName[]
@@ -115,7 +115,7 @@ namespace ZaldaLia
                 case EnemyWeaponName.拳:
                     return new EnemyAttackName[]
                     {
-                        EnemyAttackName.拳,
+                        EnemyAttackName.殴る,
                     };
                 case EnemyWeaponName.大型ナイフ:
                     return new EnemyAttackName[]
@@ -142,7 +142,7 @@ namespace ZaldaLia
                 case EnemyWeaponName.強拳:
                     return new EnemyAttackName[]
                     {
-                        EnemyAttackName.拳,
+                        EnemyAttackName.殴る,
                     };
                 case EnemyWeaponName.斧:
                     return new EnemyAttackName[]

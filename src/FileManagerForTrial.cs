@@ -86,8 +86,8 @@ public static class FileManagerForTrial
     /// </summary>
     private static void ModefySettingData(string settingDataDirectoryPath)
     {
-        var oldPath = Application.persistentDataPath + "/.settingData.bytes";
-        var newPath = settingDataDirectoryPath + "/.settingData.bytes";
+        var oldPath = Application.persistentDataPath + "/.settingdata.bytes";
+        var newPath = settingDataDirectoryPath + "/.settingdata.bytes";
 
         // Only acts when the old file exists; an existing new file is kept and the old one is
         // discarded, so the migration never overwrites newer data.
@@ -108,8 +108,8 @@ public static class FileManagerForTrial
     /// </summary>
     private static void ModefyCommonData(string commonDataDirectoryPath)
     {
-        var oldPath = Application.persistentDataPath + "/.commonData.bytes";
-        var newPath = commonDataDirectoryPath + "/.commonData.bytes";
+        var oldPath = Application.persistentDataPath + "/.commondata.bytes";
+        var newPath = commonDataDirectoryPath + "/.commondata.bytes";
 
         if (File.Exists(oldPath))
         {

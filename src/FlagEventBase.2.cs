@@ -29,14 +29,14 @@ namespace ZaldaLia
         {
             // NONE disables that half of the test. The condition holds when m_Flag is set, or
             // NONE, and m_RejectFlag is not set, or NONE. With both NONE it always holds.
-            if (m_Flag != Flag.NONE)
+            if (m_Flag != Flag.なし)
             {
                 if (!BitCalculator.FlagCheck(m_Flag))
                 {
                     return false;
                 }
 
-                if (m_RejectFlag != Flag.NONE)
+                if (m_RejectFlag != Flag.なし)
                 {
                     if (!BitCalculator.FlagCheck(m_RejectFlag))
                     {
@@ -49,7 +49,7 @@ namespace ZaldaLia
                 return true;
             }
 
-            if (m_RejectFlag != Flag.NONE)
+            if (m_RejectFlag != Flag.なし)
             {
                 if (!BitCalculator.FlagCheck(m_RejectFlag))
                 {

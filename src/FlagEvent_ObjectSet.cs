@@ -55,7 +55,7 @@ namespace ZaldaLia
         {
             // With no flags set CheckFlag is also true, so this block and the one below both apply
             // the same state.
-            if (m_Flag == Flag.NONE && m_RejectFlag == Flag.NONE)
+            if (m_Flag == Flag.なし && m_RejectFlag == Flag.なし)
             {
                 if (m_Type == Type.フラグを満たすとオブジェクトを表示する)
                 {

@@ -50,11 +50,11 @@ namespace ZaldaLia
         public override void Execute()
         {
             // Same result as CheckFlag followed by applying the type.
-            if (m_Flag != Flag.NONE)
+            if (m_Flag != Flag.なし)
             {
                 if (BitCalculator.FlagCheck(m_Flag))
                 {
-                    if (m_RejectFlag != Flag.NONE)
+                    if (m_RejectFlag != Flag.なし)
                     {
                         if (!BitCalculator.FlagCheck(m_RejectFlag))
                         {
@@ -101,7 +101,7 @@ namespace ZaldaLia
         public override void SwitchExecute()
         {
             // Pairs with Execute so the particles can be turned back when the flag is cleared.
-            if (m_Flag != Flag.NONE)
+            if (m_Flag != Flag.なし)
             {
                 if (!BitCalculator.FlagCheck(m_Flag))
                 {
@@ -116,7 +116,7 @@ namespace ZaldaLia
                 }
                 else
                 {
-                    if (m_RejectFlag != Flag.NONE)
+                    if (m_RejectFlag != Flag.なし)
                     {
                         if (!BitCalculator.FlagCheck(m_RejectFlag))
                         {

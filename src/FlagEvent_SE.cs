@@ -31,7 +31,7 @@ namespace ZaldaLia
             // loop setup needs an assigned source.
             if (!m_Loop) return;
 
-            if (m_Flag == Flag.NONE) return;
+            if (m_Flag == Flag.なし) return;
 
             if (BitCalculator.FlagCheck(m_Flag))
             {

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 using UnityEngine.Video;
-using Gimmicks;
 
 
 namespace ZaldaLia
@@ -720,7 +719,7 @@ namespace ZaldaLia
                     // entries as the text has lines.
                     if (!m_Switch)
                     {
-                        if (m_FlagArray[index] != Flag.None)
+                        if (m_FlagArray[index] != Flag.なし)
                         {
                             BitCalculator.FlagChange(m_FlagArray[index]);
                         }
@@ -731,7 +730,7 @@ namespace ZaldaLia
                     }
                     else
                     {
-                        if (m_FlagArray[index] != Flag.None)
+                        if (m_FlagArray[index] != Flag.なし)
                         {
                             // With switching on, the flag toggles instead of being set, and the
                             // event runs its switch variant.

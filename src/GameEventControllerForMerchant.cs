@@ -17,18 +17,18 @@ namespace ZaldaLia
             [Header("ゲームイベントコントローラー")]
             public GameEventController m_GameEventController;
             /// <summary>
-            /// An unset flag (Flag.NULL) imposes no condition, so a TalkEvent with both flags unset
+            /// An unset flag (Flag.なし) imposes no condition, so a TalkEvent with both flags unset
             /// always matches; otherwise the start flag must be on and the end flag off.
             /// </summary>
             public bool Check()
             {
-                if (m_StartFlag != Flag.NULL)
+                if (m_StartFlag != Flag.なし)
                 {
                     if (!BitCalculator.FlagCheck(m_StartFlag))
                     {
                         return false;
                     }
-                    if (m_EndFlag != Flag.NULL)
+                    if (m_EndFlag != Flag.なし)
                     {
                         if (!BitCalculator.FlagCheck(m_EndFlag))
                         {
@@ -38,7 +38,7 @@ namespace ZaldaLia
                     }
                     return true;
                 }
-                if (m_EndFlag != Flag.NULL)
+                if (m_EndFlag != Flag.なし)
                 {
                     if (!BitCalculator.FlagCheck(m_EndFlag))
                     {

@@ -278,7 +278,7 @@ namespace ZaldaLia
                 Slider durability = child.GetChild(3).GetComponent<Slider>();
 
                 ItemVariableData data = GManager.instance.m_GameData.m_ItemsInPossession[i];
-                if (data.m_ItemName != ItemList.なし)
+                if (data.m_ItemName != ItemName.未登録)
                 {
                     mainImage.sprite = SpriteContainer.instance.m_ItemIcons[(int)GManager.instance.m_GameData.m_ItemsInPossession[i].m_ItemName];
                     mainImage.color = Color.white;
@@ -342,7 +342,7 @@ namespace ZaldaLia
         /// </summary>
         private void Event(int index)
         {
-            if (GManager.instance.m_GameData.m_ItemsInPossession[index].m_ItemName == ItemList.なし)
+            if (GManager.instance.m_GameData.m_ItemsInPossession[index].m_ItemName == ItemName.未登録)
                 return;
 
             SoundManager.instance.PlaySE(SE.選択);
@@ -448,7 +448,7 @@ namespace ZaldaLia
                 TextMeshProUGUI text = child.GetChild(0).GetComponent<TextMeshProUGUI>();
                 Slider durability = child.GetChild(1).GetComponent<Slider>();
                 ItemVariableData data = GManager.instance.m_GameData.m_ItemsInStorage[i];
-                if (data.m_ItemName != ItemList.なし)
+                if (data.m_ItemName != ItemName.未登録)
                 {
                     mainImage.sprite = SpriteContainer.instance.m_ItemIcons[(int)GManager.instance.m_GameData.m_ItemsInStorage[i].m_ItemName];
                     mainImage.color = Color.white;
@@ -484,7 +484,7 @@ namespace ZaldaLia
         /// </summary>
         private void Event(int index)
         {
-            if (GManager.instance.m_GameData.m_ItemsInStorage[index].m_ItemName == ItemList.なし)
+            if (GManager.instance.m_GameData.m_ItemsInStorage[index].m_ItemName == ItemName.未登録)
                 return;
             
             SoundManager.instance.PlaySE(SE.選択);

@@ -56,7 +56,7 @@ namespace ZaldaLia
                 //耐久値
                 m_DurabilityValueSlider.value = 0;
             }
-            else if (itemData.m_ItemName == ItemName.NONE)
+            else if (itemData.m_ItemName == ItemName.未登録)
             {
                 //アイテムが入ってない：空きスロット
 

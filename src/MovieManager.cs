@@ -198,7 +198,7 @@ namespace ZaldaLia
             int waitTime;
 
             // 日本語だったら
-            if (GManager.instance.m_SettingData.m_Language == Language.Japanese)
+            if (GManager.instance.m_SettingData.m_Language == Language.日本語)
             {
                 // 4文字1秒
                 waitTime = str.Length / 4;

@@ -243,7 +243,7 @@ namespace ZaldaLia
 
             // Started on the SceneManager, so the load keeps running while this scene is being
             // replaced.
-            SceneManager.instance.StartCoroutine(SceneManager.instance.LoadScene(SceneName.タイトル画面));
+            SceneManager.instance.StartCoroutine(SceneManager.instance.LoadScene(SceneName.タイトル画面, 0, true, false));
         }
     }
 }

@@ -82,7 +82,7 @@ namespace ZaldaLia
 
                     // The 素手 entry marks an empty slot: black tint, no sprite and no count, and it
                     // returns before the type checks.
-                    if (itemName == ItemName.素手)
+                    if (itemName == ItemName.未登録)
                     {
                         m_ItemIconImage.color = Color.black;
                         m_ItemIconImage.sprite = null;

@@ -160,7 +160,7 @@ namespace ZaldaLia
 
                     //-加筆-
                     // フラグが指定されているとき……
-                    if (flagArray[i] != Flag.無し)
+                    if (flagArray[i] != Flag.なし)
                     {
                         // 指定したフラグが偽なら……
                         if (!BitCalculator.FlagCheck(flagArray[i]))

@@ -164,7 +164,7 @@ namespace ZaldaLia
             SellMenuController.instance.StartCoroutine(SubMenuController.Close(m_Menu));
 
             // 所持金表示
-            SellMenuController.instance.StartCoroutine(MoneyDisplay.Change(SellMenuController.instance.m_MoneyText, beforeMoney, GManager.instance.m_GameData.m_Money, 5f));
+            SellMenuController.instance.StartCoroutine(MoneyDisplay.Change(SellMenuController.instance.m_MoneyText, beforeMoney, GManager.instance.m_GameData.m_Money, 5f, false));
 
             // 売却対象を初期化して再リスト
             SellMenu_Select.instance.Initialize();

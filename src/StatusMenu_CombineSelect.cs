@@ -101,7 +101,7 @@ namespace ZaldaLia
         {
             // Empty slots (無し) give an error sound. Check decides whether the two slots can be
             // combined; index assumes a slot within m_ItemsInPossession.
-            if (GManager.instance.m_GameData.m_ItemsInPossession[index].m_ItemName != ItemName.無し)
+            if (GManager.instance.m_GameData.m_ItemsInPossession[index].m_ItemName != ItemName.未登録)
             {
                 m_Index = index;
 

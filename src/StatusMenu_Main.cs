@@ -125,7 +125,7 @@ namespace ZaldaLia
         private void Event(int index)
         {
             // Clicking an empty slot does nothing and plays no sound.
-            if (GManager.instance.m_GameData.m_ItemsInPossession[index].m_ItemName != ItemName.無し)
+            if (GManager.instance.m_GameData.m_ItemsInPossession[index].m_ItemName != ItemName.未登録)
             {
                 m_Index = index;
 

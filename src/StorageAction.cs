@@ -77,7 +77,7 @@ namespace ZaldaLia
 		{
 			for( int i = 0; i < GManager.instance.m_GameData.m_ItemsInStorage.Length; i++ )
 			{
-				if( GManager.instance.m_GameData.m_ItemsInStorage[ i ].m_ItemName == ItemName.なし )
+				if( GManager.instance.m_GameData.m_ItemsInStorage[ i ].m_ItemName == ItemName.未登録 )
 				{
 					GManager.instance.m_GameData.m_ItemsInStorage[ i ] = new ItemVariableData( itemData.m_ItemName, number );
 
@@ -96,7 +96,7 @@ namespace ZaldaLia
 		{
 			for( int i = 0; i < GManager.instance.m_GameData.m_ItemsInStorage.Length; i++ )
 			{
-				if( GManager.instance.m_GameData.m_ItemsInStorage[ i ].m_ItemName == ItemName.なし )
+				if( GManager.instance.m_GameData.m_ItemsInStorage[ i ].m_ItemName == ItemName.未登録 )
 				{
 					GManager.instance.m_GameData.m_ItemsInStorage[ i ] = new GunItemVariableData( gunItemData , number );
 
@@ -109,7 +109,7 @@ namespace ZaldaLia
 		{
 			for( int i = 0; i < GManager.instance.m_GameData.m_ItemsInStorage.Length; i++ )
 			{
-				if( GManager.instance.m_GameData.m_ItemsInStorage[ i ].m_ItemName == ItemName.なし )
+				if( GManager.instance.m_GameData.m_ItemsInStorage[ i ].m_ItemName == ItemName.未登録 )
 				{
 					GManager.instance.m_GameData.m_ItemsInStorage[ i ] = new ConsumableItemVariableData( consumableItemData, number );
 

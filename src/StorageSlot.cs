@@ -29,7 +29,7 @@ namespace ZaldaLia
 		{
 			ItemName itemName = itemData.m_ItemName;
 
-			if( itemName != ItemName.なし )
+			if( itemName != ItemName.未登録 )
 			{
 				// The icon array is indexed by the ItemName enum value, so its order must match
 				// the enum.

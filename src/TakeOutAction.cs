@@ -85,7 +85,7 @@ namespace ZaldaLia
 			// array.
 			for( int i = 0; i < GManager.instance.m_GameData.m_AvailableItemSlotNum; i++ )
 			{
-				if( GManager.instance.m_GameData.m_ItemsInPossession[ i ].m_ItemName == ItemName.なし )
+				if( GManager.instance.m_GameData.m_ItemsInPossession[ i ].m_ItemName == ItemName.未登録 )
 				{
 					if( max >= surplus )
 					{

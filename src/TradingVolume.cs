@@ -60,7 +60,7 @@ namespace ZaldaLia
         {
             Number += num;
             // Any flag other than 未登録 limits the quantity to one.
-            if (flag != Flag.未登録 && Number > 1)
+            if (flag != Flag.なし && Number > 1)
             {
                 Number = 1;
             }

@@ -62,7 +62,7 @@ namespace ZaldaLia
 
             // チュートリアルで使用するためここで消さない
             if (GManager.instance.m_GameData.m_CurScene != SceneName.オープニング &&
-                GManager.instance.m_GameData.m_CurScene != SceneName.タイトル)
+                GManager.instance.m_GameData.m_CurScene != SceneName.タイトル画面)
             {
                 // The assets are kept only in the opening and title scenes. LanguageChange reads
                 // them, so it relies on being called there.

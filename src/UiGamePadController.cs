@@ -15,10 +15,11 @@ namespace ZaldaLia
         public delegate void Callback1();
         public delegate void Callback2(int index);
 
-        public UiGamePadController(int maxRow, int maxCol)
+        // columnNum: entries in one column (the rows); rowNum: entries in one row (the columns).
+        public UiGamePadController(int columnNum, int rowNum)
         {
-            m_MaxRow = maxRow;
-            m_MaxCol = maxCol;
+            m_MaxRow = columnNum;
+            m_MaxCol = rowNum;
         }
 
         /// <summary>
