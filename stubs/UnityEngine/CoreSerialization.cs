@@ -162,8 +162,18 @@ namespace UnityEngine
                 p.Readable = p.Writable = true;
                 if (member.GetCustomAttribute<SerializeReference>() != null)
                 {
-                    p.TypeNameHandling = TypeNameHandling.Auto;
-                    p.ItemTypeNameHandling = TypeNameHandling.Auto;
+                    // Unity keeps a [SerializeReference] value's subclass, and one object referenced
+                    // from several fields stays one object.
+                    if (typeof(IEnumerable).IsAssignableFrom(p.PropertyType))
+                    {
+                        p.ItemTypeNameHandling = TypeNameHandling.Auto;
+                        p.ItemIsReference = true;
+                    }
+                    else
+                    {
+                        p.TypeNameHandling = TypeNameHandling.Auto;
+                        p.IsReference = true;
+                    }
                 }
                 return p;
             }
