@@ -98,7 +98,7 @@ namespace ZaldaLia
         /// </summary>
         public void Update()
         {
-            if (InputManager.instance.m_CurInputMode == InputManager.InputMode.マウス)
+            if (InputManager.instance.m_CurInputMode == InputManager.InputMode.マウスとキーボード)
             {
                 if (InputManager.instance.m_InputAction.UI.DECISION_MOUSE.WasPressedThisFrame())
                 {

@@ -121,7 +121,7 @@ namespace ZaldaLia
             {
                 // Forces normal time every frame while selecting.
                 Time.timeScale=1;//静止中解除（ただし静止中に起動できるギミックではない）
-                if(InputManager.instance.m_CurInputMode==InputMode.キーボードマウス)
+                if(InputManager.instance.m_CurInputMode==InputManager.InputMode.マウスとキーボード)
                 {
                     if(InputManager.instance.m_InputAction.Clock.Decision.WasPressedThisFrame())
                     {

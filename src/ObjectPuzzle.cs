@@ -93,7 +93,7 @@ namespace ZaldaLia
 			{
 				case State.ピース選択:
 					//もしマウス入力だったら
-					if (InputManager.instance.m_CurInputMode == InputManager.InputMode.マウス)
+					if (InputManager.instance.m_CurInputMode == InputManager.InputMode.マウスとキーボード)
 					{
 						SelectByMouse();
 					}
@@ -112,7 +112,7 @@ namespace ZaldaLia
 					ReturnToSelectMode();
 
 					//もしマウス入力だったら
-					if (InputManager.instance.m_CurInputMode == InputManager.InputMode.マウス)
+					if (InputManager.instance.m_CurInputMode == InputManager.InputMode.マウスとキーボード)
 					{
 						SetPiecePosition();
 					}

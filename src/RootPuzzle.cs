@@ -203,7 +203,7 @@ namespace ZaldaLia
 			{
 				case State.パネル選択:
 					//もしマウス操作だったら
-					if (InputManager.instance.m_CurInputMode == InputManager.InputMode.マウス)
+					if (InputManager.instance.m_CurInputMode == InputManager.InputMode.マウスとキーボード)
 					{
 						//ハイライトの設定
 						SetHighlightByMouse();

@@ -241,7 +241,7 @@ namespace ZaldaLia
         void Update()
         {
             // マウスで操作しているとき……
-            if (InputManager.instance.m_CurInputMode == InputManager.InputMode.マウス)
+            if (InputManager.instance.m_CurInputMode == InputManager.InputMode.マウスとキーボード)
             {
                 // マウスで選択肢をなぞる処理
                 SetHighlightByMouse();

@@ -166,7 +166,7 @@ namespace ZaldaLia
         {
             // Any switch press is handled before Cancel, so if both come in the same frame, the
             // switch wins.
-            if(InputManager.instance.m_CurInputMode == InputManager.InputMode.マウスキーボード)
+            if(InputManager.instance.m_CurInputMode == InputManager.InputMode.マウスとキーボード)
             {
                 SetHighlightByMK();
                 if (SwitchByMK()) return true;

@@ -39,7 +39,7 @@ namespace ZaldaLia
             erase = false;
 
             //入力モード
-            if (InputManager.instance.m_CurInputMode != InputManager.InputMode.マウス)
+            if (InputManager.instance.m_CurInputMode != InputManager.InputMode.マウスとキーボード)
             {
                 // A false return means this input mode does not apply, not that nothing changed.
                 return false;

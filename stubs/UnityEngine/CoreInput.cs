@@ -56,6 +56,22 @@ namespace UnityEngine.InputSystem
             return this;
         }
 
+        /// <summary>A binding made of parts (a "2DVector" of four keys); each part binds its device.</summary>
+        public CompositeSyntax AddCompositeBinding(string composite) => new CompositeSyntax(this);
+
+        public struct CompositeSyntax
+        {
+            readonly InputAction m_Action;
+
+            internal CompositeSyntax(InputAction action) { m_Action = action; }
+
+            public CompositeSyntax With(string name, string binding)
+            {
+                m_Action.m_Bindings.Add(binding);
+                return this;
+            }
+        }
+
         public void Enable()
         {
             if (enabled) return;
