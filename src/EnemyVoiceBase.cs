@@ -37,7 +37,7 @@ namespace ZaldaLia
         public void Voice(SE se)
         {
             // Voices play only in gameplay mode.
-            if (ModeManager.m_CurMode != ModeName.ゲームプレイモード)
+            if (ModeManager.m_CurMode != ModeManager.Mode.ゲーム)
                 return;
 
             // SE values index m_SeArray directly, so the array must follow the enum order.
@@ -46,7 +46,7 @@ namespace ZaldaLia
 
         public void Voice(AudioClip audioClip)
         {
-            if (ModeManager.m_CurMode != ModeName.ゲームプレイモード)
+            if (ModeManager.m_CurMode != ModeManager.Mode.ゲーム)
                 return;
             
             m_AudioSource.PlayOneShot(audioClip);

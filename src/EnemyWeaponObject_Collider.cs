@@ -97,7 +97,7 @@ namespace ZaldaLia
         {
             if (other.tag == "Player")
             {
-                if (ModeManager.m_CurMode != MODE.Game)
+                if (ModeManager.m_CurMode != ModeManager.Mode.ゲーム)
                 {
                     return;
                 }

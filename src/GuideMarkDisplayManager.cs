@@ -90,7 +90,7 @@ namespace ZaldaLia
         {
             // Nothing is updated outside exploration, and the mark left from the last frame stays
             // as it was.
-            if (ModeManager.m_CurMode != Mode.探索) return;
+            if (ModeManager.m_CurMode != ModeManager.Mode.ゲーム) return;
 
             // The sight check runs only on the nearest target; a nearer one behind the camera
             // hides any farther one in front.

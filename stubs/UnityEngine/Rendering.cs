@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's rendering types (the real engine is not available here): renderers, materials with
-// keywords and floats, a plain perspective camera, particle systems that play and stop, and placeholder assets.
+// keywords, floats and colours, a plain perspective camera, particle systems that play and stop, placeholder assets,
+// and screen and quality settings that are only stored.
 using System;
 using System.Collections.Generic;
 
@@ -83,6 +84,7 @@ namespace UnityEngine
     {
         readonly HashSet<string> m_Keywords = new HashSet<string>();
         readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+        readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 
         public Material(Shader shader) { }
 
@@ -91,6 +93,7 @@ namespace UnityEngine
             name = source.name;
             m_Keywords.UnionWith(source.m_Keywords);
             foreach (KeyValuePair<string, float> pair in source.m_Floats) m_Floats[pair.Key] = pair.Value;
+            foreach (KeyValuePair<string, Color> pair in source.m_Colors) m_Colors[pair.Key] = pair.Value;
         }
 
         public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);
@@ -100,6 +103,9 @@ namespace UnityEngine
         public bool HasFloat(string name) => m_Floats.ContainsKey(name);
         public void SetFloat(string name, float value) => m_Floats[name] = value;
         public float GetFloat(string name) => m_Floats.TryGetValue(name, out float value) ? value : 0f;
+        // Likewise a colour property, all zero until set.
+        public void SetColor(string name, Color value) => m_Colors[name] = value;
+        public Color GetColor(string name) => m_Colors.TryGetValue(name, out Color value) ? value : default;
     }
 
     public class Mesh : Object
@@ -137,9 +143,25 @@ namespace UnityEngine
     public static class Screen
     {
         static int s_Width = 1920, s_Height = 1080;
+        static FullScreenMode s_FullScreenMode = FullScreenMode.FullScreenWindow;
 
         public static int width => s_Width;
         public static int height => s_Height;
+        public static FullScreenMode fullScreenMode => s_FullScreenMode;
+
+        // There is no window: the size and mode are only stored.
+        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
+        {
+            s_Width = width;
+            s_Height = height;
+            s_FullScreenMode = fullscreenMode;
+        }
+    }
+
+    public static class QualitySettings
+    {
+        // Stored only: 0 = no vertical sync, 1 = every vertical blank.
+        public static int vSyncCount { get; set; } = 1;
     }
 
     // A plain perspective camera looking down its forward axis, for a screen of Screen.width x Screen.height.
