@@ -60,6 +60,15 @@ namespace ZaldaLia
         }
 
         /// <summary>
+        /// Holds a player that appeared outside ゲーム (a scene starts in ローディング) once its Start
+        /// has run; this object lives from the start, so its Update comes before the player's.
+        /// </summary>
+        private void Update()
+        {
+            HoldPlayer();
+        }
+
+        /// <summary>
         /// Runs after every Update, so a menu that closed on its key this frame is not opened again
         /// by the same press, and a menu opened here first reads input on the next frame.
         /// </summary>
@@ -87,16 +96,29 @@ namespace ZaldaLia
         /// </summary>
         public static void SetMode(Mode mode)
         {
+            bool wasGame = m_CurMode == Mode.ゲーム;
+
             m_CurMode = mode;
             m_ChangedFrame = Time.frameCount;
 
             // ゲームの前に立つ画面では時間を止める
             Time.timeScale = StopsTime(mode) ? 0f : 1f;
 
-            // プレイヤー自身の更新はゲーム中のみ(エレベーターは移動中の処理を自前で行う)
+            // Entering or leaving play switches the player at once.
+            if (wasGame != (mode == Mode.ゲーム))
+            {
+                HoldPlayer();
+            }
+        }
+
+        /// <summary>
+        /// プレイヤー自身の更新はゲーム中のみ(エレベーターは移動中の処理を自前で行う)
+        /// </summary>
+        private static void HoldPlayer()
+        {
             if (PlayerManager.instance != null)
             {
-                PlayerManager.instance.enabled = mode == Mode.ゲーム;
+                PlayerManager.instance.enabled = m_CurMode == Mode.ゲーム;
             }
         }
 
