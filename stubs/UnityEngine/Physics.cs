@@ -50,6 +50,9 @@ namespace UnityEngine
         /// <summary>Every layer but 2, "Ignore Raycast".</summary>
         const int DefaultRaycastLayers = ~(1 << 2);
 
+        /// <summary>The acceleration of falling things (nothing here applies it by itself).</summary>
+        public static Vector3 gravity { get; } = new Vector3(0f, -9.81f, 0f);
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) =>
             Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
 
