@@ -34,11 +34,11 @@ namespace ZaldaLia
         // 移動ベクトル(yは落下速度)
         static Vector3 m_MoveDir;
 
-        // 移動速度(秒速)
-        const float m_WalkSpeed = 2.5f;
+        // 移動速度(秒速：歩きは走る敵より遅く、走れば振り切れる)
+        const float m_WalkSpeed = 2.0f;
         const float m_WeakWalkSpeed = 1.2f;
-        const float m_RunSpeed = 5.0f;
-        const float m_CrouchSpeed = 1.2f;
+        const float m_RunSpeed = 4.0f;
+        const float m_CrouchSpeed = 1.0f;
 
         // 接地中に地面へ押し付ける力(坂を下る時に浮かないように)
         const float m_StickToGroundForce = 10f;
