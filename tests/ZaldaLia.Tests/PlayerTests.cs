@@ -63,7 +63,6 @@ namespace ZaldaLia.Tests
             Engine.Step(5);
         }
 
-        static TextAsset Text(string file) => new TextAsset(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Texts", file)));
 
         /// <summary>Distance the player covers along +z in the given frames while the move action is held forward.</summary>
         float Advance(int frames)

@@ -14,17 +14,6 @@ namespace ZaldaLia.Tests
     /// <summary>Jobs 8 and 22: the settings screen of the pause menu, and buying from the merchant.</summary>
     public class ShopAndSettingTests : GameTest
     {
-        AudioSource m_Bgm;
-
-        static TextAsset Text(string file) => new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Texts", file)));
-
-        static T Ui<T>(string name, Transform parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
-            return go.AddComponent<T>();
-        }
-
         /// <summary>A parent object with one child per name, each holding an Image and a text below it.</summary>
         static Transform Targets(params string[] names)
         {
@@ -35,44 +24,13 @@ namespace ZaldaLia.Tests
 
         static HighlightController Highlight() => SerializedFields.Set(new HighlightController(), "m_Image", Ui<Image>("Highlight"));
 
-        /// <summary>The managers of the boot scene, as the game's first scene holds them.</summary>
-        void BuildBoot()
-        {
-            Add<GManager>("GManager");
-            Add<EventSystem>("EventSystem");
-            Add<InputManager>("InputManager");
-            Add<ModeManager>("ModeManager");
-            Add<ScreenManager>("ScreenManager");
-            Add<PostProcessManager>("PostProcessManager",
-                ("m_BrightnessMaterial", new Material((Shader)null)), ("m_AmbientOcclusion", new GameObject("AO")), ("m_Bloom", new GameObject("Bloom")),
-                ("m_Poison", new GameObject("Poison")), ("m_Bleed", new GameObject("Bleed")), ("m_Weaken", new GameObject("Weaken")));
-            m_Bgm = Ui<AudioSource>("Bgm");
-            Add<SoundManager>("SoundManager", ("m_AudioSource_Bgm", m_Bgm), ("m_AudioSources_Se", new[] { Ui<AudioSource>("Se") }),
-                ("m_SeArray", Enum.GetValues(typeof(SE)).Cast<SE>().Select(_ => new AudioClip())),
-                ("m_AudioMixer", new AudioMixer()), ("m_SnapShots", new[] { new AudioMixerSnapshot(), new AudioMixerSnapshot(), new AudioMixerSnapshot() }));
-            Add<OperationGuideManager>("OperationGuideManager", ("m_Image_OperationGuide", Ui<Image>("GuideBack")), ("m_Text_OperationGuide", Ui<TextMeshProUGUI>("Guide")),
-                ("m_TextAssets_OperationGuide_MouseAndKeyboard", new[] { Text("OperationGuide_MouseAndKeyboard.txt") }),
-                ("m_TextAssets_OperationGuide_Gamepad", new[] { Text("OperationGuide_Gamepad.txt") }));
-            Add<UiExplainer>("UiExplainer", ("m_Image_Guide", Ui<Image>("ExplainBack")), ("m_Text_Guide", Ui<TextMeshProUGUI>("Explain")),
-                ("m_TextAssets_Guide", new[] { Text("UiExplanation.txt") }));
-            Add<ItemExplainer>("ItemExplainer", ("m_TextAssets", new[] { Text("ItemExplanation.txt") }));
-            Add<GameMessageManager>("GameMessageManager", ("m_Image", Ui<Image>("MessageBack")), ("m_Text_Message", Ui<TextMeshProUGUI>("Message")),
-                ("m_TextAssets_Message", new[] { Text("GameMessage.txt") }));
-            Add<SpriteContainer>("SpriteContainer", ("m_ItemIcons", Enum.GetValues(typeof(ItemName)).Cast<ItemName>().Select(_ => new Sprite())), ("m_Disable", new Sprite()));
-        }
-
-        static void Press(string action, int frames = 2)
-        {
-            InputSystem.Tap(action, Gamepad.current);
-            Engine.Step(frames);
-        }
 
         [Fact]
         public void BgmVolumeChangedInTheSettingsIsSavedAndApplied()
         {
             Engine.Build(() =>
             {
-                BuildBoot();
+                Managers();
                 // Settings rows: the lower and raise buttons, then the value.
                 Transform rows = new GameObject("Rows").transform;
                 Transform vsync = Ui<Image>("Vsync", rows).transform;
@@ -111,7 +69,7 @@ namespace ZaldaLia.Tests
             Press("UI/LEFT");
             Press("UI/CANCEL", 3);
 
-            Assert.Equal(0.9f, m_Bgm.volume, 3);
+            Assert.Equal(0.9f, ((AudioSource)SerializedFields.Get(SoundManager.instance, "m_AudioSource_Bgm")).volume, 3);
             GManager.instance.m_SettingData = new SettingData();
             Assert.True(DataManager.Load(DataManager.Data.設定データ));
             Assert.Equal(0.9f, GManager.instance.m_SettingData.m_BgmVolume, 3);
@@ -126,7 +84,7 @@ namespace ZaldaLia.Tests
         {
             Engine.Build(() =>
             {
-                BuildBoot();
+                Managers();
                 // The player's weapon part, which the shop select menu lowers.
                 new PlayerWeaponManager();
 
