@@ -1,29 +1,14 @@
-using System.IO;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Audio;
-using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 
 namespace ZaldaLia.Tests
 {
-    /// <summary>Jobs 11, 12, 15, 19 and 34: the managers that keep the mode, play time, achievements and the game over.</summary>
+    /// <summary>Jobs 12, 15, 19 and 34: the mode, play time, achievement popups and the game over.</summary>
     public class ManagerTests : GameTest
     {
-        static TextAsset Text(string file) => new TextAsset(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Texts", file)));
-
-        static T New<T>(string name) where T : Component => new GameObject(name).AddComponent<T>();
-
-        /// <summary>A parent with the given number of children, as a menu's list of entries.</summary>
-        static Transform Entries(string name, int count)
-        {
-            Transform parent = new GameObject(name).transform;
-            for (int i = 0; i < count; i++) New<Image>(name + i).transform.SetParent(parent, false);
-            return parent;
-        }
-
         /// <summary>A menu panel, hidden until its screen opens.</summary>
         static GameObject Panel(string name)
         {
@@ -32,17 +17,23 @@ namespace ZaldaLia.Tests
             return panel;
         }
 
+        /// <summary>A parent with the given number of entries, as a menu's list.</summary>
+        static Transform Entries(int count)
+        {
+            Transform parent = new GameObject("Entries").transform;
+            for (int i = 0; i < count; i++) Ui<Image>("Entry" + i, parent);
+            return parent;
+        }
+
         static void Highlight(object owner) =>
-            SerializedFields.Set(SerializedFields.Get(owner, "m_Highlight"), "m_Image", New<Image>("Highlight"));
+            SerializedFields.Set(SerializedFields.Get(owner, "m_Highlight"), "m_Image", Ui<Image>("Highlight"));
 
         [Fact]
         public void PlayTimeInGameCarriesSecondsIntoMinutesAndHours()
         {
             Engine.Build(() =>
             {
-                Add<GManager>("GManager");
-                Add<InputManager>("InputManager");
-                Add<ModeManager>("ModeManager");
+                Managers();
                 Add<PlayTimeManager>("PlayTimeManager");
             });
             GameData data = GManager.instance.m_GameData;
@@ -72,38 +63,27 @@ namespace ZaldaLia.Tests
         public void PauseKeyInGameOpensThePauseMenuAndClosesIt()
         {
             PauseMenuController pause = null;
+            TextMeshProUGUI playTime = null;
             Engine.Build(() =>
             {
-                Add<GManager>("GManager");
-                Add<InputManager>("InputManager");
-                Add<ModeManager>("ModeManager");
+                Managers();
                 Add<PlayTimeManager>("PlayTimeManager");
-                Add<EventSystem>("EventSystem");
-                Add<SoundManager>("SoundManager",
-                    ("m_AudioSource_Bgm", New<AudioSource>("Bgm")),
-                    ("m_AudioSources_Se", new[] { New<AudioSource>("Se") }),
-                    ("m_AudioMixer", new AudioMixer()),
-                    ("m_SeArray", new AudioClip[100]));
-                Add<OperationGuideManager>("OperationGuideManager",
-                    ("m_Image_OperationGuide", New<Image>("GuideBack")),
-                    ("m_Text_OperationGuide", New<TextMeshProUGUI>("Guide")),
-                    ("m_TextAssets_OperationGuide_MouseAndKeyboard", new[] { Text("OperationGuide_MouseAndKeyboard.txt") }),
-                    ("m_TextAssets_OperationGuide_Gamepad", new[] { Text("OperationGuide_Gamepad.txt") }));
 
                 pause = Add<PauseMenuController>("PauseMenu");
                 pause.enabled = false;
                 object main = SerializedFields.Get(pause, "m_Main");
+                playTime = Ui<TextMeshProUGUI>("PlayTime");
                 SerializedFields.Set(main, "m_Menu", Panel("Main"));
-                SerializedFields.Set(main, "m_SelectTargetsParent", Entries("MainEntry", 5));
-                SerializedFields.Set(main, "m_TotalPlayTimeText", New<TextMeshProUGUI>("TotalPlayTime"));
-                SerializedFields.Set(main, "m_PlayTimeText", New<TextMeshProUGUI>("PlayTime"));
-                SerializedFields.Set(main, "m_EnemyDefeatCountText", New<TextMeshProUGUI>("Defeated"));
+                SerializedFields.Set(main, "m_SelectTargetsParent", Entries(5));
+                SerializedFields.Set(main, "m_TotalPlayTimeText", Ui<TextMeshProUGUI>("TotalPlayTime"));
+                SerializedFields.Set(main, "m_PlayTimeText", playTime);
+                SerializedFields.Set(main, "m_EnemyDefeatCountText", Ui<TextMeshProUGUI>("Defeated"));
                 Highlight(main);
-                // The other screens, each with its menu and its own (here empty) list of entries.
-                object setting = SerializedFields.Get(SerializedFields.Get(pause, "m_Setting"), "m_Setting");
+
+                // The other screens, each with its panel and its own list.
                 (object screen, string entries)[] screens =
                 {
-                    (setting, "m_SelectTargetsParent"),
+                    (SerializedFields.Get(SerializedFields.Get(pause, "m_Setting"), "m_Setting"), "m_SelectTargetsParent"),
                     (SerializedFields.Get(pause, "m_HowToPlay"), "m_SelectTargetParent"),
                     (SerializedFields.Get(pause, "m_ReturnToTitle"), "m_SelectTargetsParent"),
                     (SerializedFields.Get(pause, "m_Quit"), "m_SelectTargetsParent"),
@@ -111,7 +91,7 @@ namespace ZaldaLia.Tests
                 foreach (var (screen, entries) in screens)
                 {
                     SerializedFields.Set(screen, "m_Menu", Panel("Menu"));
-                    SerializedFields.Set(screen, entries, Entries("Entry", 0));
+                    SerializedFields.Set(screen, entries, Entries(2));
                     Highlight(screen);
                 }
             });
@@ -124,7 +104,7 @@ namespace ZaldaLia.Tests
             Assert.True(pause.enabled);
             Assert.Equal(ModeManager.Mode.ポーズ画面, ModeManager.m_CurMode);
             Assert.Equal(0f, Time.timeScale);
-            Assert.Equal(PlayTimeManager.GetPlayTimeStr(), ((TextMeshProUGUI)SerializedFields.Get(SerializedFields.Get(pause, "m_Main"), "m_PlayTimeText")).text);
+            Assert.Equal(PlayTimeManager.GetPlayTimeStr(), playTime.text);
 
             InputSystem.Tap("Game/OpenPauseMenu", Keyboard.current);
             Engine.Step(3);
@@ -142,9 +122,9 @@ namespace ZaldaLia.Tests
             Engine.Build(() =>
             {
                 Add<GManager>("GManager");
-                text = New<TextMeshProUGUI>("AchievementName");
+                text = Ui<TextMeshProUGUI>("AchievementName");
                 Add<AchievementDisplayController>("AchievementDisplay",
-                    ("m_Image", New<Image>("AchievementBack")),
+                    ("m_Image", Ui<Image>("AchievementBack")),
                     ("m_Text", text),
                     ("m_TextAssets", new[] { Text("Achievement.txt") }),
                     ("m_DisplayTime", 3f));
@@ -168,8 +148,8 @@ namespace ZaldaLia.Tests
         }
 
         /// <summary>
-        /// The town scene as a game scene holds it: the player with its damage, damage effect and
-        /// game over, standing on a floor, and the scene manager with two arrival points.
+        /// The town as a game scene holds it: the player with its damage, damage effect and game
+        /// over, standing on a floor, and the scene manager with two arrival points.
         /// </summary>
         static void BuildTown()
         {
@@ -181,12 +161,9 @@ namespace ZaldaLia.Tests
             CharacterController cc = player.AddComponent<CharacterController>();
             SerializedFields.Set(cc, "m_Height", 1.8f);
             AudioSource audio = player.AddComponent<AudioSource>();
-            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-            camera.transform.SetParent(player.transform, false);
+            Camera camera = Ui<Camera>("Main Camera", player.transform);
+            camera.tag = "MainCamera";
             camera.transform.localPosition = new Vector3(0f, 0.8f, 0f);
-            camera.AddComponent<Camera>();
-            var light = new GameObject("FlashLight").AddComponent<Light>();
-            light.transform.SetParent(camera.transform, false);
 
             PlayerManager manager = player.AddComponent<PlayerManager>();
             SerializedFields.Set(manager, "m_CharacterController", cc);
@@ -196,41 +173,24 @@ namespace ZaldaLia.Tests
             SerializedFields.Set(manager.m_FootStep, "m_AudioSource", audio);
             SerializedFields.Set(manager.m_FootStep, "m_CharacterController", cc);
             SerializedFields.Set(SerializedFields.Get(manager, "m_Landing"), "m_AudioSource", audio);
-            SerializedFields.Set(SerializedFields.Get(manager, "m_FlashLight"), "m_Light", light);
-            SerializedFields.Set(SerializedFields.Get(manager, "m_Weapon"), "m_Weapons", new[] { New<WeaponController>("Unarmed") });
+            SerializedFields.Set(SerializedFields.Get(manager, "m_FlashLight"), "m_Light", Ui<Light>("FlashLight", camera.transform));
+            SerializedFields.Set(SerializedFields.Get(manager, "m_Weapon"), "m_Weapons", new[] { Ui<WeaponController>("Unarmed") });
             SerializedFields.Set(player.AddComponent<PlayerDamageReceiver>(), "m_AudioSource", audio);
             SerializedFields.Set(player.AddComponent<PlayerGameOver>(), "m_Camera", camera.transform);
-            Add<PlayerDamageEffect>("DamageEffect",
-                ("m_Sprites", new[] { new Sprite(), new Sprite() }),
-                ("m_Image", New<Image>("DamageImage")));
+            Add<PlayerDamageEffect>("DamageEffect", ("m_Sprites", new[] { new Sprite(), new Sprite() }), ("m_Image", Ui<Image>("DamageImage")));
 
             // After the player: placing it on arrival uses the camera its Start takes.
             var points = new[] { new GameObject("Point0").transform, new GameObject("Point1").transform };
             points[1].position = new Vector3(3f, 0.9f, 4f);
-            Add<SceneManager>("SceneManager",
-                ("m_InitPos", points),
-                ("m_Image_Fade", New<Image>("Fade")),
-                ("m_Slider_ProgressBar", New<Slider>("Progress")),
-                ("m_Text_GameOver", New<TextMeshProUGUI>("GameOver")));
+            Add<SceneManager>("SceneManager", ("m_InitPos", points), ("m_Image_Fade", Ui<Image>("Fade")),
+                ("m_Slider_ProgressBar", Ui<Slider>("Progress")), ("m_Text_GameOver", Ui<TextMeshProUGUI>("GameOver")));
         }
 
         [Fact]
         public void HpReachingZeroContinuesAtTheCheckpointWithTheContinueCountRaised()
         {
             Engine.RegisterScene("Town", BuildTown);
-            Engine.Build(() =>
-            {
-                Add<GManager>("GManager");
-                Add<InputManager>("InputManager");
-                Add<ModeManager>("ModeManager");
-                PostProcessManager post = Add<PostProcessManager>("PostProcessManager", ("m_BrightnessMaterial", new Material((Shader)null)));
-                foreach (string effect in new[] { "m_AmbientOcclusion", "m_Bloom", "m_Poison", "m_Bleed", "m_Weaken" })
-                {
-                    var obj = new GameObject(effect);
-                    obj.transform.SetParent(post.transform, false);
-                    SerializedFields.Set(post, effect, obj);
-                }
-            });
+            Engine.Build(Managers);
             // Arriving in the town as a load from the title does.
             ModeManager.SetMode(ModeManager.Mode.ローディング);
             GManager.instance.m_GameData.m_CurScene = SceneName.市街地;
@@ -239,7 +199,7 @@ namespace ZaldaLia.Tests
             Engine.Step(150);
             Assert.Equal(ModeManager.Mode.ゲーム, ModeManager.m_CurMode);
 
-            // The checkpoint is taken on arrival; then the player is hurt down to nothing.
+            // The checkpoint is taken on arrival; then the player walks off and is hurt down to nothing.
             ContinueEvent.Save();
             PlayerManager.instance.transform.position = new Vector3(-5f, 0.9f, -5f);
             PlayerDamageReceiver.instance.Damage(1000f);
