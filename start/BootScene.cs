@@ -1,0 +1,9 @@
+namespace ZaldaLia.Start
+{
+    public static class BootScene
+    {
+        public static void Build()
+        {
+        }
+    }
+}

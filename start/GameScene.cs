@@ -1,0 +1,9 @@
+namespace ZaldaLia.Start
+{
+    public static class GameScene
+    {
+        public static void Build()
+        {
+        }
+    }
+}

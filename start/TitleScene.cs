@@ -1,0 +1,9 @@
+namespace ZaldaLia.Start
+{
+    public static class TitleScene
+    {
+        public static void Build()
+        {
+        }
+    }
+}
