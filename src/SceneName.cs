@@ -1,15 +1,15 @@
 namespace ZaldaLia
 {
     /// <summary>
-    /// The game's scenes. 0 (ゲームシーン) is the value of a fresh GameData and, like オープニング,
-    /// takes the title path; SceneManager.GetSceneNameStr gives each its scene file. Saved as a number
-    /// and used as an array index, so new scenes are appended.
+    /// The game's scenes. 0 (タイトル画面) is the value of a fresh GameData and, like オープニング,
+    /// takes the title path (SceneManager, LanguageManager test for 0); SceneManager.GetSceneNameStr
+    /// gives each its scene file. Saved as a number and used as an array index, so new scenes are appended.
     /// </summary>
     public enum SceneName
     {
-        ゲームシーン,
-        オープニング,
         タイトル画面,
+        オープニング,
+        ゲームシーン,
         駅_通常世界,
         駅_異界,
         市街地,
