@@ -36,6 +36,14 @@ namespace ZaldaLia.Start
                 Console.Out.WriteLine("> " + line);
                 Console.Out.Write(ScreenText.Show());
             }
+
+            // Scripts' exceptions are logged as they happen (Debug.LogException); a run with any ends in failure.
+            if (Engine.Errors.Count > 0)
+            {
+                Console.Error.WriteLine(Engine.Errors.Count + " exception(s) in scripts:");
+                foreach (Exception e in Engine.Errors) Console.Error.WriteLine("  " + e.GetType().Name + ": " + e.Message);
+                return 1;
+            }
             return 0;
         }
 
