@@ -157,11 +157,12 @@ namespace ZaldaLia.Start
         {
             GameObject menu = Menu("ClearTimeRecordMenu", canvas, "ClearTimeRecord");
             GameObject left = Text("Left", menu.transform, new Vector2(760f, 820f), "<").gameObject;
+            TextMeshProUGUI difficultyName = Text("DifficultyName", menu.transform, new Vector2(960f, 820f));
             GameObject right = Text("Right", menu.transform, new Vector2(1160f, 820f), ">").gameObject;
             TextMeshProUGUI[] times = Enumerable.Range(0, 10)
                 .Select(i => Text("ClearTime" + (i + 1), menu.transform, new Vector2(960f, 760f - 40f * i))).ToArray();
             Set(page,
-                ("m_Menu", menu), ("m_DifficultyText", Text("DifficultyName", menu.transform, new Vector2(960f, 820f))),
+                ("m_Menu", menu), ("m_DifficultyText", difficultyName),
                 ("m_TextArray", times), ("m_SelectTargetForKeyboard", new[] { left, right }));
         }
 
