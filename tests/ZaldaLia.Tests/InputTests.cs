@@ -1,53 +1,37 @@
-using UnityEngine;
-using UnityEngine.InputSystem;
+using System.Linq;
 using Xunit;
+using ZaldaLia.Start;
 
 namespace ZaldaLia.Tests
 {
+    /// <summary>Input: the mode follows the device of the latest input, and the gamepad cursor answers only in its mode.</summary>
     public class InputTests : GameTest
     {
-        // A one-column menu of three entries that drives its cursor as PauseMenu_Main does.
-        private class ListMenu : MonoBehaviour
-        {
-            private readonly UiGamePadController m_Gamepad = new UiGamePadController(3, 1);
-            public int m_Index;
-            public int m_Picked = -1;
-            public bool m_Answered;
-
-            private void Update()
-            {
-                m_Answered = m_Gamepad.UiEvent(index => m_Picked = index, out int index, out _);
-                if (m_Answered) m_Index = index;
-            }
-        }
+        static string Highlighted() => ScreenText.Show().Split('\n').Single(l => l.StartsWith(" * ")).Substring(3).Trim();
 
         [Fact]
-        public void GamepadPicksTheEntryBelowUntilTheMouseIsUsed()
+        public void GamepadMovesThroughTheLanguageGridAndPicksUntilTheMouseTakesOver()
         {
-            ListMenu menu = null;
-            Engine.Build(() =>
-            {
-                Add<InputManager>("InputManager");
-                menu = Add<ListMenu>("Menu");
-            });
-            Engine.Step();
+            Scenes.Start();
             Assert.False(InputManager.instance.InitialInput());
 
-            InputSystem.Tap("UI/DOWN", Gamepad.current);
-            Engine.Step();
-            InputSystem.Tap("UI/DECISION_GAMEPAD", Gamepad.current);
-            Engine.Step();
-
+            // The first press only sets the mode and shows the cursor on the first language.
+            Program.Run("UI/DOWN gamepad");
             Assert.True(InputManager.instance.InitialInput());
             Assert.Equal(InputManager.InputMode.ゲームパッド, InputManager.instance.m_CurInputMode);
-            Assert.Equal(1, menu.m_Index);
-            Assert.Equal(1, menu.m_Picked);
+            Assert.Equal("Japanese", Highlighted());
+            Program.Run("UI/DOWN gamepad");
+            Assert.Equal("Simplified Chinese", Highlighted());
 
-            InputSystem.Set("UI/MOUSEPOS", new Vector2(320, 240), Mouse.current);
-            Engine.Step();
-
+            // The mouse takes over: the highlight follows the pointer and the cursor keys do nothing.
+            Program.Run("point Japanese");
             Assert.Equal(InputManager.InputMode.マウスとキーボード, InputManager.instance.m_CurInputMode);
-            Assert.False(menu.m_Answered);
+            Program.Run("UI/DOWN keyboard");
+            Assert.Equal("Japanese", Highlighted());
+
+            // Back on the gamepad, its decision picks the entry its cursor stands on.
+            Program.Run("UI/DECISION_GAMEPAD gamepad");
+            Assert.Equal(Language.簡体中国語, GManager.instance.m_SettingData.m_Language);
         }
     }
 }
