@@ -16,7 +16,7 @@ namespace ZaldaLia.Start
     public static class GameScene
     {
         /// <summary>Where the player may arrive (SceneManager.m_InitPos, by the saved position number).</summary>
-        public const int ArrivalPoints = 8;
+        const int ArrivalPoints = 8;
 
         /// <summary>Half the floor's width: the floor and the map span -HalfSize..HalfSize on x and z.</summary>
         const float HalfSize = 25f;
@@ -35,7 +35,7 @@ namespace ZaldaLia.Start
 
             Containers();
             Hud(canvas);
-            Player(canvas, arrivals[0]);
+            Player(arrivals[0]);
             StatusMenu(canvas);
             PauseMenu(canvas);
             MapMenu(canvas);
@@ -212,7 +212,7 @@ namespace ZaldaLia.Start
         /// with the flashlight, the rifle scope's camera and the weapons, and the parts PlayerManager
         /// drives; the damage receiver and game over beside it.
         /// </summary>
-        static void Player(Transform canvas, Transform arrival)
+        static void Player(Transform arrival)
         {
             GameObject player = Obj("Player", null, true, "Player");
             player.transform.SetPositionAndRotation(arrival.position, arrival.rotation);
@@ -485,7 +485,8 @@ namespace ZaldaLia.Start
 
             // 設定(言語はタイトルのみ)
             Transform setting = Panel("PauseSetting", canvas);
-            Transform rows = SettingRows(setting, new Vector2(760f, 960f));
+            Text("Setting", setting, new Vector2(960f, 1020f), "Setting", true).raycastTarget = false;
+            Transform rows = SettingRows(setting, new Vector2(660f, 960f));
 
             // 操作説明(1ページ目に17項目、3列)
             Transform howTo = Panel("PauseHowToPlay", canvas);
@@ -514,38 +515,39 @@ namespace ZaldaLia.Start
         }
 
         /// <summary>
-        /// The rows of the settings screen, each named as SettingMenu and UiExplainer know it: its
-        /// children are the lower and raise buttons, the value (a slider or a text) and the label.
+        /// The rows of the settings screen, each a label named as SettingMenu and UiExplainer know
+        /// it (the pause menu has no language row); a value row holds 0 lower, 1 raise and 2 the
+        /// value: a text, or a slider over the setting's range (brightness and the gamepad's
+        /// sensitivity go to 2).
         /// </summary>
         static Transform SettingRows(Transform parent, Vector2 top)
         {
-            (string name, bool slider, bool translated)[] rows =
+            (string name, float slider)[] rows =
             {
-                ("Resolution", false, true), ("FullScreen", false, true), ("Vsync", false, true), ("Brightness", true, true),
-                ("BGM", true, false), ("SE", true, false), ("MovieVolume", true, true),
-                ("Sensitivity(Mouse)", true, true), ("Sensitivity(Gamepad)", true, true),
-                ("AmbientOcclusion", false, true), ("Bloom", false, true), ("VolumeFog", false, true),
-                ("WhiteDot", false, true), ("GuideDisplay", false, true), ("Reset", false, true),
+                ("Resolution", 0f), ("FullScreen", 0f), ("Vsync", 0f), ("Brightness", 2f), ("BGM", 1f), ("SE", 1f),
+                ("MovieVolume", 1f), ("Sensitivity(Mouse)", 1f), ("Sensitivity(Gamepad)", 2f), ("AmbientOcclusion", 0f),
+                ("Bloom", 0f), ("VolumeFog", 0f), ("WhiteDot", 0f), ("GuideDisplay", 0f), ("Reset", -1f),
             };
             Transform targets = Obj("SelectTargets", parent).transform;
             for (int i = 0; i < rows.Length; i++)
             {
+                var (name, slider) = rows[i];
                 Vector2 at = top + new Vector2(0f, -50f * i);
-                Transform row = Image(rows[i].name, targets, at).transform;
-                Text("<", row, at + new Vector2(250f, 0f), "<");
-                Text(">", row, at + new Vector2(450f, 0f), ">");
-                if (rows[i].slider)
+                // BGM and SE have no line of their own in the UI text; their labels stay as written.
+                Transform row = Text(name, targets, at, name, name != "BGM" && name != "SE").transform;
+                if (slider < 0f) continue;
+                Text("Lower", row, at + new Vector2(300f, 0f), "<");
+                Text("Raise", row, at + new Vector2(600f, 0f), ">");
+                if (slider == 0f)
                 {
-                    GameObject value = Obj("Value", row);
-                    value.transform.position = at + new Vector2(350f, 0f);
-                    value.AddComponent<Slider>();
+                    Text("Value", row, at + new Vector2(450f, 0f));
                 }
                 else
                 {
-                    Text("Value", row, at + new Vector2(350f, 0f)).raycastTarget = false;
+                    GameObject value = Obj("Value", row);
+                    value.transform.position = at + new Vector2(450f, 0f);
+                    value.AddComponent<Slider>().maxValue = slider;
                 }
-                // The label sits on the row, so a click there picks the row itself.
-                Text(rows[i].name, row, at, rows[i].name, rows[i].translated).raycastTarget = false;
             }
             return targets;
         }
