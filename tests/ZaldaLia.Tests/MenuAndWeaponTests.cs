@@ -1,0 +1,74 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+using ZaldaLia.Start;
+
+namespace ZaldaLia.Tests
+{
+    public class MenuAndWeaponTests : GameTest
+    {
+        readonly ITestOutputHelper m_Out;
+        public MenuAndWeaponTests(ITestOutputHelper output) { m_Out = output; }
+
+        static string[] Screen() => ScreenText.Visible().Select(t => t.text).ToArray();
+
+        static void Run(params string[] lines)
+        {
+            foreach (string line in lines) Program.Run(line);
+        }
+
+        /// <summary>Gamepad buttons (UI map), each followed by the time a submenu takes to open.</summary>
+        static void Pad(params string[] buttons)
+        {
+            foreach (string button in buttons) Run("UI/" + button + " gamepad", "wait 20");
+        }
+
+        /// <summary>From the first launch into the first trial part on Normal, in play.</summary>
+        static GameData StartTrial()
+        {
+            Scenes.Start();
+            Run("UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad", "wait 300", "UI/DECISION_GAMEPAD gamepad",
+                "UI/DECISION_GAMEPAD gamepad", "UI/DECISION_GAMEPAD gamepad", "UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad",
+                "wait 60", "UI/DECISION_GAMEPAD gamepad", "wait 150");
+            return GManager.instance.m_GameData;
+        }
+
+        void Dump(string step) { m_Out.WriteLine("== " + step); m_Out.WriteLine(ScreenText.Show()); }
+
+        static ItemName[] Carried(GameData data, int count) => data.m_ItemsInPossession.Take(count).Select(i => i.m_ItemName).ToArray();
+
+        [Fact]
+        public void StatusMenuUsesAPotionCombinesAmmoEquipsRegistersAShortcutAndRearranges()
+        {
+            GameData data = StartTrial();
+            data.m_CurHp = 40f;
+            data.m_ItemsInPossession[1].m_Number = 20;
+            data.m_ItemsInPossession[5].Register(ItemName.ハンドガンの弾, 10);
+            Run("Game/OpenStatusMenu");
+
+            // The potion (slot 4): its text shows; use, yes: 30 % of the HP back, the slot empty.
+            Pad("DOWN", "RIGHT", "DECISION_GAMEPAD");
+            Assert.Contains(Screen(), t => t.StartsWith("Green Potion") && t.Contains("restores 30% of HP"));
+            Pad("DECISION_GAMEPAD", "DECISION_GAMEPAD");
+            Run("wait 60");
+            Assert.Contains("HP:70/100", Screen());
+
+            // The ammo (slot 1): combine with the 10 rounds in slot 5, yes.
+            Pad("UP", "DECISION_GAMEPAD", "DOWN", "DECISION_GAMEPAD", "DOWN", "RIGHT", "RIGHT", "DECISION_GAMEPAD", "DECISION_GAMEPAD");
+            Assert.Equal(new[] { "6/6", "30", "3", "HP:70/100" }, Screen().SkipWhile(t => t != "6/6").Take(4));
+
+            // The umbrella (slot 2): equip; register it on shortcut key 1; swap it into slot 0.
+            Pad("RIGHT", "DECISION_GAMEPAD", "DECISION_GAMEPAD");
+            Pad("DECISION_GAMEPAD", "DOWN", "DOWN", "DOWN", "DECISION_GAMEPAD", "SHORTCUT1", "CANCEL");
+            Pad("DECISION_GAMEPAD", "DOWN", "DOWN", "DECISION_GAMEPAD", "LEFT", "LEFT", "DECISION_GAMEPAD");
+
+            Assert.Equal(new[] { ItemName.傘, ItemName.ハンドガンの弾, ItemName.ハンドガン, ItemName.手榴弾, ItemName.未登録, ItemName.未登録 }, Carried(data, 6));
+            Assert.Same(data.m_ItemsInPossession[0], data.m_CurWeapon);
+            Assert.Same(data.m_ItemsInPossession[0], data.m_ShortcutKey[0]);
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}
