@@ -99,7 +99,7 @@ namespace ZaldaLia
 
         private void Event(int index)
         {
-            // Empty slots (無し) give an error sound. Check decides whether the two slots can be
+            // Empty slots (無し) and the source slot itself give an error sound. Check decides whether the two slots can be
             // combined; index assumes a slot within m_ItemsInPossession.
             if (GManager.instance.m_GameData.m_ItemsInPossession[index].m_ItemName != ItemName.未登録)
             {
@@ -107,7 +107,7 @@ namespace ZaldaLia
 
                 // m_Index is set before Check so that it still refers to the partner slot when the
                 // confirmation runs.
-                if (ItemCombine.Check(StatusMenu_Main.instance.m_Index, m_Index))
+                if (m_Index != StatusMenu_Main.instance.m_Index && ItemCombine.Check(StatusMenu_Main.instance.m_Index, m_Index))
                 {
                     StatusMenuController.instance.StartCoroutine(StatusMenu_CombineConfirm.instance.Open());
                     SoundManager.instance.PlaySE(SE.決定);

@@ -70,5 +70,22 @@ namespace ZaldaLia.Tests
             Assert.Same(data.m_ItemsInPossession[0], data.m_ShortcutKey[0]);
             Assert.Empty(Engine.Errors);
         }
+
+        [Fact]
+        public void CombiningAStackWithItselfIsRefusedAndARecipeMakesItsResult()
+        {
+            GameData data = StartTrial();
+            data.m_ItemsInPossession[5].Register(ItemName.レッドポーション, 1);
+            Run("Game/OpenStatusMenu");
+
+            // The ammo (slot 1), combine, the same slot: refused, still 50 rounds in one stack.
+            Pad("RIGHT", "DECISION_GAMEPAD", "DOWN", "DECISION_GAMEPAD", "RIGHT", "DECISION_GAMEPAD", "DECISION_GAMEPAD");
+            Assert.Equal(50, data.m_ItemsInPossession.Where(i => i.m_ItemName == ItemName.ハンドガンの弾).Sum(i => i.m_Number));
+
+            // Green (slot 4) with red (slot 5): one yellow potion.
+            Pad("CANCEL", "DOWN", "DECISION_GAMEPAD", "DOWN", "DOWN", "DECISION_GAMEPAD", "DOWN", "RIGHT", "RIGHT", "DECISION_GAMEPAD", "DECISION_GAMEPAD");
+            Assert.Equal(new[] { ItemName.イエローポーション, ItemName.未登録 }, data.m_ItemsInPossession.Skip(4).Take(2).Select(i => i.m_ItemName));
+            Assert.Empty(Engine.Errors);
+        }
     }
 }
