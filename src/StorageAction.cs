@@ -89,9 +89,6 @@ namespace ZaldaLia
 			}
 		}
 
-		/// <summary>
-		/// The loop has no break, so every empty storage slot gets a copy of the gun.
-		/// </summary>
 		private static void StoreInEmptySlot( GunItemVariableData gunItemData, int number )
 		{
 			for( int i = 0; i < GManager.instance.m_GameData.m_ItemsInStorage.Length; i++ )
@@ -101,6 +98,7 @@ namespace ZaldaLia
 					GManager.instance.m_GameData.m_ItemsInStorage[ i ] = new GunItemVariableData( gunItemData , number );
 
 					if( gunItemData.Consume( number ) ) gunItemData.Init();
+					break;
 				}
 			}
 		}
@@ -114,6 +112,7 @@ namespace ZaldaLia
 					GManager.instance.m_GameData.m_ItemsInStorage[ i ] = new ConsumableItemVariableData( consumableItemData, number );
 
 					if( consumableItemData.Consume( number ) ) consumableItemData.Init();
+					break;
 				}
 			}
 		}

@@ -87,5 +87,50 @@ namespace ZaldaLia.Tests
             Assert.Equal(new[] { ItemName.イエローポーション, ItemName.未登録 }, data.m_ItemsInPossession.Skip(4).Take(2).Select(i => i.m_ItemName));
             Assert.Empty(Engine.Errors);
         }
+
+        /// <summary>An object of the area two metres before the player's eyes, tagged as the interact ray finds it.</summary>
+        static T Before<T>(string name, string tag, params (string field, object value)[] fields) where T : Component
+        {
+            T component = null;
+            Engine.Build(() =>
+            {
+                Collider body = Add<Collider>(name, ("m_Size", Vector3.one));
+                body.tag = tag;
+                body.transform.position = PlayerManager.instance.transform.position + new Vector3(0f, 0.8f, 2f);
+                component = body.gameObject.AddComponent<T>();
+                foreach (var (field, value) in fields) SerializedFields.Set(component, field, value);
+            });
+            return component;
+        }
+
+        /// <summary>An item box of the area before the player, opened with the interact key.</summary>
+        static void OpenItemBox()
+        {
+            var box = Before<GameEventController>("ItemBox", "GameEvent");
+            box.m_GameEventList.Add(new GameEventController.ItemBoxEvent { m_Lid = box.GetComponent<Collider>() });
+            Run("Game/Interact", "wait 60");
+        }
+
+        static string Items(ItemVariableData[] slots) => string.Join(",", slots.Where(i => i.m_Number != 0).Select(i => i.m_ItemName + ":" + i.m_Number));
+
+        [Fact]
+        public void ItemBoxStoresPartOfAStackAndTheGunAndTakesTheGunOut()
+        {
+            GameData data = StartTrial();
+            OpenItemBox();
+
+            // The carried side: 20 of the 50 rounds (1 up 10, up 10, down 1), then the handgun.
+            Pad("SLIDERRIGHT_GAMEPAD", "RIGHT", "DECISION_GAMEPAD", "UP", "UP", "LEFT", "DECISION_GAMEPAD");
+            Pad("LEFT", "DECISION_GAMEPAD", "DECISION_GAMEPAD");
+            Assert.Equal("ハンドガンの弾:20,ハンドガン:1", Items(data.m_ItemsInStorage));
+            Assert.Equal(new[] { "Storage", "Possession", "20", "1", "30", "1", "3", "1" }, Screen().Skip(2));
+
+            // The storage side: the handgun back, its magazine still loaded.
+            Pad("SLIDERLEFT_GAMEPAD", "RIGHT", "DECISION_GAMEPAD", "DECISION_GAMEPAD");
+            Assert.Equal("ハンドガンの弾:20", Items(data.m_ItemsInStorage));
+            Assert.Equal("ハンドガン:1,ハンドガンの弾:30,傘:1,手榴弾:3,グリーンポーション:1", Items(data.m_ItemsInPossession));
+            Assert.Equal(6, data.m_ItemsInPossession[0].GetCurrentCapacity());
+            Assert.Empty(Engine.Errors);
+        }
     }
 }
