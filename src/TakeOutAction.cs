@@ -42,8 +42,7 @@ namespace ZaldaLia
 			{
 				if( GManager.instance.m_GameData.m_ItemsInPossession[ i ].m_ItemName == itemData.m_ItemName )
 				{
-					// The fit check uses number, not the remaining surplus.
-					int currentlyNum = GManager.instance.m_GameData.m_ItemsInPossession[ i ].m_Number + number;
+					int currentlyNum = GManager.instance.m_GameData.m_ItemsInPossession[ i ].m_Number + surplus;
 
 					if( max >= currentlyNum )
 					{

@@ -132,5 +132,20 @@ namespace ZaldaLia.Tests
             Assert.Equal(6, data.m_ItemsInPossession[0].GetCurrentCapacity());
             Assert.Empty(Engine.Errors);
         }
+
+        [Fact]
+        public void TakingOutOverTwoPartlyFullStacksMovesExactlyTheStoredCount()
+        {
+            GameData data = StartTrial();
+            data.m_ItemsInPossession[1].m_Number = 45;
+            data.m_ItemsInPossession[5].Register(ItemName.ハンドガンの弾, 44);
+            data.m_ItemsInStorage[0].Register(ItemName.ハンドガンの弾, 10);
+            OpenItemBox();
+
+            // The 10 stored rounds: 5 fill the first stack, 5 go to the second.
+            Pad("SLIDERLEFT_GAMEPAD", "DECISION_GAMEPAD", "UP", "DECISION_GAMEPAD");
+            Assert.Equal(new[] { 50, 49 }, new[] { data.m_ItemsInPossession[1].m_Number, data.m_ItemsInPossession[5].m_Number });
+            Assert.Equal("", Items(data.m_ItemsInStorage));
+        }
     }
 }
