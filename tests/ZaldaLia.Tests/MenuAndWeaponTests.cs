@@ -1,18 +1,16 @@
-using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 using ZaldaLia.Start;
 
 namespace ZaldaLia.Tests
 {
+    /// <summary>
+    /// Jobs 16, 17 and 21 from the start's game scene: the status menu, an item box and the
+    /// weapons, with the area's content (an item box, an enemy) added as a scene holds it.
+    /// </summary>
     public class MenuAndWeaponTests : GameTest
     {
-        readonly ITestOutputHelper m_Out;
-        public MenuAndWeaponTests(ITestOutputHelper output) { m_Out = output; }
-
         static string[] Screen() => ScreenText.Visible().Select(t => t.text).ToArray();
 
         static void Run(params string[] lines)
@@ -35,8 +33,6 @@ namespace ZaldaLia.Tests
                 "wait 60", "UI/DECISION_GAMEPAD gamepad", "wait 150");
             return GManager.instance.m_GameData;
         }
-
-        void Dump(string step) { m_Out.WriteLine("== " + step); m_Out.WriteLine(ScreenText.Show()); }
 
         static ItemName[] Carried(GameData data, int count) => data.m_ItemsInPossession.Take(count).Select(i => i.m_ItemName).ToArray();
 
@@ -146,6 +142,71 @@ namespace ZaldaLia.Tests
             Pad("SLIDERLEFT_GAMEPAD", "DECISION_GAMEPAD", "UP", "DECISION_GAMEPAD");
             Assert.Equal(new[] { 50, 49 }, new[] { data.m_ItemsInPossession[1].m_Number, data.m_ItemsInPossession[5].m_Number });
             Assert.Equal("", Items(data.m_ItemsInStorage));
+        }
+
+        /// <summary>
+        /// The prisoner (HangedMan) of the area, waiting at the given distance before the player,
+        /// its torso tagged as shots find it.
+        /// </summary>
+        static HangedMan Prisoner(float distance)
+        {
+            HangedMan prisoner = null;
+            Engine.Build(() =>
+            {
+                var body = new GameObject("HangedMan") { tag = "Enemy" };
+                body.transform.position = PlayerManager.instance.transform.position + new Vector3(0f, 0f, distance);
+                var torso = new GameObject("Torso") { tag = "Enemy_Body" };
+                torso.transform.SetParent(body.transform, false);
+                SerializedFields.Set(torso.AddComponent<Collider>(), "m_Size", new Vector3(1f, 3f, 1f));
+                var weapon = new GameObject("Weapon").AddComponent<EnemyWeaponObject_Collider>();
+                weapon.transform.SetParent(body.transform, false);
+                weapon.m_WeaponName = EnemyWeaponName.鉈;
+                weapon.m_Collider = weapon.gameObject.AddComponent<Collider>();
+                weapon.m_Collider.isTrigger = true;
+                var ear = body.AddComponent<EnemyEarSearchDerive_3>();
+                var receiver = body.AddComponent<EnemyDamageReceiverDerive_HangedMan>();
+                prisoner = body.AddComponent<HangedMan>();
+                prisoner.m_EnemyName = EnemyName.死刑囚;
+                prisoner.m_Agent = body.AddComponent<UnityEngine.AI.NavMeshAgent>();
+                prisoner.m_Anim = body.AddComponent<Animator>();
+                prisoner.m_DamageReceiver = receiver;
+                receiver.m_Controller = prisoner;
+                SerializedFields.Set(prisoner, "m_CurState", 1); // 待機
+                SerializedFields.Set(prisoner, "m_Weapon", weapon);
+                SerializedFields.Set(prisoner, "m_EarSearch", ear);
+                // The area lists its enemies' receivers, and the player's weapons tell their ears of every shot.
+                EnemyDamageReceiverContainer.instance.m_EnemyDamageReceiverArray = new EnemyDamageReceiverAbstract[] { receiver };
+                PlayerWeaponManager.instance.m_EnemyEarArray = new EnemyEarSearchBase[] { ear };
+            });
+            Engine.Step(10);
+            return prisoner;
+        }
+
+        [Fact]
+        public void HandgunOnShortcutOneHitsAnEnemyRunsDryReloadsAndShortcutTwoTakesTheUmbrella()
+        {
+            GameData data = StartTrial();
+            data.m_ShortcutKey[0] = data.m_ItemsInPossession[0];
+            data.m_ShortcutKey[1] = data.m_ItemsInPossession[2];
+            HangedMan prisoner = Prisoner(8f);
+            int hp = prisoner.m_CurHP;
+
+            // Key 1 holds the handgun; a shot hits the prisoner.
+            Run("hold UI/MOUSEPOS 960 540 mouse", "Game/Shortcut1 keyboard", "Game/Attack mouse", "wait 30");
+            Assert.Contains("5 / 6", Screen());
+            Assert.True(prisoner.m_CurHP < hp, $"HP {prisoner.m_CurHP} of {hp}");
+
+            // Five more empty the magazine; the seventh pull fires nothing; reload takes one round from the 50.
+            for (int i = 0; i < 6; i++) Run("Game/Attack mouse", "wait 30");
+            Assert.Contains("0 / 6", Screen());
+            Run("Game/Reload keyboard", "wait 120");
+            Assert.Contains("6 / 6", Screen());
+            Assert.Equal(44, data.m_ItemsInPossession[1].m_Number);
+
+            // Key 2 puts the handgun away and takes the umbrella.
+            Run("Game/Shortcut2 keyboard", "wait 30");
+            Assert.Same(data.m_ItemsInPossession[2], data.m_CurWeapon);
+            Assert.DoesNotContain("6 / 6", Screen());
         }
     }
 }
