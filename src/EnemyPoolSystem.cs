@@ -97,8 +97,9 @@ namespace ZaldaLia
                     if (m_Enemy[i] is T)
                     {
                         // New clones are registered with the damage receiver container so that
-                        // raycast hits can find them. They are not added to m_CloneEnemyList here.
+                        // raycast hits can find them, and kept for reuse.
                         enemy = Instantiate(m_Enemy[i] as T);
+                        m_CloneEnemyList.Add(enemy);
                         EnemyDamageReceiverContainer.instance.AddToCloneList(enemy.GetComponent<EnemyDamageReceiverAbstract>(), false);
                         return enemy;
                     }
@@ -112,7 +113,7 @@ namespace ZaldaLia
                 // 登録された敵の中に非アクティブ状態の敵を返却する
                 for (int i = 0; i < m_Enemy.Length; i++)
                 {
-                    if (!m_Enemy[i].gameObject.activeSelf && Check(m_Enemy[i]))
+                    if (!m_Enemy[i].gameObject.activeSelf && Check(m_Enemy[i]) && m_Enemy[i] is T)
                     {
                         return m_Enemy[i];
                     }
@@ -121,7 +122,7 @@ namespace ZaldaLia
                 // 複製した敵の中に非アクティブ状態の敵を返却する
                 for (int i = 0; i < m_CloneEnemyList.Count; i++)
                 {
-                    if (!m_CloneEnemyList[i].gameObject.activeSelf && Check(m_CloneEnemyList[i]))
+                    if (!m_CloneEnemyList[i].gameObject.activeSelf && Check(m_CloneEnemyList[i]) && m_CloneEnemyList[i] is T)
                     {
                         return m_CloneEnemyList[i];
                     }
@@ -133,11 +134,10 @@ namespace ZaldaLia
                 // T型のものを複製して返却する
                 for (int i = 0; i < m_Enemy.Length; i++)
                 {
-                    if (Check(m_Enemy[i]))
+                    if (Check(m_Enemy[i]) && m_Enemy[i] is T)
                     {
-                        // When check is true, the as T cast gives null if the matched enemy is not
-                        // a T.
                         enemy = Instantiate(m_Enemy[i] as T);
+                        m_CloneEnemyList.Add(enemy);
                         EnemyDamageReceiverContainer.instance.AddToCloneList(enemy.GetComponent<EnemyDamageReceiverAbstract>(), false);
                         return enemy;
                     }

@@ -27,7 +27,8 @@ namespace ZaldaLia.Tests
                 BuildPlayer();
                 Add<EnemyAnimationHashContainer>("EnemyAnimationHashContainer");
                 Add<EnemySkinChanger>("EnemySkinChanger", ("m_SkinDatas", Enum.GetValues(typeof(EnemyName)).Cast<EnemyName>()
-                    .Select(_ => new EnemySkinChanger.SkinData { m_Mesh = SerializedFields.Set(new Mesh(), "m_BlendShapeCount", 6), m_Materials = new[] { new Material((Shader)null) } }).ToArray()));
+                    .Select(_ => new EnemySkinChanger.SkinData { m_Mesh = SerializedFields.Set(new Mesh(), "m_BlendShapeCount", 6), m_Materials = new[] { new Material((Shader)null) } }).ToArray()),
+                    ("m_SporeMatArray", new[] { new Material((Shader)null), new Material((Shader)null) }));
                 Add<EnemyDamageReceiverContainer>("EnemyDamageReceiverContainer", ("m_EnemyDamageReceiverArray", new EnemyDamageReceiverAbstract[0]));
                 Add<MoneyGetDisplayAtEnemyDefeat>("MoneyDisplay", ("m_Text", Ui<TextMeshProUGUI>("MoneyText")));
                 var particles = Add<ParticleSystemContainer>("ParticleSystemContainer");

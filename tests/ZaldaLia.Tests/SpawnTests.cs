@@ -97,5 +97,58 @@ namespace ZaldaLia.Tests
                         EnemyControllerDerive_Normal newcomer = Assert.Single(Standing());
             Assert.Same(next, newcomer.m_Activator);
         }
+    
+        [Fact]
+        public void BodiesThePoolHadToCopyAreUsedAgainOnceTheirEnemiesHaveFaded()
+        {
+            EnemyControllerDerive_Normal[] bodies = Bodies(1);
+            EnemyActivatorBase[] Wave(int id) => new EnemyActivatorBase[]
+            {
+                Activator<EnemyActivator_Citizen>("A" + id, id, EnemyName.男性市民A, new Vector3(-2f, 0f, 10f)),
+                Activator<EnemyActivator_Citizen>("B" + id, id + 1, EnemyName.男性市民B, new Vector3(2f, 0f, 10f)),
+            };
+            BattleEvent first = null, second = null;
+            BuildSpawnArea(bodies, new EnemyActivatorBase[0], extra: () =>
+            {
+                first = Add<BattleEvent>("Wave1", ("m_Activators", Wave(0)), ("m_WaveEndDefeatNum", 2), ("m_Events", new FlagEventBase[0]));
+                second = Add<BattleEvent>("Wave2", ("m_Activators", Wave(2)), ("m_WaveEndDefeatNum", 2), ("m_Events", new FlagEventBase[0]));
+                first.enabled = second.enabled = false;
+            });
+
+            first.Execute();
+            Engine.Step(2);
+            EnemyController_Citizen[] wave1 = Object.FindObjectsOfType<EnemyController_Citizen>(false);
+            Assert.Equal(2, wave1.Length);
+            foreach (var enemy in wave1) Kill(enemy);
+            // The bodies lie for ten seconds and fade for five.
+            Engine.Step(50 * 17);
+            Assert.Empty(Object.FindObjectsOfType<EnemyController_Citizen>(false));
+
+            second.Execute();
+            Engine.Step(2);
+            Assert.Equal(2, Object.FindObjectsOfType<EnemyController_Citizen>(false).Length);
+            Assert.Equal(2, Object.FindObjectsOfType<EnemyController_Citizen>(true).Length);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void AParasiteActivatorGetsAParasiteFromAPoolThatAlsoHoldsCitizens()
+        {
+            var citizen = Citizen("Citizen");
+            var parasite = Body<EnemyController_Parasite, EnemyDamageReceiverDerive_Normal>("Parasite");
+            parasite.m_WeaponArray = new EnemyWeaponObjectBase[] { Weapon(parasite.gameObject, EnemyWeaponName.寄生花触手) };
+            SerializedFields.Set(parasite, "m_Eye", parasite.transform.Find("Eye"));
+            var spores = Ui<ParticleSystem>("Spores", parasite.transform);
+            spores.gameObject.AddComponent<ParticleSystemRenderer>();
+            SerializedFields.Set(parasite, "m_Particle", spores);
+            var activator = Activator<EnemyActivator_Parasite>("Parasite", 0, EnemyName.寄生花_毒タイプ, new Vector3(0f, 0f, 12f));
+            BuildSpawnArea(new EnemyControllerDerive_Normal[] { citizen, parasite }, new EnemyActivatorBase[] { activator });
+            Engine.Step(3);
+
+            Assert.Empty(Engine.Errors);
+            Assert.True(parasite.gameObject.activeSelf);
+            Assert.False(citizen.gameObject.activeSelf);
+            Assert.Same(activator, parasite.m_Activator);
+        }
     }
 }
