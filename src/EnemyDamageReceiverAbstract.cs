@@ -217,7 +217,7 @@ namespace ZaldaLia
         public static bool Critical(int cri)
         {
             // クリティカル判定
-            if (UnityEngine.Random.Range(0, 100) <= cri)
+            if (UnityEngine.Random.Range(0, 100) < cri)
             {
                 SoundManager.instance.PlaySE(SE.クリティカルヒット);
                 return true;

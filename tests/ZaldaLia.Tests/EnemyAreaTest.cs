@@ -25,6 +25,8 @@ namespace ZaldaLia.Tests
             {
                 Managers();
                 BuildPlayer();
+                Add<AchievementDisplayController>("AchievementDisplay", ("m_Image", Ui<Image>("PopupBack")), ("m_Text", Ui<TextMeshProUGUI>("PopupName")),
+                    ("m_TextAssets", Enum.GetValues(typeof(Language)).Cast<Language>().Select(_ => Text("Achievement.txt")).ToArray()));
                 Add<EnemyAnimationHashContainer>("EnemyAnimationHashContainer");
                 Add<EnemySkinChanger>("EnemySkinChanger", ("m_SkinDatas", Enum.GetValues(typeof(EnemyName)).Cast<EnemyName>()
                     .Select(_ => new EnemySkinChanger.SkinData { m_Mesh = SerializedFields.Set(new Mesh(), "m_BlendShapeCount", 6), m_Materials = new[] { new Material((Shader)null) } }).ToArray()),
