@@ -16,7 +16,7 @@ namespace ZaldaLia
         void Start()
         {
             // 難易度適用
-            DifficultyApplicant.Apply(m_Damage);
+            m_Damage = DifficultyApplicant.Apply(m_Damage);
         }
 
         // コライダーに何か入ったら呼び出される関数
