@@ -1,0 +1,164 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using ZaldaLia.Start;
+
+namespace ZaldaLia.Tests
+{
+    /// <summary>Jobs 3 to 10 through the start: first launch, the title's pages, their links and exit.</summary>
+    public class TitleTests : GameTest
+    {
+        static string[] Screen() => ScreenText.Visible().Select(t => t.text).ToArray();
+
+        static void Run(params string[] lines)
+        {
+            foreach (string line in lines) Program.Run(line);
+        }
+
+        /// <summary>First launch with the gamepad: the first language, the movie skipped, the loading passed.</summary>
+        static void ToTitle(System.Action beforeTitle = null)
+        {
+            Scenes.Start();
+            beforeTitle?.Invoke();
+            Run("UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad", "wait 20", "UI/DECISION_GAMEPAD gamepad", "wait 20", "UI/DECISION_GAMEPAD gamepad");
+            Assert.Equal("Title", Engine.ActiveSceneName);
+        }
+
+        /// <summary>Moves the main menu's cursor down to an entry (0 new game ... 9 quit) and opens it.</summary>
+        static void Open(int entry)
+        {
+            for (int i = 0; i < entry; i++) Program.Run("UI/DOWN gamepad");
+            Program.Run("UI/DECISION_GAMEPAD gamepad");
+        }
+
+        [Fact]
+        public void FirstLaunchSavesTheChosenLanguageAndADecisionSkipsTheMovie()
+        {
+            Scenes.Start();
+            Run("UI/DOWN gamepad", "UI/RIGHT gamepad", "UI/DECISION_GAMEPAD gamepad", "wait 20");
+            Assert.Contains("[A] Skip", Screen());
+            Assert.True(Object.FindObjectOfType<UnityEngine.Video.VideoPlayer>().isPlaying);
+
+            Run("UI/DECISION_GAMEPAD gamepad");
+            Assert.Contains("[A] Continue", Screen());
+            Assert.DoesNotContain("[A] Skip", Screen());
+            Run("UI/DECISION_GAMEPAD gamepad");
+            Assert.Equal("Title", Engine.ActiveSceneName);
+
+            GManager.instance.m_SettingData = new SettingData();
+            Assert.True(DataManager.Load(DataManager.Data.設定データ));
+            Assert.Equal((true, Language.英語), (GManager.instance.m_SettingData.m_Initialized, GManager.instance.m_SettingData.m_Language));
+        }
+
+        [Fact]
+        public void TitleTextsGuideAndExplanationFollowTheNamesTheSelectionAndTheDevice()
+        {
+            ToTitle();
+            Assert.Contains("Load Game", Screen());
+            Assert.Contains("[D-Pad] Select  [A] Decide", Screen());
+            Assert.Contains("Start a new game.", Screen());
+
+            Run("UI/DOWN gamepad");
+            Assert.Contains("Continue from saved data.", Screen());
+            Assert.DoesNotContain("Start a new game.", Screen());
+
+            // The mouse takes over: the guide turns to mouse and keys; the explanation follows the pointer.
+            Run("point Records", "point Settings");
+            Assert.Contains("Change the game settings.", Screen());
+            Assert.Contains("[Mouse] Select  [Left Click] Decide", Screen());
+        }
+
+        [Theory]
+        [InlineData(0, SceneName.法律事務所1_体験版, Difficulty.イージー, true)]
+        [InlineData(1, SceneName.裁判所地下1階, Difficulty.ノーマル, true)]
+        [InlineData(2, SceneName.駅_通常世界, Difficulty.ハード, false)]
+        public void NewGameLoadsTheChosenTrialAreaWithTheChosenDifficulty(int part, SceneName scene, Difficulty difficulty, bool trialItems)
+        {
+            ToTitle();
+            Open(0);
+            for (int i = 0; i < part; i++) Run("UI/DOWN gamepad");
+            Run("UI/DECISION_GAMEPAD gamepad");
+            Open((int)difficulty);
+            Run("wait 100", "UI/DECISION_GAMEPAD gamepad", "wait 100");
+
+            Assert.Equal(new SceneManager().GetSceneNameStr(scene), Engine.ActiveSceneName);
+            GameData data = GManager.instance.m_GameData;
+            Assert.Equal((scene, difficulty), (data.m_CurScene, data.m_Difficulty));
+            // The play area sets the mode ゲーム on arrival; until it is built, the title has only left its own.
+            Assert.NotEqual(ModeManager.Mode.タイトル画面, ModeManager.m_CurMode);
+            ItemName[] items = data.m_ItemsInPossession.Where(i => i != null && i.m_ItemName != ItemName.未登録).Select(i => i.m_ItemName).ToArray();
+            if (trialItems)
+                Assert.Equal(new[] { ItemName.ハンドガン, ItemName.ハンドガンの弾, ItemName.傘, ItemName.手榴弾, ItemName.グリーンポーション }, items);
+            else
+                Assert.Empty(items);
+        }
+    
+        [Fact]
+        public void LoadListsTheSavedSlotRefusesAnEmptyOneAndLoadsTheSavedArea()
+        {
+            ToTitle(() =>
+            {
+                GManager.instance.NewGame();
+                GManager.instance.m_GameData.m_CurScene = SceneName.裁判所地下1階;
+                GManager.instance.m_GameData.m_Money = 1234;
+                GManager.instance.m_GameData.m_Text = "Court B1 / 00:12:34";
+                DataManager.Save(DataManager.Data.ゲームデータ, 1);
+                GManager.instance.NewGame();
+            });
+            Open(1);
+            Assert.Contains("Court B1 / 00:12:34", Screen());
+
+            Run("UI/DECISION_GAMEPAD gamepad", "wait 50");
+            Assert.Contains("Court B1 / 00:12:34", Screen());
+            Assert.Equal(0, GManager.instance.m_GameData.m_Money);
+
+            Run("UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad", "wait 100", "UI/DECISION_GAMEPAD gamepad", "wait 50");
+            Assert.Equal(new SceneManager().GetSceneNameStr(SceneName.裁判所地下1階), Engine.ActiveSceneName);
+            Assert.Equal(1234, GManager.instance.m_GameData.m_Money);
+        }
+
+        [Fact]
+        public void RecordsShowTotalsAndWhichAchievementsAreUnlocked()
+        {
+            ToTitle(() =>
+            {
+                CommonData common = GManager.instance.m_CommonData;
+                (common.m_TotalPlayTime_Hour, common.m_TotalPlayTime_Min, common.m_TotalPlayTime_Sec) = (2, 5, 9.7f);
+                (common.m_EnemyDefeatCount, common.m_ClearCount) = (42, 3);
+            });
+            BitCalculator.FlagChange(Achievement.ハードモードクリア);
+            Open(2);
+
+            string[] screen = Screen();
+            Assert.Contains("02:05:09", screen);
+            Assert.Contains(screen, t => t.EndsWith("/42"));
+            Assert.Contains(screen, t => t.EndsWith("/3"));
+            Color Icon(string name) => GameObject.Find(name).GetComponent<UnityEngine.UI.Image>().color;
+            Assert.Equal(Color.white, Icon("ClearHardMode"));
+            Assert.Equal(Color.black, Icon("ClearEasyMode"));
+        }
+
+        [Theory]
+        [InlineData(false, "Hard")]
+        [InlineData(true, "00:30:00")]
+        public void ClearTimesShowPerDifficultyAndTheFourthOnlyAfterAHardClear(bool hardCleared, string leftOfEasy)
+        {
+            ToTitle(() =>
+            {
+                CommonData common = GManager.instance.m_CommonData;
+                common.m_ClearTimeGroupArray[1].Update(0, new ClearTime(0, 50, 0, false));
+                common.m_ClearTimeGroupArray[3].Update(0, new ClearTime(0, 30, 0, false));
+                // Known when the title is built, a hard clear unlocks the fourth difficulty.
+                if (hardCleared) BitCalculator.FlagChange(Achievement.ハードモードクリア);
+            });
+            Open(3);
+            Assert.Contains("Easy", Screen());
+            Assert.Contains("--:--:--", Screen());
+            Run("UI/RIGHT gamepad");
+            Assert.Contains("00:50:00", Screen());
+            Run("UI/LEFT gamepad", "UI/LEFT gamepad");
+            Assert.Contains(leftOfEasy, Screen());
+        }
+    }
+}
