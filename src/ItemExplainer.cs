@@ -59,6 +59,7 @@ namespace ZaldaLia
 			instance = this;
 
 			DontDestroyOnLoad( gameObject );
+			Init();
 		}
 
 		public void Display( TextMeshProUGUI text, ItemName itemName, bool joinMultipleLines )

@@ -160,5 +160,87 @@ namespace ZaldaLia.Tests
             Run("UI/LEFT gamepad", "UI/LEFT gamepad");
             Assert.Contains(leftOfEasy, Screen());
         }
+
+        [Fact]
+        public void ASettingChangedOnTheTitleIsShownSavedAndAppliedOnBack()
+        {
+            ToTitle();
+            Open(4);
+            Run("UI/DOWN gamepad", "UI/DOWN gamepad", "UI/DOWN gamepad", "UI/RIGHT gamepad");
+            Assert.Contains("OFF", Screen());
+            Assert.Equal(1, QualitySettings.vSyncCount);
+
+            Run("UI/CANCEL gamepad");
+            Assert.Contains("New Game", Screen());
+            Assert.Equal(0, QualitySettings.vSyncCount);
+            GManager.instance.m_SettingData = new SettingData();
+            Assert.True(DataManager.Load(DataManager.Data.設定データ));
+            Assert.False(GManager.instance.m_SettingData.m_Vsync);
+        }
+
+        [Fact]
+        public void ALanguageChosenInTheSettingsIsSavedAndItsTextsReplaceTheShownOnes()
+        {
+            ToTitle();
+            // This scene's English file names the settings entry otherwise.
+            string[] lines = Text("UiText.txt").text.Split("\r\n");
+            lines[3] = "Options";
+            var assets = (TextAsset[])SerializedFields.Get(LanguageManager.instance, "m_TextAssets");
+            assets[(int)Language.英語] = new TextAsset(string.Join("\r\n", lines));
+
+            Open(4);
+            Run("UI/DECISION_GAMEPAD gamepad", "UI/RIGHT gamepad", "UI/DECISION_GAMEPAD gamepad");
+            Run("UI/CANCEL gamepad", "UI/CANCEL gamepad");
+            Assert.Contains("Options", Screen());
+            Assert.DoesNotContain("Settings", Screen());
+
+            GManager.instance.m_SettingData = new SettingData();
+            Assert.True(DataManager.Load(DataManager.Data.設定データ));
+            Assert.Equal(Language.英語, GManager.instance.m_SettingData.m_Language);
+        }
+
+        [Fact]
+        public void HowToPlayGuidelineAndCreditsShowTheirPagesAndGoBack()
+        {
+            ToTitle();
+            Open(5);
+            Assert.Contains("Quick Turn", Screen());
+            Run("UI/DECISION_GAMEPAD gamepad");
+            Assert.DoesNotContain("Quick Turn", Screen());
+            Assert.Contains("Poison", Screen());
+            Run("UI/CANCEL gamepad");
+            Assert.Contains("Streaming Guideline", Screen());
+
+            Open(1);
+            Assert.Contains("You may stream this game and post videos of it.", Screen());
+            Run("UI/CANCEL gamepad");
+            Open(2);
+            Assert.Contains(Screen(), t => t.StartsWith("Credits"));
+            Run("UI/CANCEL gamepad");
+            Assert.Contains("New Game", Screen());
+        }
+
+        [Fact]
+        public void IntroductionOpensItsLinksAndQuitSavesTheCommonDataThenQuitsOnlyOnYes()
+        {
+            ToTitle();
+            Open(7);
+            Run("UI/DECISION_GAMEPAD gamepad", "UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad");
+            Assert.Equal(new[] { "https://studio-site.example/", "https://studio-blog.example/" }, Engine.OpenedUrls);
+            Run("UI/CANCEL gamepad");
+
+            GManager.instance.m_CommonData.m_EnemyDefeatCount = 7;
+            Open(2);
+            Run("UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad");
+            Assert.False(Engine.QuitRequested);
+            Assert.Contains("New Game", Screen());
+            Open(0);
+            Run("UI/DECISION_GAMEPAD gamepad");
+            Assert.True(Engine.QuitRequested);
+
+            GManager.instance.m_CommonData = new CommonData();
+            Assert.True(DataManager.Load(DataManager.Data.コモンデータ));
+            Assert.Equal(7, GManager.instance.m_CommonData.m_EnemyDefeatCount);
+        }
     }
 }
