@@ -29,8 +29,8 @@ namespace ZaldaLia
         private UiGamePadController m_Gamepad = new UiGamePadController(10, 1);
 
         /// <summary>
-        /// Set once a load starts and never cleared, so repeated confirms during the scene load do
-        /// nothing.
+        /// Set once a load starts and cleared when the page opens again, so repeated confirms
+        /// during the scene load do nothing.
         /// </summary>
         private bool m_Loading = false;
 
@@ -102,6 +102,7 @@ namespace ZaldaLia
 
             yield return null;
 
+            m_Loading = false;
             m_Highlight.Move(m_SelectTargets[m_Index].transform.position);
             OperationGuideManager.instance.Display(OperationGuide.タイトル画面_データ選択);
             TargetChangeObserver.Initialize(m_Index);

@@ -242,5 +242,27 @@ namespace ZaldaLia.Tests
             Assert.True(DataManager.Load(DataManager.Data.コモンデータ));
             Assert.Equal(7, GManager.instance.m_CommonData.m_EnemyDefeatCount);
         }
+
+        [Fact]
+        public void AfterBackingOutOfAClearedSavesNewGameAnotherSlotStillLoads()
+        {
+            ToTitle(() =>
+            {
+                GManager.instance.NewGame();
+                GManager.instance.m_GameData.m_LoadNewGame = true;
+                DataManager.Save(DataManager.Data.ゲームデータ, 0);
+                GManager.instance.NewGame();
+                GManager.instance.m_GameData.m_CurScene = SceneName.裁判所地下1階;
+                DataManager.Save(DataManager.Data.ゲームデータ, 1);
+                GManager.instance.NewGame();
+            });
+            Open(1);
+            Run("UI/DECISION_GAMEPAD gamepad");
+            Assert.Contains("Select Difficulty", Screen());
+            Run("UI/CANCEL gamepad");
+            Open(0);
+            Run("UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad", "wait 100", "UI/DECISION_GAMEPAD gamepad", "wait 50");
+            Assert.Equal(new SceneManager().GetSceneNameStr(SceneName.裁判所地下1階), Engine.ActiveSceneName);
+        }
     }
 }
