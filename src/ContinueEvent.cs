@@ -22,22 +22,26 @@ namespace ZaldaLia
 		}
 
 		/// <summary>
-		/// Once loaded, the checkpoint object becomes the live data, so play after this changes it
-		/// until the next Save.
+		/// The load starts on the fallen player's data (HP 0 shows the game-over text); the
+		/// checkpoint then becomes the live data and a fresh copy the checkpoint.
 		/// </summary>
 		public static void Load()
 		{
-			GManager.instance.m_GameData = m_ContinueData;
+			GameData checkpoint = m_ContinueData;
 			
-			if (GManager.instance.m_GameData.m_ContinueCount < int.MaxValue)
+			if (checkpoint.m_ContinueCount < int.MaxValue)
 			{
-				GManager.instance.m_GameData.m_ContinueCount++;
+				checkpoint.m_ContinueCount++;
 			}
 			
-			SceneName sceneName = GManager.instance.m_GameData.m_CurScene;
-			int posNum = GManager.instance.m_GameData.m_CurPosNum;
+			SceneName sceneName = checkpoint.m_CurScene;
+			int posNum = checkpoint.m_CurPosNum;
 			
 			SceneManager.instance.StartCoroutine(SceneManager.instance.LoadScene(sceneName, posNum, false, true));
+			GManager.instance.m_GameData = checkpoint;
+			Save();
+			// The area being left stops revealing its map: the checkpoint may predate its fog flags.
+			if (MapWarFog.instance != null) MapWarFog.instance.enabled = false;
 		}
 	}
 }
