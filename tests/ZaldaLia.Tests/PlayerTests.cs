@@ -18,7 +18,7 @@ namespace ZaldaLia.Tests
         /// The boot objects and a player standing on a concrete floor at the origin, looking along +z,
         /// as a game scene holds them; extra builds the scene's own objects. Ends in mode ゲーム.
         /// </summary>
-        void BuildScene(System.Action extra = null)
+        void BuildScene(System.Action extra = null, System.Action beforeStart = null)
         {
             Engine.Build(() =>
             {
@@ -58,6 +58,7 @@ namespace ZaldaLia.Tests
 
                 extra?.Invoke();
             });
+            beforeStart?.Invoke();
             ModeManager.SetMode(ModeManager.Mode.ゲーム);
             // The player lands on the floor and its parts start.
             Engine.Step(5);
@@ -152,6 +153,42 @@ namespace ZaldaLia.Tests
             Engine.Step(60);
 
             Assert.Equal(90f, Quaternion.Angle(closed, door.transform.rotation), 0);
+            Assert.Empty(Engine.Errors);
+        }
+    
+        [Fact]
+        public void MouseTurnsTheBodyAndTiltsTheCameraAndQuickTurnFacesBack()
+        {
+            BuildScene();
+
+            InputSystem.Set("Game/Look", new Vector2(100f, 50f), Mouse.current);
+            Engine.Step();
+            InputSystem.Set("Game/Look", Vector2.zero, Mouse.current);
+            Engine.Step();
+            // 0.2 degrees per count: 20 degrees right, the view 10 degrees up.
+            Assert.Equal(20f, m_Player.transform.eulerAngles.y, 1);
+            Assert.Equal(350f, m_Camera.transform.localEulerAngles.x, 1);
+
+            InputSystem.Tap("Game/QuickTurn", Keyboard.current);
+            Engine.Step(30);
+            Assert.Equal(200f, m_Player.transform.eulerAngles.y, 1);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void FlashLightSwitchesOnlyOnceItHasBeenFound(bool found)
+        {
+            BuildScene(beforeStart: () => { if (found) BitCalculator.FlagChange(Flag.駅事務室にて懐中電灯を入手した); });
+            Light light = m_Camera.transform.Find("FlashLight").GetComponent<Light>();
+            bool before = light.enabled;
+
+            InputSystem.Tap("Game/FlashLight", Keyboard.current);
+            Engine.Step(2);
+
+            Assert.Equal(found, light.gameObject.activeSelf);
+            Assert.Equal(found, light.enabled != before);
             Assert.Empty(Engine.Errors);
         }
     }
