@@ -19,8 +19,7 @@ namespace ZaldaLia
         const int m_DamageTime = 5;
         float m_TimeCounter_BleedDamage = 0;
         /// <summary>
-        /// Bleeding stops by itself after 60 seconds in total. This counter is static and is never
-        /// reset when bleeding restarts, so a later bleed can end early.
+        /// Bleeding stops by itself after 60 seconds; a new bleed starts the count again.
         /// </summary>
         static float m_TimeCounter_Hemostasis = 0;
         const int m_HemostasisTime = 60;
@@ -289,6 +288,7 @@ namespace ZaldaLia
             if (Random.Range(0f, 1f) <= initial)
             {
                 // 出血
+                if (!GManager.instance.m_GameData.m_Bleed) m_TimeCounter_Hemostasis = 0;
                 GManager.instance.m_GameData.m_Bleed = true;
                 // Bleeding forces walk mode.
                 PlayerMove.Walk();
