@@ -273,6 +273,8 @@ namespace ZaldaLia
         {
             m_TotalTime=0;
             m_Static_Auto=m_Auto;
+            StartCoroutine(CountTime());//経過時間を数える(終了時のStopAllCoroutinesで停止)
         }
+        private IEnumerator CountTime(){while(true){yield return new WaitForSecondsRealtime(1);m_TotalTime++;}}
     }
 }
