@@ -31,8 +31,11 @@ namespace ZaldaLia
         [UnityEngine.HeaderAttribute("データ配列")]
         public Data[] m_DataArray;
 
+        private int m_Index; // 保存ビットの番号
+
         public void Init(int arrayIndex)
         {
+            m_Index = arrayIndex;
             int sceneIndex = (int)GManager.instance.m_GameData.m_CurScene;
             int dataIndex = BitCalculator.GetIndex(arrayIndex);
             int bit = BitCalculator.GetBit(arrayIndex);
@@ -67,6 +70,9 @@ namespace ZaldaLia
             // no longer hit it.
             GetComponent<MeshRenderer>().enabled = false;
             GetComponent<Collider>().enabled = false;
+
+            // 爆発済みを記録し、次のロードで非表示にする
+            BitCalculator.Change(ref GManager.instance.m_GameData.m_ExplosionObjsFlagArray[(int)GManager.instance.m_GameData.m_CurScene].m_DataArray[BitCalculator.GetIndex(m_Index)], BitCalculator.GetBit(m_Index));
 
             for (int a = 0; a < m_DataArray.Length; a++)
             {

@@ -25,7 +25,7 @@ namespace ZaldaLia
             // starts destroyed.
             if (!Check(curScene))
             {
-                GManager.instance.m_GameData.m_ExplosionObjsFlagArray[curScene].m_DataArray = new int[m_ExplosionObjArray.Length];
+                GManager.instance.m_GameData.m_ExplosionObjsFlagArray[curScene] = new GameData.Data2D(m_ExplosionObjArray.Length);
             }
 
             for (int a = 0; a < m_ExplosionObjArray.Length; a++)

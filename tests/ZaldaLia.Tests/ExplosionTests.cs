@@ -1,0 +1,87 @@
+using UnityEngine;
+using Xunit;
+
+namespace ZaldaLia.Tests
+{
+    /// <summary>Job 27: explosive props blown up by a shot or a grenade, and remembered in the save.</summary>
+    public class ExplosionTests : GameTest
+    {
+        /// <summary>A drum with its blast effect, 5 m ahead on the z axis, in the scene's container.</summary>
+        static ExplosionObject Drum()
+        {
+            var drum = new GameObject("Drum") { tag = "ExplosionObject" };
+            drum.transform.position = new Vector3(0f, 1f, 5f);
+            drum.AddComponent<MeshRenderer>();
+            SerializedFields.Set(drum.AddComponent<Collider>(), "m_Size", Vector3.one);
+            var prop = drum.AddComponent<ExplosionObject>();
+            prop.m_DataArray = new[] { new ExplosionObject.Data { m_Particle = Ui<ParticleSystem>("Blast"), m_AudioSource = SerializedFields.Set(Ui<AudioSource>("Bang"), "m_Clip", new AudioClip()) } };
+            Add<ExplosionObjectContainer>("ExplosionObjectContainer").m_ExplosionObjArray = new[] { prop };
+            return prop;
+        }
+
+        /// <summary>A play area of a new game (no prop blown up yet) with one drum; extra adds what else the scene holds.</summary>
+        static ExplosionObject BuildScene(System.Action extra = null)
+        {
+            ExplosionObject drum = null;
+            Engine.Build(() =>
+            {
+                if (GManager.instance == null) Managers();
+                Add<EnemyDamageReceiverContainer>("EnemyDamageReceiverContainer");
+                drum = Drum();
+                extra?.Invoke();
+            });
+            ModeManager.SetMode(ModeManager.Mode.ゲーム);
+            Engine.Step(2);
+            return drum;
+        }
+
+        [Fact]
+        public void ShotDrumExplodesAndStaysGoneWhenTheSceneIsBuiltAgain()
+        {
+            ExplosionObject drum = BuildScene();
+
+            // The gun's ray from the player's eyes, as HandgunController hands it on.
+            Assert.True(Physics.Raycast(new Ray(new Vector3(0f, 1f, 0f), Vector3.forward), out RaycastHit hit, 50f));
+            ExplosionObjectContainer.instance.Execute(hit);
+            Engine.Step();
+
+            Assert.False(drum.GetComponent<MeshRenderer>().enabled);
+            Assert.True(drum.m_DataArray[0].m_Particle.isPlaying);
+
+            // Back in the same place, the drum is not there any more.
+            Object.Destroy(drum.gameObject);
+            ExplosionObject again = BuildScene();
+            Assert.False(again.gameObject.activeSelf);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void GrenadeBlastSetsOffADrumWithinTenMetres()
+        {
+            ThrowingWeapon grenade = null;
+            ExplosionObject drum = BuildScene(() =>
+            {
+                PlayerManager.m_Camera = Ui<Camera>("Main Camera");
+                var obj = new GameObject("Grenade");
+                obj.AddComponent<Rigidbody>();
+                var effect = new GameObject("Effect");
+                effect.transform.SetParent(obj.transform, false);
+                effect.AddComponent<AudioSource>();
+                effect.AddComponent<ParticleSystem>();
+                effect.AddComponent<ExplosionEffect>();
+                obj.transform.position = new Vector3(0f, 1f, 0f);
+                grenade = obj.AddComponent<ThrowingWeapon>();
+            });
+
+            grenade.Throw();
+            Engine.Step(140);
+            Assert.True(drum.GetComponent<MeshRenderer>().enabled);
+            Engine.Step(20);
+
+            Assert.False(grenade.gameObject.activeSelf);
+            Assert.False(drum.GetComponent<MeshRenderer>().enabled);
+            Assert.True(drum.m_DataArray[0].m_AudioSource.isPlaying);
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}
