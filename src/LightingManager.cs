@@ -29,8 +29,8 @@ namespace ZaldaLia
             // ライトが存在しない場合、ライトをオフとする。
             if (m_DirectionalLight == null)
             {
-                // The keywords are only ever enabled here, never disabled.
                 Shader.EnableKeyword("LIGHTOFF");
+                Shader.DisableKeyword("LIGHTON");
             }
             else
             {
@@ -38,10 +38,12 @@ namespace ZaldaLia
                 if (m_DirectionalLight.gameObject.activeSelf == true && m_DirectionalLight.enabled == true)
                 {
                     Shader.EnableKeyword("LIGHTON");
+                    Shader.DisableKeyword("LIGHTOFF");
                 }
                 else
                 {
                     Shader.EnableKeyword("LIGHTOFF");
+                    Shader.DisableKeyword("LIGHTON");
                 }
             }
         }
@@ -68,10 +70,12 @@ namespace ZaldaLia
             if (b == false)
             {
                 Shader.EnableKeyword("LIGHTOFF");
+                Shader.DisableKeyword("LIGHTON");
             }
             else
             {
                 Shader.EnableKeyword("LIGHTON");
+                Shader.DisableKeyword("LIGHTOFF");
             }
         }
     }

@@ -127,7 +127,8 @@ namespace UnityEngine
                 any = false;
                 foreach (MonoBehaviour mb in s_Scripts.ToArray())
                 {
-                    if (mb.m_Started || !mb.m_Awoken || mb.m_Destroyed || !mb.isActiveAndEnabled) continue;
+                    // A script already handed to Destroy (e.g. a duplicate singleton in its Awake) never starts.
+                    if (mb.m_Started || !mb.m_Awoken || mb.m_Destroyed || !mb.isActiveAndEnabled || s_DestroyQueue.Contains(mb) || s_DestroyQueue.Contains(mb.gameObject)) continue;
                     mb.m_Started = true;
                     any = true;
                     Messages.Send(mb, "Start");
