@@ -30,7 +30,8 @@ namespace ZaldaLia
                     }
                     else
                     {
-                        item.Consume(m_Num);
+                        // 使い切ったら空欄に戻す
+                        if (item.Consume(m_Num)) item.Init();
                     }
                 }
             }
