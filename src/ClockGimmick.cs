@@ -62,7 +62,7 @@ namespace ZaldaLia
             }
             public bool CorrectCheck()//現在の角度が正解の角度か
             {
-                return m_CurAngleX==m_CorrectAngleX;
+                return (m_CurAngleX-m_CorrectAngleX)%360==0;//180と-180は同じ向き
             }
             public void SetCorrect()//正解の角度に設定
             {

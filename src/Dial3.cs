@@ -123,11 +123,12 @@ namespace ZaldaLia
         {
             for (int i = 0; i < m_CorrectAngles.Length; i++)
             {
-                // eulerAngles.z is reported in the range 0 to 360. For the 0 entry only 0 to 9.99
-                // can match, because a reading of 355 is never below 10.
-                if (m_CorrectAngles[i] - 10 < m_Dial.localRotation.eulerAngles.z)
+                // eulerAngles.z is reported in the range 0 to 360, so the difference is wrapped: 355
+                // is 5 below the 0 entry.
+                float diff = Mathf.Repeat(m_Dial.localRotation.eulerAngles.z - m_CorrectAngles[i] + 180, 360) - 180;
+                if (-10 < diff)
                 {
-                    if (m_Dial.localRotation.eulerAngles.z < m_CorrectAngles[i] + 10)
+                    if (diff < 10)
                     {
                         // The flag is set before the event runs, so any event that checks the flag
                         // already sees it as true.

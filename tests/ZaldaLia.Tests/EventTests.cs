@@ -19,15 +19,21 @@ namespace ZaldaLia.Tests
         internal static void Message(Component target, string name, params object[] args) =>
             target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
 
+        /// <summary>The boot managers with the guide marks and the movie screen that every scripted scene uses (call inside Engine.Build).</summary>
+        internal static void EventManagers()
+        {
+            Managers();
+            Add<GuideMarkDisplayManager>("GuideMarkDisplayManager", ("m_Image_GuideMark", Ui<Image>("Mark")), ("m_Image_ItemIcon", Ui<Image>("Icon")), ("m_Text_ItemNum", Ui<TextMeshProUGUI>("Num")));
+            Add<MovieManager>("MovieManager", ("m_VideoPlayer", Ui<VideoPlayer>("Video")), ("m_RawImageObj", new GameObject("Screen")),
+                ("m_Text", Ui<TextMeshProUGUI>("Subtitle")), ("m_PauseText", new GameObject("Paused")));
+        }
+
         /// <summary>The boot managers, the guide marks, the movie screen and the player, as a play area holds them; extra builds the scene's events.</summary>
         void BuildScene(System.Action extra)
         {
             Engine.Build(() =>
             {
-                Managers();
-                Add<GuideMarkDisplayManager>("GuideMarkDisplayManager", ("m_Image_GuideMark", Ui<Image>("Mark")), ("m_Image_ItemIcon", Ui<Image>("Icon")), ("m_Text_ItemNum", Ui<TextMeshProUGUI>("Num")));
-                Add<MovieManager>("MovieManager", ("m_VideoPlayer", Ui<VideoPlayer>("Video")), ("m_RawImageObj", new GameObject("Screen")),
-                    ("m_Text", Ui<TextMeshProUGUI>("Subtitle")), ("m_PauseText", new GameObject("Paused")));
+                EventManagers();
                 m_Player = Ui<Collider>("Player").transform;
                 m_Player.tag = "Player";
                 m_Player.position = new Vector3(0f, 0f, 10f);

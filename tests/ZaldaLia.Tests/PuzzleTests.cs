@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using Xunit;
+
+namespace ZaldaLia.Tests
+{
+    /// <summary>Job 25: dials, the clock, the keypad, the ladder and the warp corridor.</summary>
+    public class PuzzleTests : GameTest
+    {
+        GameEventController m_Scene;
+
+        /// <summary>The play area's managers and a scripted scene that hands control to the gimmick and back to the game.</summary>
+        T Build<T>(Func<T> gimmick) where T : Gimmick
+        {
+            T made = null;
+            Engine.Build(() =>
+            {
+                EventTests.EventManagers();
+                made = gimmick();
+                m_Scene = Add<GameEventController>("Examine", ("m_GameEventList", new List<GameEventController.GameEvent> {
+                    new GameEventController.ModeChangeEvent { m_Mode = ModeManager.Mode.イベント }, new GameEventController.GimmickEvent { m_Gimmick = made },
+                    new GameEventController.ModeChangeEvent { m_Mode = ModeManager.Mode.ゲーム } }));
+            });
+            ModeManager.SetMode(ModeManager.Mode.ゲーム);
+            Engine.Step(2);
+            return made;
+        }
+
+        /// <summary>The player examines the gimmick: the scene starts and hands it control.</summary>
+        void Examine()
+        {
+            m_Scene.StartCoroutine(m_Scene.Execute());
+            Engine.Step(3);
+            Assert.Equal(ModeManager.Mode.イベント, ModeManager.m_CurMode);
+        }
+
+        bool Closed => ModeManager.m_CurMode == ModeManager.Mode.ゲーム;
+
+        /// <summary>Holds an action until the condition holds (or the frames run out), then lets go.</summary>
+        static void Hold(string action, Func<bool> until, int frames = 1000)
+        {
+            InputSystem.Press(action, Gamepad.current);
+            for (int i = 0; i < frames && !until(); i++) Engine.Step();
+            InputSystem.Release(action, Gamepad.current);
+            Engine.Step(3);
+        }
+
+        static AudioSource Click() => SerializedFields.Set(Ui<AudioSource>("Click"), "m_Clip", new AudioClip());
+
+        [Fact]
+        public void SafeDialOpensOnItsRouteAndCancelClearsTheEntries()
+        {
+            Transform dial = null, top = null;
+            Transform[] numbers = null;
+            FlagChange open = null;
+            Dial1 safe = Build(() =>
+            {
+                dial = new GameObject("Dial").transform;
+                numbers = Enumerable.Range(0, 10).Select(i =>
+                {
+                    Transform n = Ui<Transform>("No" + i, dial);
+                    n.localPosition = new Vector3(0f, Mathf.Cos(i * 36f * Mathf.Deg2Rad), Mathf.Sin(i * 36f * Mathf.Deg2Rad));
+                    return n;
+                }).ToArray();
+                top = new GameObject("Standard").transform;
+                top.position = new Vector3(0f, 1f, 0f);
+                open = Add<FlagChange>("Open", ("m_TargetFlag", Flag.異界に迷い込んだ));
+                return Add<Dial1>("Safe", ("m_Dial", dial), ("m_Standard", top), ("m_Numbers", numbers), ("m_FlagChange", open), ("m_Renderer", Ui<MeshRenderer>("Safe")),
+                    ("m_Materials", new[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) }), ("m_AudioSource", Click()), ("m_AudioClip", new AudioClip()));
+            });
+            int AtTop() => Array.IndexOf(numbers, numbers.OrderBy(n => (n.position - top.position).sqrMagnitude).First());
+            void Turn(string dir, int to) { Hold(dir, () => AtTop() == to); Assert.Equal(to, AtTop()); }
+
+            // A wrong number, then cancel: nothing opens and the scene ends.
+            Examine();
+            Turn("Dial/RightRotation", 5);
+            Turn("Dial/LeftRotation", 3);
+            Press("Dial/Cancel", 3);
+            Assert.True(Closed);
+            Assert.Equal(0, AtTop());
+            Assert.False(BitCalculator.FlagCheck(Flag.異界に迷い込んだ));
+
+            // The route of a new game: right to 5, left to 2, right to 3, left to 9.
+            Examine();
+            Turn("Dial/RightRotation", 5);
+            Turn("Dial/LeftRotation", 2);
+            Turn("Dial/RightRotation", 3);
+            Turn("Dial/LeftRotation", 9);
+            Assert.True(Closed);
+            Assert.True(BitCalculator.FlagCheck(Flag.異界に迷い込んだ));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void TurnDialUnlocksWhenReleasedNearZeroAndCancelLeavesItLocked()
+        {
+            Transform dial = null;
+            Build(() =>
+            {
+                dial = new GameObject("Dial").transform;
+                dial.rotation = Quaternion.Euler(0f, 300f, 0f);
+                return Add<Dial2>("Lock", ("m_Flag", Flag.異界に迷い込んだ), ("m_Dial", dial), ("m_AudioSource", Click()));
+            });
+
+            Examine();
+            Hold("Dial/LeftRotation", () => false, 20);
+            Press("Dial/Cancel", 3);
+            Assert.True(Closed);
+            Assert.False(BitCalculator.FlagCheck(Flag.異界に迷い込んだ));
+
+            Examine();
+            Hold("Dial/RightRotation", () => dial.eulerAngles.y < 5f);
+            Assert.True(Closed);
+            Assert.True(BitCalculator.FlagCheck(Flag.異界に迷い込んだ));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void GimmickBoxDialOpensAtEitherSideOfItsMark()
+        {
+            Transform dial = null;
+            GameObject lid = null;
+            Build(() =>
+            {
+                dial = new GameObject("Dial").transform;
+                dial.localRotation = Quaternion.Euler(0f, 0f, 30f);
+                lid = new GameObject("Lid");
+                var open = Add<FlagEvent_ObjectSet>("OpenLid", ("m_Obj", lid), ("m_Type", 1));
+                return Add<Dial3>("Box", ("m_Dial", dial), ("m_Event", open), ("m_AudioSource", Click()));
+            });
+
+            // Turned back past 0° to 355°: still on the mark.
+            Examine();
+            Hold("Dial/LeftRotation", () => dial.localEulerAngles.z > 180f && dial.localEulerAngles.z < 356f);
+            Assert.True(Closed);
+            Assert.True(BitCalculator.FlagCheck(Flag.弁護士会館6F備品保管室のギミックボックスを解錠した));
+            Assert.False(lid.activeSelf);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ClockIsSolvedWhenBothHandsPointRightHoweverTheyWereTurned()
+        {
+            ClockGimmick clock = null;
+            Build(() =>
+            {
+                ClockGimmick.ClockHand Hand(int correct) => SerializedFields.Set(SerializedFields.Set(SerializedFields.Set(new ClockGimmick.ClockHand(),
+                    "m_Hand", new GameObject("Hand").transform), "m_Renderer", Ui<MeshRenderer>("Hand")), "m_CorrectAngleX", correct);
+                var mat = new Material((Shader)null);
+                clock = Add<ClockGimmick>("Clock", ("m_Hands", new[] { Hand(-180), Hand(60) }), ("m_NormalMat", mat), ("m_SelectedMat", mat), ("m_AudioSource", Click()));
+                return clock;
+            });
+            InputSystem.Tap("Clock/Decision", Gamepad.current);
+            Engine.Step(2);
+
+            // The first hand goes a quarter back and cancel ends the scene unsolved.
+            Examine();
+            Press("Clock/Decision");
+            Press("Clock/RightRotation");
+            Press("Clock/Cancel");
+            Press("Clock/Cancel", 3);
+            Assert.True(Closed);
+            Assert.False(BitCalculator.FlagCheck(Flag.法律事務所1時計の謎を解いた));
+
+            // Then it goes on the other way round to six o'clock, and the second hand two steps.
+            Examine();
+            Press("Clock/Decision");
+            for (int i = 0; i < 7; i++) Press("Clock/LeftRotation");
+            Press("Clock/Cancel");
+            Press("Clock/GamepadRight");
+            Press("Clock/Decision");
+            Press("Clock/LeftRotation");
+            Press("Clock/LeftRotation", 3);
+            Assert.True(Closed);
+            Assert.True(BitCalculator.FlagCheck(Flag.法律事務所1時計の謎を解いた));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}
