@@ -178,5 +178,109 @@ namespace ZaldaLia.Tests
             Assert.True(BitCalculator.FlagCheck(Flag.法律事務所1時計の謎を解いた));
             Assert.Empty(Engine.Errors);
         }
+    
+
+        [Fact]
+        public void KeypadOpensOnTheRightCodeAndClearsAWrongOne()
+        {
+            GameObject pad = null;
+            TMPro.TextMeshProUGUI shown = null;
+            Engine.Build(() =>
+            {
+                EventTests.EventManagers();
+                pad = new GameObject("Keypad");
+                Transform keys = new GameObject("Keys").transform;
+                foreach (string key in new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "Clear", "0", "Enter" }) Ui<UnityEngine.UI.Image>(key, keys);
+                shown = Ui<TMPro.TextMeshProUGUI>("Entered");
+                Add<PasswordInputManager>("PasswordInputManager", ("m_Menu", pad), ("m_SelectTargetParent", keys), ("m_Text", shown),
+                    ("m_Highlight", SerializedFields.Set(new HighlightController(), "m_Image", Ui<UnityEngine.UI.Image>("Highlight")))).enabled = false;
+                var code = new GameEventController.PasswordInputEvent();
+                SerializedFields.Set(code, "m_Max", 2);
+                SerializedFields.Set(code, "m_CorrectWord", "15");
+                SerializedFields.Set(code, "m_Flag", Flag.異界に迷い込んだ);
+                SerializedFields.Set(code, "m_Events", new FlagEventBase[0]);
+                m_Scene = Add<GameEventController>("Door", ("m_GameEventList", new List<GameEventController.GameEvent> {
+                    new GameEventController.ModeChangeEvent { m_Mode = ModeManager.Mode.イベント }, code, new GameEventController.ModeChangeEvent { m_Mode = ModeManager.Mode.ゲーム } }));
+            });
+            ModeManager.SetMode(ModeManager.Mode.ゲーム);
+            Engine.Step(2);
+            Examine();
+            Assert.True(pad.activeSelf);
+
+            // 1 then 2 and enter: wrong, the entry is cleared and the pad stays.
+            Press("UI/DECISION_GAMEPAD");
+            Press("UI/RIGHT");
+            Press("UI/DECISION_GAMEPAD");
+            Assert.Equal("12", shown.text);
+            Press("UI/DOWN"); Press("UI/DOWN"); Press("UI/DOWN"); Press("UI/RIGHT");
+            Press("UI/DECISION_GAMEPAD");
+            Assert.Equal("", shown.text);
+            Assert.True(pad.activeSelf);
+            Assert.False(BitCalculator.FlagCheck(Flag.異界に迷い込んだ));
+
+            // Back to 1, then 5 below and right of it, enter: right.
+            Press("UI/UP"); Press("UI/UP"); Press("UI/UP"); Press("UI/LEFT"); Press("UI/LEFT");
+            Press("UI/DECISION_GAMEPAD");
+            Press("UI/DOWN"); Press("UI/RIGHT");
+            Press("UI/DECISION_GAMEPAD");
+            Press("UI/DOWN"); Press("UI/DOWN"); Press("UI/RIGHT");
+            Press("UI/DECISION_GAMEPAD", 4);
+            Assert.False(pad.activeSelf);
+            Assert.True(Closed);
+            Assert.True(BitCalculator.FlagCheck(Flag.異界に迷い込んだ));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void LadderTakesThePlayerUpToTheFloorAboveAndBackDown()
+        {
+            PlayerManager player = null;
+            Transform Point(float y, float z) { var t = new GameObject("Point").transform; t.position = new Vector3(0f, y, z); return t; }
+            Build(() =>
+            {
+                player = PlayerTests.Player();
+                // The ladder stands 1 m ahead and leads to a floor 3 m up.
+                Add<Collider>("UpperFloor", ("m_Size", new Vector3(4f, 1f, 4f))).transform.position = new Vector3(0f, 2.5f, 3f);
+                return Add<LadderEvent>("Ladder", ("m_DownPosition", Point(0.9f, 0f)), ("m_StartPosition_Down", Point(0.9f, 0.6f)), ("m_DownEventPos", Point(0.8f, 0.6f)),
+                    ("m_UpEventPos", Point(3.5f, 0.6f)), ("m_StartPosition_Up", Point(3.4f, 0.6f)), ("m_UpFloorPosition", Point(3.9f, 1.5f)), ("m_AudioClip", new AudioClip()));
+            });
+
+            Examine();
+            Engine.Step(60);
+            Assert.Equal(0.6f, player.transform.position.z, 2);
+            Hold("Ladder/Up", () => Closed, 300);
+            Engine.Step(60);
+            Assert.True(Closed);
+            Assert.Equal(3.9f, player.transform.position.y, 2);
+
+            Examine();
+            Engine.Step(60);
+            Hold("Ladder/Down", () => Closed, 300);
+            Engine.Step(60);
+            Assert.True(Closed);
+            Assert.Equal(new Vector3(0f, 0.9f, 0f), player.transform.position);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void WarpCorridorPutsThePlayerAtTheSameShareOfTheOtherCorridor()
+        {
+            PlayerManager player = null;
+            PlayerWarpGimmick warp = null;
+            Engine.Build(() =>
+            {
+                Managers();
+                player = PlayerTests.Player();
+                warp = Add<PlayerWarpGimmick>("Warp", ("m_ColliderRange", new[] { new Vector3(0f, 0f, -5f), new Vector3(0f, 0f, 15f) }),
+                    ("m_WarpTargetRange", new[] { new Vector3(100f, 0.9f, 0f), new Vector3(100f, 0.9f, 40f) }));
+            });
+            ModeManager.SetMode(ModeManager.Mode.ゲーム);
+            Engine.Step(5);
+
+            EventTests.Message(warp, "OnTriggerEnter", player.GetComponent<CharacterController>());
+
+            Assert.Equal(new Vector3(100f, 0.9f, 10f), player.transform.position);
+            Assert.Empty(Engine.Errors);
+        }
     }
 }
