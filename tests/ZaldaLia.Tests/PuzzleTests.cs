@@ -25,6 +25,8 @@ namespace ZaldaLia.Tests
                     new GameEventController.ModeChangeEvent { m_Mode = ModeManager.Mode.ゲーム } }));
             });
             ModeManager.SetMode(ModeManager.Mode.ゲーム);
+            // The player plays on the gamepad.
+            InputSystem.Tap("Event/Next", Gamepad.current);
             Engine.Step(2);
             return made;
         }
@@ -153,8 +155,6 @@ namespace ZaldaLia.Tests
                 clock = Add<ClockGimmick>("Clock", ("m_Hands", new[] { Hand(-180), Hand(60) }), ("m_NormalMat", mat), ("m_SelectedMat", mat), ("m_AudioSource", Click()));
                 return clock;
             });
-            InputSystem.Tap("Clock/Decision", Gamepad.current);
-            Engine.Step(2);
 
             // The first hand goes a quarter back and cancel ends the scene unsolved.
             Examine();
@@ -280,6 +280,115 @@ namespace ZaldaLia.Tests
             EventTests.Message(warp, "OnTriggerEnter", player.GetComponent<CharacterController>());
 
             Assert.Equal(new Vector3(100f, 0.9f, 10f), player.transform.position);
+            Assert.Empty(Engine.Errors);
+        }
+    
+
+        [Fact]
+        public void MorseSwitchesSolveWhenEveryMarkIsRightAndCancelKeepsItUnsolved()
+        {
+            SwitchGimmick.Data[] switches = null;
+            Build(() =>
+            {
+                switches = new[] { SwitchGimmick.Mark.コンマ, SwitchGimmick.Mark.ハイフン, SwitchGimmick.Mark.ハイフン }.Select(mark =>
+                    SerializedFields.Set(new SwitchGimmick.Data { m_Renderers = new[] { Ui<MeshRenderer>("Comma"), Ui<MeshRenderer>("Hyphen") } }, "m_CorrectMark", mark)).ToArray();
+                var mat = new Material((Shader)null);
+                var gimmick = Add<SwitchGimmick>("Morse", ("m_DefaultMaterial", mat), ("m_SelectedMaterial", mat), ("m_Events", new FlagEventBase[0]), ("m_AudioClip", new AudioClip()));
+                gimmick.m_DataArray = switches;
+                return gimmick;
+            });
+            const Flag solved = Flag.弁護士会館7Fモールス装置を解いた;
+
+            Examine();
+            Press("SwitchGimmick/Gamepad_Right");
+            Press("SwitchGimmick/Decision");
+            Assert.True(switches[1].m_Renderers[1].enabled);
+            Press("SwitchGimmick/Cancel", 3);
+            Assert.True(Closed);
+            Assert.False(BitCalculator.FlagCheck(solved));
+
+            Examine();
+            Press("SwitchGimmick/Gamepad_Right");
+            Press("SwitchGimmick/Decision");
+            Press("SwitchGimmick/Gamepad_Right");
+            Press("SwitchGimmick/Decision", 3);
+            Assert.True(Closed);
+            Assert.True(BitCalculator.FlagCheck(solved));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void RoutePanelTurnedToCloseTheWayFromStartToGoalSolvesThePuzzle()
+        {
+            Transform turned = null;
+            Build(() =>
+            {
+                // 5 x 5 panels; the way runs up the left column from the start (20) and along the top row to the goal (4).
+                bool[] Ways(params int[] open) => Enumerable.Range(0, 4).Select(open.Contains).ToArray();
+                var ways = new Dictionary<int, bool[]> { [20] = Ways(0, 2), [15] = Ways(0, 2), [10] = Ways(0, 2), [5] = Ways(0, 2), [0] = Ways(1, 2),
+                    [1] = Ways(0, 2), [2] = Ways(1, 3), [3] = Ways(1, 3), [4] = Ways(0, 3) };
+                var panels = Enumerable.Range(0, 25).Select(id => new RootPuzzle.Panel
+                {
+                    m_AdjacentPanels = new[] { id >= 5 ? id - 5 : -1, id % 5 < 4 ? id + 1 : -1, id < 20 ? id + 5 : -1, id % 5 > 0 ? id - 1 : -1 },
+                    m_Passable = ways.TryGetValue(id, out bool[] open) ? open : new bool[4],
+                }).ToArray();
+                MeshRenderer[] tiles = Enumerable.Range(0, 25).Select(i => Ui<MeshRenderer>("Panel" + i)).ToArray();
+                turned = tiles[1].transform;
+                var mat = new Material((Shader)null);
+                var puzzle = Add<RootPuzzle>("Route", ("m_PanelArray", tiles), ("m_Events", new FlagEventBase[0]), ("m_AudioSource", Click()),
+                    ("m_OriginalMaterial", mat), ("m_SelectedMaterial", mat));
+                puzzle.m_Panels = panels;
+                return puzzle;
+            });
+            const Flag solved = Flag.裁判所3Fルートパズルを解いた;
+
+            // Panel 1 stands upright and breaks the top row; cancel leaves it so.
+            Examine();
+            Press("RootPuzzle/Cancel", 3);
+            Assert.True(Closed);
+            Assert.False(BitCalculator.FlagCheck(solved));
+
+            Examine();
+            Press("RootPuzzle/Gamepad_Right");
+            Press("RootPuzzle/Decision", 4);
+            Assert.Equal(270f, turned.eulerAngles.z, 1);
+            Assert.True(Closed);
+            Assert.True(BitCalculator.FlagCheck(solved));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void PuzzlePieceSlidAndTurnedIntoPlaceSolvesTheBox()
+        {
+            Transform piece = null;
+            Build(() =>
+            {
+                var box = new GameObject("Box").transform;
+                piece = Ui<Transform>("Piece", box);
+                piece.localPosition = new Vector3(0.2f, 0f, 0f);
+                var mat = new Material((Shader)null);
+                return Add<ObjectPuzzle>("Puzzle", ("m_Fragments", new[] { SerializedFields.Set(new ObjectPuzzle.Fragment { m_Obj = piece, m_CorrectPos = new Vector3(0.2f, 0f, 0.1f) },
+                    "m_MeshRenderer", Ui<MeshRenderer>("Piece")) }), ("m_OriginalMaterial", mat), ("m_SelectedMaterial", mat), ("m_AudioClip", new AudioClip()));
+            });
+            const Flag solved = Flag.裁判所2F裁判官室のギミックボックスのパズルを解いた;
+
+            // Picked up and put down in the wrong place, then left.
+            Examine();
+            Press("ObjectPuzzle/Decision");
+            Press("ObjectPuzzle/Decision");
+            Press("ObjectPuzzle/Cancel", 3);
+            Assert.True(Closed);
+            Assert.False(BitCalculator.FlagCheck(solved));
+
+            Examine();
+            Press("ObjectPuzzle/Decision");
+            InputSystem.Set("ObjectPuzzle/Move", new Vector2(0f, 1f), Gamepad.current);
+            for (int i = 0; i < 200 && piece.localPosition.z < 0.1f; i++) Engine.Step();
+            InputSystem.Set("ObjectPuzzle/Move", Vector2.zero, Gamepad.current);
+            Hold("ObjectPuzzle/Right", () => piece.localEulerAngles.y < 5f || piece.localEulerAngles.y > 355f, 400);
+            Press("ObjectPuzzle/Decision", 4);
+            Assert.True(Closed);
+            Assert.True(BitCalculator.FlagCheck(solved));
             Assert.Empty(Engine.Errors);
         }
     }
