@@ -76,10 +76,14 @@ namespace ZaldaLia.Tests
             int AtTop() => Array.IndexOf(numbers, numbers.OrderBy(n => (n.position - top.position).sqrMagnitude).First());
             void Turn(string dir, int to) { Hold(dir, () => AtTop() == to); Assert.Equal(to, AtTop()); }
 
-            // A wrong number, then cancel: nothing opens and the scene ends.
+            // A route with one wrong number clears the entries and the dial; cancel then ends the scene unopened.
             Examine();
             Turn("Dial/RightRotation", 5);
             Turn("Dial/LeftRotation", 3);
+            Turn("Dial/RightRotation", 3);
+            Hold("Dial/LeftRotation", () => AtTop() == 9);
+            Assert.Equal(0, AtTop());
+            Assert.False(Closed);
             Press("Dial/Cancel", 3);
             Assert.True(Closed);
             Assert.Equal(0, AtTop());
