@@ -214,12 +214,10 @@ namespace ZaldaLia
         // HP(分離判定を追加)
         public override void InitHP()
         {
-            // This must run first so that m_CurHp holds the starting HP before the threshold is
-            // taken from it.
             base.InitHP();
 
             // 分離状態に移行するHP(初期値の半分)
-            m_SeparateHP = m_Activator.m_CurHp / 2;
+            m_SeparateHP = EnemyBaseData.GetInitialHP(m_Activator.m_EnemyName) / 2;
         }
 
         // 攻撃状態

@@ -170,6 +170,9 @@ namespace ZaldaLia
         // 被弾
         public override void DamageEvent(int damage)
         {
+            // 死亡済み
+            if (m_CurState == State.死亡) return;
+
             // HP減算
             base.DamageEvent(damage);
 
