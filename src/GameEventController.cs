@@ -1240,7 +1240,8 @@ namespace ZaldaLia
 
             public override void Skip()
             {
-                m_Key.Get();
+                // Skip also runs after Execute; a key already taken (its object hidden) is not taken again.
+                if (m_Key.gameObject.activeSelf) m_Key.Get();
             }
         }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -223,6 +224,62 @@ namespace ZaldaLia.Tests
             Assert.False(video.isPlaying);
             Assert.True(Has(Flag.異界に迷い込んだ));
             Assert.Equal(ModeManager.Mode.ゲーム, ModeManager.m_CurMode);
+            Assert.Empty(Engine.Errors);
+        }
+            [Fact]
+        public void FadeOutDarkensTheScreenBehindWhichTheBackgroundOpensAndFadeInClearsIt()
+        {
+            Image fade = null;
+            GameObject background = null;
+            BuildScene(() =>
+            {
+                fade = Ui<Image>("Fade");
+                fade.enabled = false;
+                Add<BackgroundController>("BackgroundController", ("m_Background", background = new GameObject("Background")));
+                background.SetActive(false);
+                var open = SerializedFields.Set(new GameEventController.BackgroundDisplayEvent(), "m_Action", 0);
+                var scene = Controller<GameEventController>("Scene", new GameEventController.FadeOutEvent { m_Image = fade, m_Speed = 2f }, open,
+                    new GameEventController.FadeInEvent { m_Image = fade, m_Speed = 2f });
+                Add<GameEventTriggerByDistance>("Zone", ("m_Controller", scene), ("m_Character", m_Player), ("m_SqrDist", 400));
+            });
+
+            // Half a second of a two-per-second fade: half dark, the background not yet open.
+            Engine.Step(12);
+            Assert.True(fade.enabled);
+            Assert.InRange(fade.color.a, 0.35f, 0.65f);
+            Assert.False(background.activeSelf);
+
+            Engine.Step(16);
+            Assert.True(background.activeSelf);
+            Assert.InRange(fade.color.a, 0.5f, 1f);
+            Engine.Step(30);
+            Assert.False(fade.enabled);
+            Assert.True(background.activeSelf);
+            Assert.Empty(Engine.Errors);
+        }
+        [Fact]
+        public void SkippingAfterTheKeyWasTakenLeavesOneKeyAndTheAchievement()
+        {
+            KeyItemObject key = null;
+            BuildScene(() =>
+            {
+                key = Add<KeyItemObject>("Key", ("m_ItemName", ItemName.交番1F備品保管室の鍵), ("m_Flag", Flag.交番1F備品保管室の鍵を入手した), ("m_Events", new FlagEventBase[0]));
+                var movie = SerializedFields.Set(new GameEventController.MovieEvent(), "m_VideoClip", SerializedFields.Set(new VideoClip(), "m_FrameCount", 300UL));
+                var scene = Controller<GameEventController>("Cutscene", new GameEventController.KeyItemGetEvent { m_Key = key },
+                    SerializedFields.Set(new GameEventController.ReleaseAchievement(), "m_AchievementArray", new[] { Achievement.番人達との邂逅 }), movie);
+                scene.m_Skippable = true;
+                Add<GameEventTriggerByDistance>("Zone", ("m_Controller", scene), ("m_Character", m_Player), ("m_SqrDist", 400));
+            });
+            Engine.Step(20);
+            Assert.False(key.gameObject.activeSelf);
+            Assert.True(BitCalculator.FlagCheck(Achievement.番人達との邂逅));
+
+            Press("Event/Skip", 5);
+
+            Assert.Equal(1, GManager.instance.m_GameData.m_ItemsInPossession.Count(i => i.m_ItemName == ItemName.交番1F備品保管室の鍵));
+            Assert.False(key.gameObject.activeSelf);
+            Assert.True(Has(Flag.交番1F備品保管室の鍵を入手した));
+            Assert.True(BitCalculator.FlagCheck(Achievement.番人達との邂逅));
             Assert.Empty(Engine.Errors);
         }
     }
