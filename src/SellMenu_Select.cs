@@ -82,8 +82,8 @@ namespace ZaldaLia
             // UIイベント(ゲームパッド)
             if (m_Gamepad.UiEvent(OpenTradingVolumeMenu, SellMenuController.instance.m_ItemVariableDataList.Count - 1, out int selectIndex, m_Index))
             {
-                // The gamepad range is capped at the item count minus one, so the cursor never
-                // lands on an empty slot.
+                // The gamepad range is capped at the item count minus one, but a sale that
+                // shortens the list leaves the cursor where it was.
                 m_Index = selectIndex;
             }
 
@@ -181,6 +181,10 @@ namespace ZaldaLia
         /// </summary>
         private void OpenTradingVolumeMenu(int index)
         {
+            // The gamepad picks its cursor even past the list (nothing sellable, or a list shortened
+            // by a sale); there is nothing to sell there.
+            if (index >= SellMenuController.instance.m_ItemVariableDataList.Count) return;
+
             // The chosen slot is stored before opening the quantity window, which reads the item
             // through SellMenu_Select.instance.m_Index.
             m_Index = index;

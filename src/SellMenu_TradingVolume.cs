@@ -134,8 +134,8 @@ namespace ZaldaLia
             int unitPrice = SellMenuController.instance.GetUnitPrice(SellMenuController.instance.m_ItemVariableDataList[SellMenu_Select.instance.m_Index].m_ItemName);
             int beforeMoney = GManager.instance.m_GameData.m_Money;
 
-            // The sum is worked out in int, so if it already overflows it wraps negative, the
-            // check still passes, and the wrapped value is stored.
+            // The sum is worked out in unchecked int: if it overflows it wraps negative, which makes
+            // the difference wrap negative too, so the cap below is used.
             if (int.MaxValue - (GManager.instance.m_GameData.m_Money + unitPrice * m_TradingVolume.Number) >= 0)
             {
                 // Example: unit price 30 and quantity 4 add 120 to the money.
@@ -184,20 +184,20 @@ namespace ZaldaLia
             switch (itemName)
             {
                 case ItemName.ボロボロアーマー:
-                    // Only these four key items switch a flag; other items change nothing.
-                    BitCalculator.FlagSwitch(Flag.ボロボロアーマーを入手した);
+                    // Only these four key items clear a flag, so they are on sale again; other items change nothing.
+                    BitCalculator.FlagUndo(Flag.ボロボロアーマーを入手した);
                     break;
 
                 case ItemName.普通のアーマー:
-                    BitCalculator.FlagSwitch(Flag.普通のアーマーを入手した);
+                    BitCalculator.FlagUndo(Flag.普通のアーマーを入手した);
                     break;
 
                 case ItemName.ピカピカアーマー:
-                    BitCalculator.FlagSwitch(Flag.ピカピカアーマーを入手した);
+                    BitCalculator.FlagUndo(Flag.ピカピカアーマーを入手した);
                     break;
 
                 case ItemName.ガスマスク:
-                    BitCalculator.FlagSwitch(Flag.ガスマスクを入手した);
+                    BitCalculator.FlagUndo(Flag.ガスマスクを入手した);
                     break;
 
                 default:

@@ -47,9 +47,9 @@ namespace ZaldaLia
             }
 
             m_NumberText.text = $"{Number}";
-            // After a change the price text shows the total with no " Karma" suffix. For example,
-            // 30 times 4 shows "120".
-            m_PriceText.text = $"{Price * Number}";
+            // After a change the price text shows the total. For example, 30 times 4 shows
+            // "120 Karma".
+            m_PriceText.text = $"{Price * Number} Karma";
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace ZaldaLia
             }
 
             m_NumberText.text = $"{Number}";
-            m_PriceText.text = $"{Price * Number}";
+            m_PriceText.text = $"{Price * Number} Karma";
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace ZaldaLia
             }
 
             m_NumberText.text = $"{Number}";
-            m_PriceText.text = $"{Price * Number}";
+            m_PriceText.text = $"{Price * Number} Karma";
         }
     }
 }
