@@ -31,10 +31,11 @@ namespace ZaldaLia
             // Update runs only while enabled, which Attack sets after a throw when grenades
             // remain.
             m_CoolTime -= Time.deltaTime;
-            if (m_CoolTime <= 0.0f)
+            // While every pooled grenade is still out, it waits until one comes back.
+            if (m_CoolTime <= 0.0f && Search(out int index))
             {
                 // 手榴弾をActive trueにする
-                if (Search(out m_Index)) m_Weapons[m_Index].Activate(true);
+                m_Weapons[m_Index = index].Activate(true);
 
                 // 無効にする
                 enabled = false;
@@ -81,7 +82,7 @@ namespace ZaldaLia
         {
             if (!m_Hold) return;
             // クールタイム中は抜ける
-            if (m_CoolTime > 0.0f) return;
+            if (enabled) return;
             // 攻撃できない時は抜ける
             if (!InputManager.instance.m_InputAction.Game.Attack.WasPressedThisFrame()) return;
 
@@ -141,7 +142,7 @@ namespace ZaldaLia
         }
 
         /// <summary>
-        /// Returns the first pooled grenade that is inactive; if all are in flight, none is shown.
+        /// Returns the first pooled grenade that is inactive; false if all are still out.
         /// </summary>
         private bool Search(out int index)
         {

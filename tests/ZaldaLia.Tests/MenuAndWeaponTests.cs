@@ -155,7 +155,8 @@ namespace ZaldaLia.Tests
             {
                 var body = new GameObject("HangedMan") { tag = "Enemy" };
                 body.transform.position = PlayerManager.instance.transform.position + new Vector3(0f, 0f, distance);
-                var torso = new GameObject("Torso") { tag = "Enemy_Body" };
+                // The torso on the enemies' own layer, which the grenade's cover check leaves out.
+                var torso = new GameObject("Torso") { tag = "Enemy_Body", layer = 9 };
                 torso.transform.SetParent(body.transform, false);
                 SerializedFields.Set(torso.AddComponent<Collider>(), "m_Size", new Vector3(1f, 3f, 1f));
                 var weapon = new GameObject("Weapon").AddComponent<EnemyWeaponObject_Collider>();
@@ -175,8 +176,9 @@ namespace ZaldaLia.Tests
                 SerializedFields.Set(prisoner, "m_Weapon", weapon);
                 SerializedFields.Set(prisoner, "m_EarSearch", ear);
                 // The area lists its enemies' receivers, and the player's weapons tell their ears of every shot.
-                EnemyDamageReceiverContainer.instance.m_EnemyDamageReceiverArray = new EnemyDamageReceiverAbstract[] { receiver };
-                PlayerWeaponManager.instance.m_EnemyEarArray = new EnemyEarSearchBase[] { ear };
+                EnemyDamageReceiverContainer.instance.m_EnemyDamageReceiverArray =
+                    (EnemyDamageReceiverContainer.instance.m_EnemyDamageReceiverArray ?? new EnemyDamageReceiverAbstract[0]).Append(receiver).ToArray();
+                PlayerWeaponManager.instance.m_EnemyEarArray = (PlayerWeaponManager.instance.m_EnemyEarArray ?? new EnemyEarSearchBase[0]).Append(ear).ToArray();
             });
             Engine.Step(10);
             return prisoner;
@@ -207,6 +209,35 @@ namespace ZaldaLia.Tests
             Run("Game/Shortcut2 keyboard", "wait 30");
             Assert.Same(data.m_ItemsInPossession[2], data.m_CurWeapon);
             Assert.DoesNotContain("6 / 6", Screen());
+        }
+    
+        [Fact]
+        public void GrenadeOnShortcutFourBlastsTheEnemyAndWaitsWhileEveryGrenadeIsStillOut()
+        {
+            GameData data = StartTrial();
+            data.m_ItemsInPossession[3].m_Number = 6;
+            data.m_ShortcutKey[0] = data.m_ItemsInPossession[0];
+            data.m_ShortcutKey[3] = data.m_ItemsInPossession[3];
+            HangedMan prisoner = Prisoner(6f);
+            int hp = prisoner.m_CurHP;
+
+            // Key 4 holds a grenade; one thrown blasts the prisoner 6 m away after its 3 s fuse.
+            Run("Game/Shortcut4 keyboard");
+            Assert.Contains("6", Screen());
+            Run("Game/Attack mouse", "wait 60");
+            Assert.Contains("5", Screen());
+            Assert.Equal(hp, prisoner.m_CurHP);
+            Run("wait 100");
+            Assert.True(prisoner.m_CurHP < hp, $"HP {prisoner.m_CurHP} of {hp}");
+
+            // A throw, key 1 and key 4 again, two more throws: the pool's three grenades are all out,
+            // so the next pull throws nothing until a blast brings one back.
+            Run("Game/Attack mouse", "Game/Shortcut1 keyboard", "wait 60", "Game/Shortcut4 keyboard");
+            Run("Game/Attack mouse", "wait 60", "Game/Attack mouse", "wait 60", "Game/Attack mouse");
+            Assert.Contains("2", Screen());
+            Run("wait 100", "Game/Attack mouse");
+            Assert.Contains("1", Screen());
+            Assert.Empty(Engine.Errors);
         }
     }
 }
