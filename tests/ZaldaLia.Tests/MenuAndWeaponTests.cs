@@ -239,5 +239,60 @@ namespace ZaldaLia.Tests
             Assert.Contains("1", Screen());
             Assert.Empty(Engine.Errors);
         }
+    
+        [Fact]
+        public void EachGunShootsItsOwnWayAsTheHudShows()
+        {
+            GameData data = StartTrial();
+            data.m_ItemsInPossession[0] = new GunItemVariableData(ItemName.ライフル, 1);
+            data.m_ItemsInPossession[2] = new GunItemVariableData(ItemName.ショットガン, 1);
+            data.m_ItemsInPossession[4] = new GunItemVariableData(ItemName.サブマシンガン, 1);
+            data.m_ItemsInPossession[5] = new GunItemVariableData(ItemName.マグナム, 1);
+            data.m_ShortcutKey[2] = data.m_ItemsInPossession[2];
+            data.m_ShortcutKey[3] = data.m_ItemsInPossession[4];
+            HangedMan far = Prisoner(15f);
+            int farHp = far.m_CurHP;
+
+            // Key 3, the shotgun: one shell of three; its pellets reach 10 m, short of the prisoner.
+            Run("hold UI/MOUSEPOS 960 540 mouse", "Game/Shortcut3 keyboard", "Game/Attack mouse", "wait 30");
+            Assert.Contains("2 / 3", Screen());
+            Assert.Equal(farHp, far.m_CurHP);
+
+            // Key 4, the submachine gun: a held trigger fires, reaching 50 m.
+            Run("Game/Shortcut4 keyboard", "hold Game/Attack mouse", "wait 30", "release Game/Attack mouse");
+            Assert.Contains("29 / 30", Screen());
+            Assert.True(far.m_CurHP < farHp, $"HP {far.m_CurHP} of {farHp}");
+            farHp = far.m_CurHP;
+
+            // The rifle on key 3: the view goes through its scope; the hold key lowers and raises it; zoom.
+            data.m_ShortcutKey[2] = data.m_ItemsInPossession[0];
+            data.m_ShortcutKey[3] = data.m_ItemsInPossession[5];
+            HangedMan near = Prisoner(5f);
+            int nearHp = near.m_CurHP;
+            var scope = RifleScopeImage.instance.GetComponent<UnityEngine.UI.Image>();
+            Run("Game/Shortcut3 keyboard");
+            Assert.Equal(("6 / 6", true, "RifleScopeCamera"), (Screen().Last(), scope.enabled, Camera.main.name));
+            Run("Game/HoldWeapon mouse");
+            Assert.Equal((false, "Main Camera"), (scope.enabled, Camera.main.name));
+            Assert.DoesNotContain("6 / 6", Screen());
+            Run("Game/HoldWeapon mouse", "Game/Zoom mouse");
+            Assert.Equal((true, 10f), (scope.enabled, Camera.main.fieldOfView));
+
+            // Its shot passes through the near prisoner to the far one.
+            Run("Game/Attack mouse", "wait 30");
+            Assert.Contains("5 / 6", Screen());
+            Assert.True(near.m_CurHP < nearHp && far.m_CurHP < farHp, $"HP {near.m_CurHP} of {nearHp}, {far.m_CurHP} of {farHp}");
+            (nearHp, farHp) = (near.m_CurHP, far.m_CurHP);
+
+            // The magnum on key 4: the scope put away unzoomed; its shot passes through both as well.
+            Run("Game/Shortcut4 keyboard");
+            Assert.Equal((false, "Main Camera"), (scope.enabled, Camera.main.name));
+            Run("Game/Shortcut3 keyboard");
+            Assert.Equal(60f, Camera.main.fieldOfView);
+            Run("Game/Shortcut4 keyboard", "Game/Attack mouse", "wait 30");
+            Assert.Contains("2 / 3", Screen());
+            Assert.True(near.m_CurHP < nearHp && far.m_CurHP < farHp, $"HP {near.m_CurHP} of {nearHp}, {far.m_CurHP} of {farHp}");
+            Assert.Empty(Engine.Errors);
+        }
     }
 }
