@@ -293,6 +293,8 @@ namespace ZaldaLia.Start
             MeleeController Melee(string name, SE hit)
             {
                 MeleeController controller = Held<MeleeController>(name);
+                // The blade (its up axis, along which a swing finds its hit) points ahead.
+                controller.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
                 return Set(controller, ("m_Anim", controller.GetComponent<Animator>()),
                     ("m_HoldSE", SE.無音), ("m_AttackSE", SE.無音), ("m_HitSE", hit));
             }

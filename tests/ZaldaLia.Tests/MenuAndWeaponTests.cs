@@ -294,5 +294,31 @@ namespace ZaldaLia.Tests
             Assert.True(near.m_CurHP < nearHp && far.m_CurHP < farHp, $"HP {near.m_CurHP} of {nearHp}, {far.m_CurHP} of {farHp}");
             Assert.Empty(Engine.Errors);
         }
+    
+        [Fact]
+        public void MeleeSwingsWearTheUmbrellaUntilItBreaksAndGuardNeedsDurability()
+        {
+            GameData data = StartTrial();
+            ItemVariableData umbrella = data.m_ItemsInPossession[2];
+            ((ConsumableItemVariableData)umbrella).m_DurabilityValue = 10;
+            data.m_ShortcutKey[1] = umbrella;
+            HangedMan prisoner = Prisoner(2f);
+            int hp = prisoner.m_CurHP;
+
+            // Guarding, a swing is held back; released, it hits and wears the umbrella by 5.
+            Run("Game/Shortcut2 keyboard", "hold Game/Guard keyboard", "Game/Attack mouse", "wait 30");
+            Assert.Equal(hp, prisoner.m_CurHP);
+            Run("release Game/Guard keyboard", "Game/Attack mouse", "wait 30");
+            Assert.True(prisoner.m_CurHP < hp, $"HP {prisoner.m_CurHP} of {hp}");
+            Assert.Equal(5, umbrella.GetDurabilityValue());
+
+            // The next hit breaks it; a broken umbrella cannot guard.
+            Run("Game/Guard keyboard", "Game/Attack mouse", "wait 30");
+            Assert.Contains("Your melee weapon broke.", Screen());
+            Run("wait 200", "hold Game/Guard keyboard");
+            Assert.Contains("You cannot guard now.", Screen());
+            Assert.False(PlayerManager.instance.Guard);
+            Assert.Empty(Engine.Errors);
+        }
     }
 }
