@@ -320,5 +320,42 @@ namespace ZaldaLia.Tests
             Assert.False(PlayerManager.instance.Guard);
             Assert.Empty(Engine.Errors);
         }
+    
+        [Fact]
+        public void StatusMenuRaisesMaxHpCuresPoisonAndUsesAKeyOnItsLock()
+        {
+            GameData data = StartTrial();
+            data.m_ItemsInPossession[3].Register(ItemName.交番1F備品保管室の鍵, 1);
+            data.m_ItemsInPossession[4].Register(ItemName.パープルポーション, 1);
+            data.m_ItemsInPossession[5].Register(ItemName.解毒剤, 1);
+            data.m_Poison = true;
+            // The storeroom's lock of the area, a metre before the player.
+            Engine.Build(() =>
+            {
+                var door = new GameObject("StoreroomDoor");
+                door.transform.position = PlayerManager.instance.transform.position + new Vector3(0f, 0f, 1f);
+                UseKeyItem lockOfDoor = door.AddComponent<UseKeyItem>();
+                lockOfDoor.m_ItemName = ItemName.交番1F備品保管室の鍵;
+                lockOfDoor.m_Flag = Flag.交番1F備品保管室の鍵を開けた;
+                KeyItemTargetContainer.instance.m_DataArray = new[] { new KeyItemTargetContainer.Data(door) };
+            });
+            Run("Game/OpenStatusMenu");
+
+            // The purple potion (slot 4): max HP 100 up by 10.
+            Pad("DOWN", "RIGHT", "DECISION_GAMEPAD", "DECISION_GAMEPAD", "DECISION_GAMEPAD");
+            Run("wait 60");
+            Assert.Contains("HP:100/110", Screen());
+
+            // The antidote (slot 5): poison cured.
+            Pad("RIGHT", "DECISION_GAMEPAD", "DECISION_GAMEPAD", "DECISION_GAMEPAD");
+            Assert.False(data.m_Poison);
+
+            // The key (slot 3): the lock opens and the key is used up.
+            Pad("LEFT", "LEFT", "DECISION_GAMEPAD", "DECISION_GAMEPAD", "DECISION_GAMEPAD");
+            Assert.True(BitCalculator.FlagCheck(Flag.交番1F備品保管室の鍵を開けた));
+            Assert.Equal(new[] { "6/6", "50", "HP:100/110" }, Screen().SkipWhile(t => t != "6/6").Take(3));
+            Assert.Equal(110, data.m_CurMaxHp);
+            Assert.Empty(Engine.Errors);
+        }
     }
 }
