@@ -67,7 +67,7 @@ namespace ZaldaLia
         {
             UnityEngine.Vector3 dist = PlayerManager.instance.transform.position - this.transform.position;
             var shapeModule = m_Particle.shape;
-            shapeModule.rotation = dist;
+            shapeModule.rotation = (Quaternion.Inverse(m_Particle.transform.rotation) * Quaternion.LookRotation(dist)).eulerAngles;
         }
 
         public override UnityEngine.ParticleSystem GetParticle()
