@@ -98,5 +98,45 @@ namespace ZaldaLia.Tests
             Assert.Empty(Engine.Errors);
             Assert.Equal(1, GManager.instance.m_CommonData.m_EnemyDefeatCount);
         }
-    }
+    
+        [Fact]
+        public void ACitizenThrowsItsHammerAtThePlayerAndHoldsAnotherAfterwards()
+        {
+            var citizen = Body<EnemyController_Citizen, EnemyDamageReceiverDerive_Normal>("Citizen", EnemyWeaponName.金槌);
+            var activator = Activator<EnemyActivator_Citizen>("Activator", 0, EnemyName.男性市民A, new Vector3(0f, 0f, 5f),
+                ("m_InitialState", State.待機), ("m_EnemyWeaponName", EnemyWeaponName.金槌));
+            EnemyThrowingWeapon thrown = null;
+            BuildArea(() =>
+            {
+                thrown = Ui<EnemyThrowingWeapon>("ThrownHammer");
+                thrown.m_Rigidbody = thrown.gameObject.AddComponent<Rigidbody>();
+                thrown.gameObject.SetActive(false);
+                Add<EnemyThrowingWeaponContainer>("EnemyThrowingWeaponContainer", ("m_Hammers", new[] { thrown }));
+                Add<EnemyPoolSystem>("EnemyPoolSystem", ("m_Enemy", new EnemyControllerDerive_Normal[] { citizen }));
+                Add<EnemyActivatorsInitializer>("EnemyActivatorsInitializer", ("m_Activators", new EnemyActivatorBase[] { activator }));
+            });
+            Engine.Step(3);
+            var attack = citizen.m_Attack;
+            while (attack.m_AttackDataArray[attack.m_Index].m_AttackName != EnemyAttackName.投げる) attack.SelectNextAttack();
+            var hammer = attack.m_AttackDataArray[attack.m_Index].m_Weapons[0];
+            float full = GManager.instance.m_GameData.m_CurHp;
+
+            // It sees the player 6 m off, comes within 3 m and throws: the hammer leaves its hand and flies at the player.
+            for (int i = 0; i < 400 && !thrown.gameObject.activeSelf; i++) Engine.Step();
+            Assert.True(thrown.gameObject.activeSelf, $"nothing thrown, state {citizen.m_CurState} at {citizen.transform.position}");
+            Assert.False(hammer.gameObject.activeSelf);
+            Vector3 toPlayer = (Player.transform.position - thrown.transform.position).normalized;
+            Assert.True(Vector3.Dot(thrown.m_Rigidbody.velocity.normalized, toPlayer) > 0.95f, $"flies {thrown.m_Rigidbody.velocity}");
+            Send(thrown, "OnTriggerEnter", Player.GetComponent<CharacterController>());
+            Assert.Equal(full - (int)hammer.GetDamage(), GManager.instance.m_GameData.m_CurHp);
+            Assert.Equal(Vector3.zero, thrown.m_Rigidbody.velocity);
+
+            // The hand holds a hammer again before the throw ends; the thrown one goes back to the pool.
+            Engine.Step(50);
+            Assert.True(hammer.gameObject.activeSelf);
+            Engine.Step(500);
+            Assert.False(thrown.gameObject.activeSelf);
+            Assert.Empty(Engine.Errors);
+        }
+}
 }
