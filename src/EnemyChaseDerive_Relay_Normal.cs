@@ -166,10 +166,10 @@ namespace ZaldaLia
         private void ReverseSet(Transform[] relayPoints)
         {
             // Writes into the current array, which is separate from relayPoints; e.g. 2,3,0,1
-            // becomes 1,0,3,2, so the nearest point is now last.
+            // becomes 2,1,0,3, so the nearest point stays first.
             for (int i = 0; i < m_RelayPoints.Length; i++)
             {
-                m_RelayPoints[i] = relayPoints[relayPoints.Length - 1 - i];
+                m_RelayPoints[i] = relayPoints[(relayPoints.Length - i) % relayPoints.Length];
             }
         }
 

@@ -1,4 +1,6 @@
+using System.Linq;
 using UnityEngine;
+using UnityEngine.AI;
 using Xunit;
 using State = ZaldaLia.EnemyControllerDerive_Normal.State;
 
@@ -137,6 +139,29 @@ namespace ZaldaLia.Tests
             Engine.Step(500);
             Assert.False(thrown.gameObject.activeSelf);
             Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void AnEnemyGoingRoundRelayPointsStartsAtTheNearestEitherWay()
+        {
+            Transform[] points = null;
+            NavMeshAgent agent = null;
+            BuildArea(() =>
+            {
+                points = new[] { new Vector3(10f, 0f, 10f), new Vector3(-10f, 0f, 10f), new Vector3(-10f, 0f, -10f), new Vector3(10f, 0f, -10f) }
+                    .Select((p, n) => { var t = new GameObject("Relay" + n).transform; t.position = p; return t; }).ToArray();
+                agent = Ui<NavMeshAgent>("Executioner");
+                agent.gameObject.AddComponent<Animator>();
+                agent.transform.position = new Vector3(-9f, 0f, -8f);
+            });
+            foreach (int seed in new[] { 0, 1, 2, 3, 4, 5 })
+            {
+                Random.InitState(seed);
+                var chase = new EnemyChaseDerive_Relay_Normal(points);
+                chase.Execute(agent, agent.GetComponent<Animator>(), 0, false, null, out _);
+                chase.Execute(agent, agent.GetComponent<Animator>(), 0, false, null, out _);
+                Assert.Equal(new Vector3(-10f, 0f, -10f), agent.destination);
+            }
         }
 }
 }
