@@ -189,6 +189,9 @@ namespace ZaldaLia.Tests
 
             Assert.Equal(found, light.gameObject.activeSelf);
             Assert.Equal(found, light.enabled != before);
+            InputSystem.Tap("Game/FlashLight", Keyboard.current);
+            Engine.Step(2);
+            Assert.Equal(before, light.enabled);
             Assert.Empty(Engine.Errors);
         }
     }
