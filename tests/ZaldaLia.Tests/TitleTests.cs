@@ -127,14 +127,17 @@ namespace ZaldaLia.Tests
                 (common.m_TotalPlayTime_Hour, common.m_TotalPlayTime_Min, common.m_TotalPlayTime_Sec) = (2, 5, 9.7f);
                 (common.m_EnemyDefeatCount, common.m_ClearCount) = (42, 3);
             });
-            BitCalculator.FlagChange(Achievement.ハードモードクリア);
             Open(2);
+            Color Icon(string name) => GameObject.Find(name).GetComponent<UnityEngine.UI.Image>().color;
+            Assert.Equal(Color.black, Icon("ClearHardMode"));
+            Run("UI/CANCEL gamepad");
+            BitCalculator.FlagChange(Achievement.ハードモードクリア);
+            Open(0);
 
             string[] screen = Screen();
             Assert.Contains("02:05:09", screen);
             Assert.Contains(screen, t => t.EndsWith("/42"));
             Assert.Contains(screen, t => t.EndsWith("/3"));
-            Color Icon(string name) => GameObject.Find(name).GetComponent<UnityEngine.UI.Image>().color;
             Assert.Equal(Color.white, Icon("ClearHardMode"));
             Assert.Equal(Color.black, Icon("ClearEasyMode"));
         }
@@ -155,10 +158,12 @@ namespace ZaldaLia.Tests
             Open(3);
             Assert.Contains("Easy", Screen());
             Assert.Contains("--:--:--", Screen());
+            Run("UI/LEFT gamepad");
+            Assert.Contains(leftOfEasy, Screen());
+            Run("UI/RIGHT gamepad");
+            Assert.Contains("Easy", Screen());
             Run("UI/RIGHT gamepad");
             Assert.Contains("00:50:00", Screen());
-            Run("UI/LEFT gamepad", "UI/LEFT gamepad");
-            Assert.Contains(leftOfEasy, Screen());
         }
 
         [Fact]
@@ -190,13 +195,13 @@ namespace ZaldaLia.Tests
 
             Open(4);
             Run("UI/DECISION_GAMEPAD gamepad", "UI/RIGHT gamepad", "UI/DECISION_GAMEPAD gamepad");
-            Run("UI/CANCEL gamepad", "UI/CANCEL gamepad");
-            Assert.Contains("Options", Screen());
-            Assert.DoesNotContain("Settings", Screen());
-
             GManager.instance.m_SettingData = new SettingData();
             Assert.True(DataManager.Load(DataManager.Data.設定データ));
             Assert.Equal(Language.英語, GManager.instance.m_SettingData.m_Language);
+
+            Run("UI/CANCEL gamepad", "UI/CANCEL gamepad");
+            Assert.Contains("Options", Screen());
+            Assert.DoesNotContain("Settings", Screen());
         }
 
         [Fact]
