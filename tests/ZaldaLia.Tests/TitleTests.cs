@@ -52,6 +52,17 @@ namespace ZaldaLia.Tests
         }
 
         [Fact]
+        public void ALaterLaunchGoesStraightToTheMovie()
+        {
+            ToTitle();
+            Engine.Reset();
+            Scenes.Start();
+            Run("wait 20");
+            Assert.Contains("[Left Click] Skip", Screen());
+            Assert.DoesNotContain("Select Language", Screen());
+        }
+
+        [Fact]
         public void TitleTextsGuideAndExplanationFollowTheNamesTheSelectionAndTheDevice()
         {
             ToTitle();
