@@ -96,8 +96,7 @@ namespace ZaldaLia.Tests
             Assert.Equal(new SceneManager().GetSceneNameStr(scene), Engine.ActiveSceneName);
             GameData data = GManager.instance.m_GameData;
             Assert.Equal((scene, difficulty), (data.m_CurScene, data.m_Difficulty));
-            // The play area sets the mode ゲーム on arrival; until it is built, the title has only left its own.
-            Assert.NotEqual(ModeManager.Mode.タイトル画面, ModeManager.m_CurMode);
+            Assert.Equal(ModeManager.Mode.ゲーム, ModeManager.m_CurMode);
             ItemName[] items = data.m_ItemsInPossession.Where(i => i != null && i.m_ItemName != ItemName.未登録).Select(i => i.m_ItemName).ToArray();
             if (trialItems)
                 Assert.Equal(new[] { ItemName.ハンドガン, ItemName.ハンドガンの弾, ItemName.傘, ItemName.手榴弾, ItemName.グリーンポーション }, items);
