@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -52,6 +51,17 @@ namespace ZaldaLia.Tests
         }
 
         [Fact]
+        public void ALaterLaunchGoesStraightToTheMovie()
+        {
+            ToTitle();
+            Engine.Reset();
+            Scenes.Start();
+            Run("wait 20");
+            Assert.Contains("[Left Click] Skip", Screen());
+            Assert.DoesNotContain("Select Language", Screen());
+        }
+
+        [Fact]
         public void TitleTextsGuideAndExplanationFollowTheNamesTheSelectionAndTheDevice()
         {
             ToTitle();
@@ -85,8 +95,7 @@ namespace ZaldaLia.Tests
             Assert.Equal(new SceneManager().GetSceneNameStr(scene), Engine.ActiveSceneName);
             GameData data = GManager.instance.m_GameData;
             Assert.Equal((scene, difficulty), (data.m_CurScene, data.m_Difficulty));
-            // The play area sets the mode ゲーム on arrival; until it is built, the title has only left its own.
-            Assert.NotEqual(ModeManager.Mode.タイトル画面, ModeManager.m_CurMode);
+            Assert.Equal(ModeManager.Mode.ゲーム, ModeManager.m_CurMode);
             ItemName[] items = data.m_ItemsInPossession.Where(i => i != null && i.m_ItemName != ItemName.未登録).Select(i => i.m_ItemName).ToArray();
             if (trialItems)
                 Assert.Equal(new[] { ItemName.ハンドガン, ItemName.ハンドガンの弾, ItemName.傘, ItemName.手榴弾, ItemName.グリーンポーション }, items);
@@ -127,14 +136,17 @@ namespace ZaldaLia.Tests
                 (common.m_TotalPlayTime_Hour, common.m_TotalPlayTime_Min, common.m_TotalPlayTime_Sec) = (2, 5, 9.7f);
                 (common.m_EnemyDefeatCount, common.m_ClearCount) = (42, 3);
             });
-            BitCalculator.FlagChange(Achievement.ハードモードクリア);
             Open(2);
+            Color Icon(string name) => GameObject.Find(name).GetComponent<UnityEngine.UI.Image>().color;
+            Assert.Equal(Color.black, Icon("ClearHardMode"));
+            Run("UI/CANCEL gamepad");
+            BitCalculator.FlagChange(Achievement.ハードモードクリア);
+            Open(0);
 
             string[] screen = Screen();
             Assert.Contains("02:05:09", screen);
             Assert.Contains(screen, t => t.EndsWith("/42"));
             Assert.Contains(screen, t => t.EndsWith("/3"));
-            Color Icon(string name) => GameObject.Find(name).GetComponent<UnityEngine.UI.Image>().color;
             Assert.Equal(Color.white, Icon("ClearHardMode"));
             Assert.Equal(Color.black, Icon("ClearEasyMode"));
         }
@@ -155,10 +167,12 @@ namespace ZaldaLia.Tests
             Open(3);
             Assert.Contains("Easy", Screen());
             Assert.Contains("--:--:--", Screen());
+            Run("UI/LEFT gamepad");
+            Assert.Contains(leftOfEasy, Screen());
+            Run("UI/RIGHT gamepad");
+            Assert.Contains("Easy", Screen());
             Run("UI/RIGHT gamepad");
             Assert.Contains("00:50:00", Screen());
-            Run("UI/LEFT gamepad", "UI/LEFT gamepad");
-            Assert.Contains(leftOfEasy, Screen());
         }
 
         [Fact]
@@ -190,13 +204,13 @@ namespace ZaldaLia.Tests
 
             Open(4);
             Run("UI/DECISION_GAMEPAD gamepad", "UI/RIGHT gamepad", "UI/DECISION_GAMEPAD gamepad");
-            Run("UI/CANCEL gamepad", "UI/CANCEL gamepad");
-            Assert.Contains("Options", Screen());
-            Assert.DoesNotContain("Settings", Screen());
-
             GManager.instance.m_SettingData = new SettingData();
             Assert.True(DataManager.Load(DataManager.Data.設定データ));
             Assert.Equal(Language.英語, GManager.instance.m_SettingData.m_Language);
+
+            Run("UI/CANCEL gamepad", "UI/CANCEL gamepad");
+            Assert.Contains("Options", Screen());
+            Assert.DoesNotContain("Settings", Screen());
         }
 
         [Fact]
