@@ -184,7 +184,8 @@ namespace ZaldaLia
             switch (itemName)
             {
                 case ItemName.ボロボロアーマー:
-                    // Only these four key items clear a flag, so they are on sale again; other items change nothing.
+                    // Only these four key items clear a flag, so they are on sale again; other items
+                    // change nothing.
                     BitCalculator.FlagUndo(Flag.ボロボロアーマーを入手した);
                     break;
 
