@@ -276,7 +276,9 @@ namespace ZaldaLia.Start
             {
                 GameObject model = Obj(name + "Model", hand, false);
                 GameObject go = Obj(name, model.transform);
-                go.AddComponent<Animator>();
+                // Its animator: a shot or swing ends back in the hold pose; the guard and the empty
+                // gun's click stay until the weapon's code changes them.
+                Add<Animator>(go, ("m_ExitTransitions", new[] { "Attack>Hold" }));
                 return go.AddComponent<T>();
             }
 

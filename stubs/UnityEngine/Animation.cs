@@ -15,7 +15,8 @@ namespace UnityEngine
         public float normalizedTime => m_NormalizedTime;
     }
 
-    // Each state stands for a one-second clip with no transitions of its own: a state plays until it is told
+    // Each state stands for a one-second clip. A state with an exit transition (the controller asset's, set
+    // by the scene) moves on to its next state when its clip ends; any other state plays until it is told
     // to change, and its normalized time keeps counting past 1. Play and CrossFade start the state from its
     // beginning at once; a cross-fade leaves IsInTransition true for its duration.
     public class Animator : Behaviour
@@ -25,6 +26,9 @@ namespace UnityEngine
         int m_State;
         float m_Time;
         float m_FadeLeft;
+
+        // The controller's exit transitions by state name, "From>To".
+        [SerializeField] string[] m_ExitTransitions = new string[0];
 
         public float speed { get; set; } = 1f;
         public Vector3 velocity => Vector3.zero;
@@ -80,6 +84,14 @@ namespace UnityEngine
             float step = Time.deltaTime * speed;
             m_Time += step;
             m_FadeLeft -= step;
+            if (m_Time < 1f) return;
+            foreach (string transition in m_ExitTransitions)
+            {
+                int arrow = transition.IndexOf('>');
+                if (StringToHash(transition.Substring(0, arrow)) != m_State) continue;
+                Play(StringToHash(transition.Substring(arrow + 1)));
+                return;
+            }
         }
     }
 }

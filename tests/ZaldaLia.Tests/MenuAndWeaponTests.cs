@@ -296,6 +296,58 @@ namespace ZaldaLia.Tests
         }
     
         [Fact]
+        public void SubmachineGunFiresOncePerAttackClipWhileTheTriggerIsHeldAndStopsOnRelease()
+        {
+            GameData data = StartTrial();
+            data.m_ItemsInPossession[4] = new GunItemVariableData(ItemName.サブマシンガン, 1);
+            data.m_ShortcutKey[3] = data.m_ItemsInPossession[4];
+
+            // Each one-second attack clip that ends back in the hold pose fires the next round.
+            Run("hold UI/MOUSEPOS 960 0 mouse", "Game/Shortcut4 keyboard", "hold Game/Attack mouse", "wait 30");
+            Assert.Contains("29 / 30", Screen());
+            Run("wait 90");
+            Assert.Contains("27 / 30", Screen());
+            Run("release Game/Attack mouse", "wait 120");
+            Assert.Contains("27 / 30", Screen());
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void MeleeSwingsAgainOnceTheLastSwingHasEnded()
+        {
+            GameData data = StartTrial();
+            ItemVariableData umbrella = data.m_ItemsInPossession[2];
+            ((ConsumableItemVariableData)umbrella).m_DurabilityValue = 20;
+            data.m_ShortcutKey[1] = umbrella;
+            HangedMan prisoner = Prisoner(2f);
+            int hp = prisoner.m_CurHP;
+
+            // Two swings a clip apart, no guard between: both hit, each wearing the umbrella by 5.
+            Run("Game/Shortcut2 keyboard", "Game/Attack mouse", "wait 60");
+            int afterOne = prisoner.m_CurHP;
+            Run("Game/Attack mouse", "wait 30");
+            Assert.True(afterOne < hp && prisoner.m_CurHP < afterOne, $"HP {hp}, {afterOne}, {prisoner.m_CurHP}");
+            Assert.Equal(10, umbrella.GetDurabilityValue());
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void AGunshotSetsAnEnemyWithinHearingChasingAndLeavesOneOutOfRangeWaiting()
+        {
+            GameData data = StartTrial();
+            data.m_ShortcutKey[0] = data.m_ItemsInPossession[0];
+            HangedMan near = Prisoner(15f), far = Prisoner(25f);
+            Vector3 nearAt = near.transform.position, farAt = far.transform.position;
+
+            // A handgun shot into the floor: the prisoner 15 m away, within its 20 m, comes for the player.
+            Run("hold UI/MOUSEPOS 960 0 mouse", "Game/Shortcut1 keyboard", "Game/Attack mouse", "wait 50");
+            Assert.Contains("5 / 6", Screen());
+            Assert.True(Vector3.Distance(near.transform.position, nearAt) > 0.5f, $"near prisoner at {near.transform.position}");
+            Assert.Equal(farAt, far.transform.position);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void MeleeSwingsWearTheUmbrellaUntilItBreaksAndGuardNeedsDurability()
         {
             GameData data = StartTrial();
