@@ -58,9 +58,8 @@ namespace ZaldaLia
 
         private void Update()
         {
-            // The dead state is handled only in phase 3's default branch; in phases 1 and 2 a dead
-            // boss falls into a default that does nothing, so the death routine runs only once
-            // phase 3 is reached.
+            // The dead state is handled only in phase 3's default branch; a lethal hit in any
+            // phase moves the boss to phase 3 so the death routine runs.
             switch (m_CurPhase)
             {
                 case Phase.フェーズ1:
@@ -203,12 +202,13 @@ namespace ZaldaLia
             m_CurHP -= damage;
 
             // The kill check runs before the phase checks, so a lethal hit in any phase goes
-            // straight to 死亡 without switching phase.
+            // straight to 死亡, handled in phase 3.
             if (m_CurHP <= 0)
             {
                 // 正義の終わり
                 AchievementManager.ReleaseBossAchievement(Achievement.正義の終わり);
 
+                m_CurPhase = Phase.フェーズ3;
                 SetState(State.死亡);
             }
             else
