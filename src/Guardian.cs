@@ -81,6 +81,9 @@ namespace ZaldaLia
             instance = this;
         }
 
+        // OnEnable has already initialised by scene; the boss Start would reset HP once more.
+        public override void Start() { }
+
         /// <summary>
         /// Reinitialises every time the object is enabled, then sets phase and state again by
         /// scene; in the post-collapse scene this overrides the 接近方法選択 state set by Initialize with
@@ -509,7 +512,7 @@ namespace ZaldaLia
                     break;
 
                 case MoveMode.プレイヤーの方向にジグザグにワープ:
-                    if(m_Chase is EnemyChaseDerive_Zigzag_Warp)
+                    if(m_Chase?.GetType() == typeof(EnemyChaseDerive_Zigzag_Warp))
                     {
                         m_Chase.Init();
                     }

@@ -85,5 +85,69 @@ namespace ZaldaLia.Tests
             Assert.True(BitCalculator.FlagCheck(Achievement.正義の終わり));
             Assert.Empty(Engine.Errors);
         }
+
+        /// <summary>The Guardian on the lawyers' hall roof; it wakes once the scene has loaded.</summary>
+        Guardian Guardian(SceneName scene, out Ran heliport, out Ran finalPhase, out Ran clear)
+        {
+            Guardian boss = null;
+            Ran h = null, f = null, c = null;
+            BuildArea(() =>
+            {
+                EventManagers();
+                boss = Boss<Guardian, EnemyDamageReceiverDerive_Boss>("Guardian", EnemyName.守護者, Flag.守護者を倒した, new Vector3(0f, 0f, 12f),
+                    ("m_RelayPointArray", new[] { Point("Relay1", new Vector3(5f, 0f, 10f)), Point("Relay2", new Vector3(-5f, 0f, 10f)) }),
+                    ("m_HeliportDestruction", Event("Heliport", out h)), ("m_FinalPhaseEvent", Event("FinalPhase", out f)), ("m_ClearEvent", Event("Clear", out c)));
+                SerializedFields.Set(boss, "m_Weapons", new EnemyWeaponObjectBase[] { Weapon(boss.gameObject, EnemyWeaponName.神拳), Weapon(boss.gameObject, EnemyWeaponName.神脚) });
+            }, scene);
+            boss.gameObject.SetActive(true);
+            Engine.Step(5);
+            (heliport, finalPhase, clear) = (h, f, c);
+            return boss;
+        }
+
+        [Fact]
+        public void TheGuardianBreaksTheHeliportThenFightsOnToItsClearEvent()
+        {
+            var boss = Guardian(SceneName.弁護士会館屋上_崩壊前, out Ran heliport, out _, out _);
+            // The first phase ends at 40000 HP, whatever the blow: the next 10000 break the heliport.
+            Hit(boss, 15000);
+            Hit(boss, 5000);
+            Engine.Step(5);
+            Assert.Equal(0, heliport.Count);
+            Hit(boss, 5000);
+            Engine.Step(5);
+            Assert.Equal(1, heliport.Count);
+
+            Engine.Reset();
+            boss = Guardian(SceneName.弁護士会館屋上_崩壊後, out _, out Ran finalPhase, out Ran clear);
+            Hit(boss, 10000);
+            Engine.Step(5);
+            Assert.Equal(1, finalPhase.Count);
+            // Blows during a cutscene are lost.
+            ModeManager.SetMode(ModeManager.Mode.イベント);
+            Hit(boss, 20000);
+            ModeManager.SetMode(ModeManager.Mode.ゲーム);
+            Engine.Step(5);
+            Assert.True(boss.gameObject.activeSelf);
+            Hit(boss, 20000);
+            Engine.Step(5);
+            Assert.False(boss.gameObject.activeSelf);
+            Assert.Equal(1, clear.Count);
+            Assert.True(BitCalculator.FlagCheck(Flag.守護者を倒した));
+            Assert.True(BitCalculator.FlagCheck(Achievement.守るのは俺の役割じゃない));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void TheGuardianChoosingAZigzagWarpAfterAZigzagTeleportWarps()
+        {
+            var boss = Guardian(SceneName.弁護士会館屋上_崩壊前, out _, out _, out _);
+            Hit(boss, 10000);
+            boss.m_Chase = new EnemyChaseDerive_Zigzag_Teleportaion(2.0f);
+            // The choice falls on the third mode, ジグザグにワープ.
+            Random.InitState(0);
+            Engine.Step(1);
+            Assert.Equal(typeof(EnemyChaseDerive_Zigzag_Warp), boss.m_Chase.GetType());
+        }
     }
 }
