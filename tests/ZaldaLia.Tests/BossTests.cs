@@ -149,5 +149,109 @@ namespace ZaldaLia.Tests
             Engine.Step(1);
             Assert.Equal(typeof(EnemyChaseDerive_Zigzag_Warp), boss.m_Chase.GetType());
         }
+
+        /// <summary>A throwable of the court: a body with its visible, solid part as first child.</summary>
+        static LaunchTargetData Throwable(string name, Vector3 pos)
+        {
+            var rb = Ui<Rigidbody>(name);
+            rb.transform.position = pos;
+            var part = new GameObject("Mesh");
+            part.transform.SetParent(rb.transform, false);
+            part.AddComponent<MeshRenderer>();
+            part.AddComponent<Collider>();
+            return new LaunchTargetData { m_Rb = rb };
+        }
+
+        /// <summary>Judgement in the grand court with one alter ego to summon; the safe ground is the floor or a dais away from the player.</summary>
+        Judgement Judgement(SceneName scene, bool floorIsSafe, out JudgementAlterEgo alterEgo, out Ran playerDead, out Ran playerAlive, out Ran dead)
+        {
+            Judgement boss = null;
+            JudgementAlterEgo ego = null;
+            Ran pd = null, pa = null, d = null;
+            BuildArea(() =>
+            {
+                EventManagers();
+                var dais = Add<Collider>("Dais", ("m_Size", new Vector3(4f, 1f, 4f)));
+                dais.transform.position = new Vector3(30f, 0f, 0f);
+                ego = Body<JudgementAlterEgo, EnemyDamageReceiverDerive_Normal>("AlterEgo");
+                ego.transform.position = new Vector3(5f, 0f, 10f);
+                ego.gameObject.AddComponent<EnemySummoned>();
+                ego.m_Skin.sharedMaterial = new Material((Shader)null);
+                SerializedFields.Set(ego, "m_Particle", Ui<ParticleSystem>("Smoke", ego.transform));
+                SerializedFields.Set(ego, "m_WeaponArray", new EnemyWeaponObjectBase[] { Weapon(ego.gameObject, EnemyWeaponName.偽ハルパー) });
+                ego.gameObject.SetActive(true);
+                var barrier = new GameObject("Barrier");
+                barrier.AddComponent<MeshRenderer>();
+                barrier.AddComponent<Collider>();
+                boss = Boss<Judgement, EnemyDamageReceiverDerive_Boss>("Judgement", EnemyName.審判者, Flag.審判者を倒した, new Vector3(0f, 0f, 12f),
+                    ("m_CurPhase", scene == SceneName.裁判所大法廷_崩壊後 ? 3 : 0),
+                    ("m_LevitationTargetArrayAtPhase1", new[] { Point("Air1", new Vector3(0f, 4f, 12f)), Point("Air2", new Vector3(4f, 4f, 12f)) }),
+                    ("m_LevitationTargetAtPhase3", Point("Air3", new Vector3(0f, 8f, 15f))),
+                    ("m_DataArray", new[] { Throwable("Chair", new Vector3(-3f, 0.5f, 12f)), Throwable("Desk", new Vector3(3f, 0.5f, 12f)), Throwable("Bench", new Vector3(0f, 0.5f, 16f)) }),
+                    ("m_LaunchPortArray", new[] { Point("Port1", new Vector3(-1f, 5f, 12f)), Point("Port2", new Vector3(1f, 5f, 12f)) }),
+                    ("m_LandingTarget", Point("Landing", new Vector3(0f, 0f, 10f))), ("m_BarrierObj", barrier),
+                    ("m_SummonedEnemyArray", new[] { ego.GetComponent<EnemySummoned>() }),
+                    ("m_InstanceDeathStartEvent", Event("Meteor", out _)), ("m_AliveGround", floorIsSafe ? GameObject.Find("Floor") : dais.gameObject),
+                    ("m_PlayerDeadEvent", Event("PlayerDead", out pd)), ("m_PlayerAliveEvent", Event("PlayerAlive", out pa)), ("m_EnemyDeadEvent", Event("Dead", out d)));
+                SerializedFields.Set(boss, "m_Weapons", new EnemyWeaponObjectBase[] { Weapon(boss.gameObject, EnemyWeaponName.ハルパー), Weapon(boss.gameObject, EnemyWeaponName.審判の手) });
+                boss.gameObject.SetActive(true);
+            }, scene);
+            (alterEgo, playerDead, playerAlive, dead) = (ego, pd, pa, d);
+            return boss;
+        }
+
+        static int Seconds(float s) => (int)(s / 0.02f);
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void JudgementThrowsLandsSummonsAndItsAreaAttackKillsThePlayerOffTheSafeGround(bool floorIsSafe)
+        {
+            var boss = Judgement(SceneName.裁判所大法廷_崩壊前, floorIsSafe, out var ego, out Ran playerDead, out Ran playerAlive, out _);
+            Engine.Step(Seconds(1.2f));
+            Assert.Equal(new Vector3(0f, 4f, 12f), boss.transform.position);
+            Engine.Step(Seconds(3f));
+            Assert.Contains(boss.m_DataArray, d => !d.m_Rb.isKinematic && d.m_Rb.velocity.z < 0f);
+
+            // Down to 20000 HP it lands behind its barrier and fights on foot.
+            Hit(boss, 10000);
+            Engine.Step(Seconds(0.5f));
+            Assert.True(GameObject.Find("Barrier").GetComponent<Collider>().enabled);
+            Engine.Step(Seconds(1f));
+            Assert.False(GameObject.Find("Barrier").GetComponent<Collider>().enabled);
+            Assert.Equal(0f, boss.transform.position.y);
+            // Its alter ego comes at once and, slain, again a minute later.
+            Assert.True(ego.gameObject.activeSelf);
+            Hit(ego, 500);
+            Engine.Step(Seconds(20f));
+            Assert.False(ego.gameObject.activeSelf);
+            Engine.Step(Seconds(40f));
+            Assert.True(ego.gameObject.activeSelf);
+
+            // Down to 10000 HP it rises out of reach and calls down the area attack.
+            Hit(boss, 10000);
+            Hit(boss, 10000);
+            Assert.Equal(10000, boss.GetCurrentHP());
+            Engine.Step(Seconds(31f));
+            Assert.Equal((floorIsSafe ? 0 : 1, floorIsSafe ? 1 : 0), (playerDead.Count, playerAlive.Count));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void AfterTheCollapseJudgementFallsForGoodAndItsDeathEventRuns()
+        {
+            var boss = Judgement(SceneName.裁判所大法廷_崩壊後, true, out _, out _, out _, out Ran dead);
+            Engine.Step(2);
+            Hit(boss, 9999);
+            Engine.Step(2);
+            Assert.True(boss.gameObject.activeSelf);
+            Hit(boss, 1);
+            Engine.Step(5);
+            Assert.False(boss.gameObject.activeSelf);
+            Assert.Equal(1, dead.Count);
+            Assert.True(BitCalculator.FlagCheck(Flag.審判者を倒した));
+            Assert.True(BitCalculator.FlagCheck(Achievement.此処は居場所ではなかっただけだ));
+            Assert.Empty(Engine.Errors);
+        }
     }
 }
