@@ -253,5 +253,91 @@ namespace ZaldaLia.Tests
             Assert.True(BitCalculator.FlagCheck(Achievement.此処は居場所ではなかっただけだ));
             Assert.Empty(Engine.Errors);
         }
+
+        [Fact]
+        public void TheGunmanFallsToAHeadShotPaysAndIsRememberedAsBeaten()
+        {
+            Gunman boss = null;
+            BuildArea(() =>
+            {
+                var eye = new GameObject("GunmanEye").transform;
+                boss = Boss<Gunman, EnemyDamageReceiverDerive_Boss>("Gunman", EnemyName.ガンマン, Flag.ガンマンを倒した, new Vector3(0f, 0f, 9f),
+                    ("m_PatrolTargets", new[] { Point("Patrol1", new Vector3(5f, 0f, 9f)), Point("Patrol2", new Vector3(-5f, 0f, 9f)) }),
+                    ("m_Eye", eye));
+                eye.SetParent(boss.transform, false);
+                eye.localPosition = new Vector3(0f, 1.6f, 0.2f);
+                var gun = Ui<EnemyWeaponObjectDerive_Ray>("Gun", boss.transform);
+                gun.m_WeaponName = EnemyWeaponName.銃;
+                SerializedFields.Set(gun, "m_Muzzle", gun.transform);
+                SerializedFields.Set(gun, "m_LineRenderer", gun.gameObject.AddComponent<LineRenderer>());
+                SerializedFields.Set(gun, "m_Anim", boss.m_Anim);
+                SerializedFields.Set(gun, "m_Source", boss.m_AudioSource);
+                SerializedFields.Set(boss, "m_Gun", gun);
+                boss.m_Skin.sharedMesh = SerializedFields.Set(new Mesh(), "m_BlendShapeCount", 6);
+                boss.gameObject.SetActive(true);
+            }, SceneName.弁護士会館前広場);
+            GManager.instance.m_GameData.m_Money = 0;
+            boss.m_DamageReceiver.GunDamage(Aim(boss, "Enemy_Head"), 100f, 1000f, 0);
+            Engine.Step(Seconds(5f));
+            Assert.True(BitCalculator.FlagCheck(Flag.ガンマンを倒した));
+            Assert.Equal(10000, GManager.instance.m_GameData.m_Money);
+            // The body stays where it fell.
+            Assert.False(boss.enabled);
+            Assert.True(boss.gameObject.activeSelf);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void TheHangedManKnockedDownStandsUpAgainAndTheHintShowsOnce()
+        {
+            HangedMan boss = null;
+            BuildArea(() =>
+            {
+                boss = Boss<HangedMan, EnemyDamageReceiverDerive_HangedMan>("HangedMan", EnemyName.死刑囚, 0, new Vector3(0f, 0f, 9f));
+                SerializedFields.Set(boss, "m_EarSearch", boss.gameObject.AddComponent<EnemyEarSearchDerive_3>());
+                SerializedFields.Set(boss, "m_Weapon", Weapon(boss.gameObject, EnemyWeaponName.囚人の歯));
+                boss.gameObject.SetActive(true);
+            }, SceneName.刑務所地下処刑場);
+            boss.Boot();
+            Assert.True(BitCalculator.FlagCheck(Flag.刑務所刑場B1F執行室にて死刑囚が動き出した));
+            Hit(boss, 1500);
+            Engine.Step(Seconds(7f));
+            var text = (TextMeshProUGUI)SerializedFields.Get(GameMessageManager.instance, "m_Text_Message");
+            Assert.False(string.IsNullOrEmpty(text.text));
+            Assert.True(BitCalculator.FlagCheck(Flag.死刑囚ヒント));
+            Assert.True(boss.gameObject.activeSelf);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void TheChainsawManWaitsAtTheElevatorAfterTheKeyThenGoesWhereTheStorySendsItUntilHit()
+        {
+            ChainsawMan boss = null;
+            var data = new GameData();
+            BuildArea(() =>
+            {
+                boss = Boss<ChainsawMan, EnemyDamageReceiverDerive_Boss>("ChainsawMan", EnemyName.チェーンソーおじさん, 0, new Vector3(0f, 0f, 30f),
+                    ("m_PatrolPosArray", new[] { Point("Patrol1", new Vector3(5f, 0f, 30f)), Point("Patrol2", new Vector3(-5f, 0f, 30f)) }),
+                    ("m_Eye", Point("ChainsawEye", new Vector3(0f, 1.6f, 30f))), ("m_ElevatorPos", Point("Elevator", new Vector3(20f, 0f, 40f))),
+                    ("m_OfficePos", Point("Office", new Vector3(-20f, 0f, 40f))), ("m_InterviewRoomPos", Point("Interview", new Vector3(0f, 0f, 60f))));
+                SerializedFields.Set(boss, "m_Search", boss.gameObject.AddComponent<EnemyEarSearchDerive_2>());
+                var saw = Weapon(boss.gameObject, EnemyWeaponName.チェーンソー);
+                SerializedFields.Set(boss, "m_Weapon", saw);
+            }, SceneName.裁判所地下1階);
+            BitCalculator.FlagChange(Flag.裁判所B1F留置エリアの鍵を開けた);
+            boss.gameObject.SetActive(true);
+            Engine.Step(2);
+            Assert.Equal(new Vector3(20f, 0f, 40f), boss.transform.position);
+
+            boss.Event(ChainsawMan.Phase.エレベーター起動前, ChainsawMan.State.オフィスに移動する);
+            Engine.Step(Seconds(2f));
+            Assert.True(boss.transform.position.x < 19f);
+            Assert.Equal(40f, boss.transform.position.z);
+            // A blow turns it from its way onto the player.
+            Hit(boss, 100);
+            Engine.Step(Seconds(1f));
+            Assert.True(boss.transform.position.z < 39f);
+            Assert.Empty(Engine.Errors);
+        }
     }
 }
