@@ -288,7 +288,7 @@ namespace ZaldaLia.Tests
         }
 
         [Fact]
-        public void TheHangedManKnockedDownStandsUpAgainAndTheHintShowsOnce()
+        public void TheHangedManKnockedDownStandsUpAgainAndShowsItsHint()
         {
             HangedMan boss = null;
             BuildArea(() =>
