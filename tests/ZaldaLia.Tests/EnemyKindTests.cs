@@ -163,5 +163,76 @@ namespace ZaldaLia.Tests
                 Assert.Equal(new Vector3(-10f, 0f, -10f), agent.destination);
             }
         }
+
+        /// <summary>The area with one enemy of a kind spawned by its activator at pos (facing the player), waiting.</summary>
+        void KindArea<A>(EnemyControllerDerive_Normal enemy, EnemyName kind, Vector3 pos, params (string, object)[] fields) where A : EnemyActivatorBase
+        {
+            var activator = Activator<A>("Activator", 0, kind, pos, fields);
+            BuildArea(() =>
+            {
+                Add<EnemyPoolSystem>("EnemyPoolSystem", ("m_Enemy", new EnemyControllerDerive_Normal[] { enemy }));
+                Add<EnemyActivatorsInitializer>("EnemyActivatorsInitializer", ("m_Activators", new EnemyActivatorBase[] { activator }));
+            });
+            Engine.Step(3);
+            Assert.True(enemy.gameObject.activeSelf);
+        }
+
+        static float Flat(Component a, Component b) => Vector3.Distance(new Vector3(a.transform.position.x, 0f, a.transform.position.z), new Vector3(b.transform.position.x, 0f, b.transform.position.z));
+
+        static int Anim(EnemyControllerAbstract enemy) => enemy.m_Anim.GetCurrentAnimatorStateInfo(0).shortNameHash;
+
+        [Fact]
+        public void AFlowerDogSeesThePlayerBarksAndPouncesFromSixMetres()
+        {
+            var dog = Body<EnemyController_Animal, EnemyDamageReceiverDerive_Normal>("Dog");
+            dog.m_Eye = dog.transform.Find("Eye");
+            dog.m_WeaponArray = new EnemyWeaponObjectBase[] { Weapon(dog.gameObject, EnemyWeaponName.牙) };
+            KindArea<EnemyActivator_Animal>(dog, EnemyName.花犬, new Vector3(0f, 0f, 9f));
+
+            // It sees the player 10 m off, barks and runs at them.
+            Engine.Step(2);
+            Assert.Equal(State.追跡, dog.m_CurState);
+            Assert.True(dog.m_AudioSource.isPlaying, "no bark");
+            for (int i = 0; i < 300 && dog.m_CurState == State.追跡; i++) Engine.Step();
+            Assert.Equal(State.攻撃, dog.m_CurState);
+            Engine.Step(2);
+            Assert.Equal(EnemyAnimationHashContainer.instance.m_PounceHash, Anim(dog));
+            Assert.True(Flat(dog, Player) > 4f, $"it pounced from {Flat(dog, Player)} m");
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void APoisonFlowerStaysRootedSprayingInTurnFeelsNoHitAndItsBodyStaysWhenKilled()
+        {
+            var flower = Body<EnemyController_Flower, EnemyDamageReceiverDerive_Normal>("Flower");
+            var spray = Ui<EnemyWeaponObject_Particle>("Spray", flower.transform);
+            spray.m_WeaponName = EnemyWeaponName.胞子;
+            spray.m_Particle = spray.gameObject.AddComponent<ParticleSystem>();
+            SerializedFields.Set(flower, "m_WeaponArray", new EnemyWeaponObjectBase[] { spray });
+            KindArea<EnemyActivator_Flower>(flower, EnemyName.毒花, new Vector3(2f, 0f, 4f));
+            Vector3 at = flower.transform.position;
+
+            // The player in front of it or not, it waits 5 to 8 s, then sprays its spores.
+            for (int i = 0; i < 500 && flower.m_CurState == State.待機; i++) Engine.Step();
+            Engine.Step(2);
+            Assert.Equal(State.攻撃, flower.m_CurState);
+            Assert.Equal(EnemyAnimationHashContainer.instance.m_SpoutHash, Anim(flower));
+            Assert.True(spray.m_Particle.isPlaying, "no spores");
+            for (int i = 0; i < 500 && flower.m_CurState == State.攻撃; i++) Engine.Step();
+            Assert.Equal(State.待機, flower.m_CurState);
+
+            // A hit only costs it health: no cry, no flinch.
+            flower.m_DamageReceiver.ThrowDamage(100f);
+            Assert.Equal(State.待機, flower.m_CurState);
+            Assert.False(flower.m_AudioSource.isPlaying);
+            flower.m_DamageReceiver.ThrowDamage(1000f);
+            Engine.Step(50 * 18);
+            Assert.Equal(State.死亡, flower.m_CurState);
+            Assert.Equal(EnemyAnimationHashContainer.instance.m_DeadHash, Anim(flower));
+            Assert.True(flower.gameObject.activeSelf, "the dead flower was removed");
+            Assert.Equal(at, flower.transform.position);
+            Assert.Equal(1, GManager.instance.m_CommonData.m_EnemyDefeatCount);
+            Assert.Empty(Engine.Errors);
+        }
 }
 }
