@@ -234,5 +234,40 @@ namespace ZaldaLia.Tests
             Assert.Equal(1, GManager.instance.m_CommonData.m_EnemyDefeatCount);
             Assert.Empty(Engine.Errors);
         }
+
+        [Fact]
+        public void AParasiteWalksAfterThePlayerStaysWhereItLosesThemAndItsPoisonSporesStopWhenItDies()
+        {
+            var parasite = Body<EnemyController_Parasite, EnemyDamageReceiverDerive_Normal>("Parasite");
+            parasite.m_WeaponArray = new EnemyWeaponObjectBase[] { Weapon(parasite.gameObject, EnemyWeaponName.寄生花触手) };
+            SerializedFields.Set(parasite, "m_Eye", parasite.transform.Find("Eye"));
+            var spores = Ui<ParticleSystem>("Spores", parasite.transform);
+            spores.gameObject.AddComponent<ParticleSystemRenderer>();
+            SerializedFields.Set(spores, "m_Looping", true);
+            spores.Play();
+            SerializedFields.Set(parasite, "m_Particle", spores);
+            KindArea<EnemyActivator_Parasite>(parasite, EnemyName.寄生花_毒タイプ, new Vector3(0f, 0f, 9f));
+            Assert.Equal("Poison", spores.tag);
+
+            Engine.Step(20);
+            Assert.Equal(State.追跡, parasite.m_CurState);
+            Assert.Equal(EnemyAnimationHashContainer.instance.m_WalkHash, Anim(parasite));
+            Assert.True(parasite.transform.position.z < 8.9f, "it did not come after the player");
+
+            // The player gets away: after 15 s it gives up and waits there, far from where it came out.
+            Player.ForceMove(new Vector3(0f, 0.9f, -150f));
+            for (int i = 0; i < 1000 && parasite.m_CurState == State.追跡; i++) Engine.Step();
+            Assert.Equal(State.待機, parasite.m_CurState);
+            Vector3 at = parasite.transform.position;
+            Engine.Step(200);
+            Assert.Equal(at, parasite.transform.position);
+            Assert.True(at.z < 0f, $"it went back to {at}");
+
+            parasite.m_DamageReceiver.ThrowDamage(100f);
+            Assert.True(spores.isPlaying);
+            parasite.m_DamageReceiver.ThrowDamage(2000f);
+            Assert.False(spores.isPlaying);
+            Assert.Empty(Engine.Errors);
+        }
 }
 }
