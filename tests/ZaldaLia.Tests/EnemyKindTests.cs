@@ -269,5 +269,43 @@ namespace ZaldaLia.Tests
             Assert.False(spores.isPlaying);
             Assert.Empty(Engine.Errors);
         }
+
+        [Fact]
+        public void AShotAtAnIdleStaffMembersArmourSetsThemOnThePlayerButNotACitizens()
+        {
+            EnemyController_Citizen Armoured<C, A>(EnemyName kind) where C : EnemyController_Citizen where A : EnemyActivatorBase
+            {
+                var enemy = Body<C, EnemyDamageReceiverDerive_Armor>("Enemy", EnemyWeaponName.弱拳);
+                var vest = new GameObject("Vest");
+                vest.transform.SetParent(enemy.transform, false);
+                vest.transform.localPosition = new Vector3(0f, 1.1f, 0.3f);
+                vest.AddComponent<Collider>();
+                var armour = new EnemyArmor();
+                SerializedFields.Set(armour, "m_EnemyName", kind);
+                SerializedFields.Set(armour, "m_ArmorObj", vest);
+                var receiver = (EnemyDamageReceiverDerive_Armor)enemy.m_DamageReceiver;
+                receiver.m_ArmorArray = new[] { armour };
+                SerializedFields.Set(receiver, "m_AudioSource_Armor", enemy.m_AudioSource);
+                SerializedFields.Set(receiver, "m_Particle", Ui<ParticleSystem>("Sparks", enemy.transform));
+                // It stands 31 m off, out of sight of the player.
+                KindArea<A>(enemy, kind, new Vector3(0f, 0f, 30f));
+                Assert.Equal(State.待機, enemy.m_CurState);
+                return enemy;
+            }
+            void ShootVest(EnemyController_Citizen enemy) => enemy.m_DamageReceiver.GunDamage(Aim(enemy, "Vest"), 100f, 1000f, 0);
+
+            var staff = Armoured<EnemyController_Staff, EnemyActivator_Staff>(EnemyName.裁判所男性職員);
+            ShootVest(staff);
+            Assert.Equal(State.追跡, staff.m_CurState);
+            Engine.Step(50);
+            Assert.True(staff.transform.position.z < 29.5f, "it did not come for the player");
+            Assert.Empty(Engine.Errors);
+
+            Engine.Reset();
+            var citizen = Armoured<EnemyController_Citizen, EnemyActivator_Citizen>(EnemyName.男性警官);
+            ShootVest(citizen);
+            Engine.Step(5);
+            Assert.Equal(State.待機, citizen.m_CurState);
+        }
 }
 }
