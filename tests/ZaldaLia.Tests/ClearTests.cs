@@ -10,7 +10,7 @@ using static ZaldaLia.GameEventController;
 
 namespace ZaldaLia.Tests
 {
-    /// <summary>Job 35: clearing the game counts once per save, records the clear time per difficulty and grants the clear achievements.</summary>
+    /// <summary>Job 35: clearing the game counts once per save, records the clear time per difficulty, grants the clear achievements and offers the clear save.</summary>
     public class ClearTests : GameTest
     {
         GameEventController m_Ending;
@@ -93,6 +93,47 @@ namespace ZaldaLia.Tests
             Assert.False(BitCalculator.FlagCheck(Achievement.クリア1時間30分以内));
             Assert.True(BitCalculator.FlagCheck(Achievement.ハードモードクリア));
             Assert.True(BitCalculator.FlagCheck(Achievement.イージーモードクリア));
+        }
+    
+        [Fact]
+        public void TheClearSaveGoesIntoTheChosenSlotMarkedAsClearDataAndEverySaveOfTheClearedGameIsMarkedCleared()
+        {
+            TestPaths.StartTrialGame();
+            GameData game = GManager.instance.m_GameData;
+            int id = game.m_ID;
+            DataManager.Save(DataManager.Data.ゲームデータ, 0);
+            DataManager.Save(DataManager.Data.ゲームデータ, 3);
+            game.m_ID = id + 1;
+            DataManager.Save(DataManager.Data.ゲームデータ, 1);
+            game.m_ID = id;
+
+            // The ending: the clear, then the clear save through the save menu, into slot 2.
+            var ending = Add<GameEventController>("Ending", ("m_GameEventList", new List<GameEvent> { new GameClearEvent(), new ClearSaveEvent() }),
+                ("m_RequiredFlags", new Flag[0]), ("m_RejectedFlags", new Flag[0]));
+            ModeManager.SetMode(ModeManager.Mode.イベント);
+            bool ended = false;
+            ending.StartCoroutine(Ended(ending.Execute(), () => ended = true));
+            Engine.Step(20);
+            Assert.Contains("Save", TestPaths.Screen());
+            TestPaths.Run("UI/DOWN gamepad", "UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad", "wait 20", "UI/DECISION_GAMEPAD gamepad", "wait 20");
+            Assert.Contains(TestPaths.Screen(), t => t.StartsWith("SaveSlot2 / ◆ / "));
+            Assert.False(ended);
+            TestPaths.Run("UI/CANCEL gamepad", "wait 10");
+            Assert.True(ended);
+            Assert.Empty(Engine.Errors);
+
+            GameData Slot(int i) { Assert.True(DataManager.Load(DataManager.Data.ゲームデータ, i)); return GManager.instance.m_GameData; }
+            Assert.Equal(new[] { true, false, true }, new[] { 0, 1, 3 }.Select(i => Slot(i).m_Cleared));
+            GameData clearSave = Slot(2);
+            Assert.Equal(id, clearSave.m_ID);
+            Assert.True(clearSave.m_ClearData && clearSave.m_LoadNewGame);
+            Assert.Equal(1, GManager.instance.m_CommonData.m_ClearCount);
+        }
+
+        static System.Collections.IEnumerator Ended(System.Collections.IEnumerator run, Action done)
+        {
+            yield return run;
+            done();
         }
     }
 }
