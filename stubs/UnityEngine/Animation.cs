@@ -25,9 +25,12 @@ namespace UnityEngine
         int m_State;
         float m_Time;
         float m_FadeLeft;
+        Vector3? m_LastPosition;
+        Vector3 m_Velocity;
 
         public float speed { get; set; } = 1f;
-        public Vector3 velocity => Vector3.zero;
+        // The stand-in has no root motion: the velocity is how fast the object moved over the last frame.
+        public Vector3 velocity => m_Velocity;
 
         // CRC-32 of the name's UTF-8 bytes: stable across runs, as Unity's hash is.
         public static int StringToHash(string name)
@@ -80,6 +83,9 @@ namespace UnityEngine
             float step = Time.deltaTime * speed;
             m_Time += step;
             m_FadeLeft -= step;
+            Vector3 position = transform.position;
+            m_Velocity = m_LastPosition.HasValue && Time.deltaTime > 0f ? (position - m_LastPosition.Value) / Time.deltaTime : Vector3.zero;
+            m_LastPosition = position;
         }
     }
 }

@@ -65,6 +65,7 @@ namespace UnityEngine
 
         public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
         public void SetBlendShapeWeight(int index, float value) => m_BlendShapeWeights[index] = value;
+        public float GetBlendShapeWeight(int index) => m_BlendShapeWeights.TryGetValue(index, out float value) ? value : 0f;
     }
 
     public class ParticleSystemRenderer : Renderer { }

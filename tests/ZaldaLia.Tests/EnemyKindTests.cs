@@ -307,5 +307,29 @@ namespace ZaldaLia.Tests
             Engine.Step(5);
             Assert.Equal(State.待機, citizen.m_CurState);
         }
+
+        [Fact]
+        public void AFemaleOfficersBreastsSwayAsSheWalksAndAMalesNever()
+        {
+            float Sway(EnemyName kind)
+            {
+                var enemy = Body<EnemyController_Breast, EnemyDamageReceiverDerive_Normal>("Enemy", EnemyWeaponName.弱拳);
+                var point = new GameObject("Patrol").transform;
+                point.position = new Vector3(8f, 0f, 40f);
+                KindArea<EnemyActivator_Breast>(enemy, kind, new Vector3(0f, 0f, 40f), ("m_PatrolTargetArray", new[] { point }));
+                float most = 0f;
+                for (int i = 0; i < 600; i++)
+                {
+                    Engine.Step();
+                    most = System.Math.Max(most, enemy.m_Skin.GetBlendShapeWeight(5) + enemy.m_Skin.GetBlendShapeWeight(6));
+                }
+                Assert.True(enemy.transform.position.x > 1f, "it did not walk its round");
+                Assert.Empty(Engine.Errors);
+                return most;
+            }
+            Assert.True(Sway(EnemyName.女性警官) > 10f);
+            Engine.Reset();
+            Assert.Equal(0f, Sway(EnemyName.男性警官));
+        }
 }
 }
