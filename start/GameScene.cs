@@ -276,7 +276,9 @@ namespace ZaldaLia.Start
             {
                 GameObject model = Obj(name + "Model", hand, false);
                 GameObject go = Obj(name, model.transform);
-                go.AddComponent<Animator>();
+                // Its animator: a shot or swing ends back in the hold pose; the guard and the empty
+                // gun's click stay until the weapon's code changes them.
+                Add<Animator>(go, ("m_ExitTransitions", new[] { "Attack>Hold" }));
                 return go.AddComponent<T>();
             }
 
@@ -293,6 +295,8 @@ namespace ZaldaLia.Start
             MeleeController Melee(string name, SE hit)
             {
                 MeleeController controller = Held<MeleeController>(name);
+                // The blade (its up axis, along which a swing finds its hit) points ahead.
+                controller.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
                 return Set(controller, ("m_Anim", controller.GetComponent<Animator>()),
                     ("m_HoldSE", SE.無音), ("m_AttackSE", SE.無音), ("m_HitSE", hit));
             }

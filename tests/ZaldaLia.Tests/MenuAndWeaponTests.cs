@@ -155,7 +155,8 @@ namespace ZaldaLia.Tests
             {
                 var body = new GameObject("HangedMan") { tag = "Enemy" };
                 body.transform.position = PlayerManager.instance.transform.position + new Vector3(0f, 0f, distance);
-                var torso = new GameObject("Torso") { tag = "Enemy_Body" };
+                // The torso on the enemies' own layer, which the grenade's cover check leaves out.
+                var torso = new GameObject("Torso") { tag = "Enemy_Body", layer = 9 };
                 torso.transform.SetParent(body.transform, false);
                 SerializedFields.Set(torso.AddComponent<Collider>(), "m_Size", new Vector3(1f, 3f, 1f));
                 var weapon = new GameObject("Weapon").AddComponent<EnemyWeaponObject_Collider>();
@@ -175,8 +176,9 @@ namespace ZaldaLia.Tests
                 SerializedFields.Set(prisoner, "m_Weapon", weapon);
                 SerializedFields.Set(prisoner, "m_EarSearch", ear);
                 // The area lists its enemies' receivers, and the player's weapons tell their ears of every shot.
-                EnemyDamageReceiverContainer.instance.m_EnemyDamageReceiverArray = new EnemyDamageReceiverAbstract[] { receiver };
-                PlayerWeaponManager.instance.m_EnemyEarArray = new EnemyEarSearchBase[] { ear };
+                EnemyDamageReceiverContainer.instance.m_EnemyDamageReceiverArray =
+                    (EnemyDamageReceiverContainer.instance.m_EnemyDamageReceiverArray ?? new EnemyDamageReceiverAbstract[0]).Append(receiver).ToArray();
+                PlayerWeaponManager.instance.m_EnemyEarArray = (PlayerWeaponManager.instance.m_EnemyEarArray ?? new EnemyEarSearchBase[0]).Append(ear).ToArray();
             });
             Engine.Step(10);
             return prisoner;
@@ -207,6 +209,205 @@ namespace ZaldaLia.Tests
             Run("Game/Shortcut2 keyboard", "wait 30");
             Assert.Same(data.m_ItemsInPossession[2], data.m_CurWeapon);
             Assert.DoesNotContain("6 / 6", Screen());
+        }
+    
+        [Fact]
+        public void GrenadeOnShortcutFourBlastsTheEnemyAndWaitsWhileEveryGrenadeIsStillOut()
+        {
+            GameData data = StartTrial();
+            data.m_ItemsInPossession[3].m_Number = 6;
+            data.m_ShortcutKey[0] = data.m_ItemsInPossession[0];
+            data.m_ShortcutKey[3] = data.m_ItemsInPossession[3];
+            HangedMan prisoner = Prisoner(6f);
+            int hp = prisoner.m_CurHP;
+
+            // Key 4 holds a grenade; one thrown blasts the prisoner 6 m away after its 3 s fuse.
+            Run("Game/Shortcut4 keyboard");
+            Assert.Contains("6", Screen());
+            Run("Game/Attack mouse", "wait 60");
+            Assert.Contains("5", Screen());
+            Assert.Equal(hp, prisoner.m_CurHP);
+            Run("wait 100");
+            Assert.True(prisoner.m_CurHP < hp, $"HP {prisoner.m_CurHP} of {hp}");
+
+            // A throw, key 1 and key 4 again, two more throws: the pool's three grenades are all out,
+            // so the next pull throws nothing until a blast brings one back.
+            Run("Game/Attack mouse", "Game/Shortcut1 keyboard", "wait 60", "Game/Shortcut4 keyboard");
+            Run("Game/Attack mouse", "wait 60", "Game/Attack mouse", "wait 60", "Game/Attack mouse");
+            Assert.Contains("2", Screen());
+            Run("wait 100", "Game/Attack mouse");
+            Assert.Contains("1", Screen());
+            Assert.Empty(Engine.Errors);
+        }
+    
+        [Fact]
+        public void EachGunShootsItsOwnWayAsTheHudShows()
+        {
+            GameData data = StartTrial();
+            data.m_ItemsInPossession[0] = new GunItemVariableData(ItemName.ライフル, 1);
+            data.m_ItemsInPossession[2] = new GunItemVariableData(ItemName.ショットガン, 1);
+            data.m_ItemsInPossession[4] = new GunItemVariableData(ItemName.サブマシンガン, 1);
+            data.m_ItemsInPossession[5] = new GunItemVariableData(ItemName.マグナム, 1);
+            data.m_ShortcutKey[2] = data.m_ItemsInPossession[2];
+            data.m_ShortcutKey[3] = data.m_ItemsInPossession[4];
+            HangedMan far = Prisoner(15f);
+            int farHp = far.m_CurHP;
+
+            // Key 3, the shotgun: one shell of three; its pellets reach 10 m, short of the prisoner.
+            Run("hold UI/MOUSEPOS 960 540 mouse", "Game/Shortcut3 keyboard", "Game/Attack mouse", "wait 30");
+            Assert.Contains("2 / 3", Screen());
+            Assert.Equal(farHp, far.m_CurHP);
+
+            // Key 4, the submachine gun: a held trigger fires, reaching 50 m.
+            Run("Game/Shortcut4 keyboard", "hold Game/Attack mouse", "wait 30", "release Game/Attack mouse");
+            Assert.Contains("29 / 30", Screen());
+            Assert.True(far.m_CurHP < farHp, $"HP {far.m_CurHP} of {farHp}");
+            farHp = far.m_CurHP;
+
+            // The rifle on key 3: the view goes through its scope; the hold key lowers and raises it; zoom.
+            data.m_ShortcutKey[2] = data.m_ItemsInPossession[0];
+            data.m_ShortcutKey[3] = data.m_ItemsInPossession[5];
+            HangedMan near = Prisoner(5f);
+            int nearHp = near.m_CurHP;
+            var scope = RifleScopeImage.instance.GetComponent<UnityEngine.UI.Image>();
+            Run("Game/Shortcut3 keyboard");
+            Assert.Equal(("6 / 6", true, "RifleScopeCamera"), (Screen().Last(), scope.enabled, Camera.main.name));
+            Run("Game/HoldWeapon mouse");
+            Assert.Equal((false, "Main Camera"), (scope.enabled, Camera.main.name));
+            Assert.DoesNotContain("6 / 6", Screen());
+            Run("Game/HoldWeapon mouse", "Game/Zoom mouse");
+            Assert.Equal((true, 10f), (scope.enabled, Camera.main.fieldOfView));
+
+            // Its shot passes through the near prisoner to the far one.
+            Run("Game/Attack mouse", "wait 30");
+            Assert.Contains("5 / 6", Screen());
+            Assert.True(near.m_CurHP < nearHp && far.m_CurHP < farHp, $"HP {near.m_CurHP} of {nearHp}, {far.m_CurHP} of {farHp}");
+            (nearHp, farHp) = (near.m_CurHP, far.m_CurHP);
+
+            // The magnum on key 4: the scope put away unzoomed; its shot passes through both as well.
+            Run("Game/Shortcut4 keyboard");
+            Assert.Equal((false, "Main Camera"), (scope.enabled, Camera.main.name));
+            Run("Game/Shortcut3 keyboard");
+            Assert.Equal(60f, Camera.main.fieldOfView);
+            Run("Game/Shortcut4 keyboard", "Game/Attack mouse", "wait 30");
+            Assert.Contains("2 / 3", Screen());
+            Assert.True(near.m_CurHP < nearHp && far.m_CurHP < farHp, $"HP {near.m_CurHP} of {nearHp}, {far.m_CurHP} of {farHp}");
+            Assert.Empty(Engine.Errors);
+        }
+    
+        [Fact]
+        public void SubmachineGunFiresOncePerAttackClipWhileTheTriggerIsHeldAndStopsOnRelease()
+        {
+            GameData data = StartTrial();
+            data.m_ItemsInPossession[4] = new GunItemVariableData(ItemName.サブマシンガン, 1);
+            data.m_ShortcutKey[3] = data.m_ItemsInPossession[4];
+
+            // Each one-second attack clip that ends back in the hold pose fires the next round.
+            Run("hold UI/MOUSEPOS 960 0 mouse", "Game/Shortcut4 keyboard", "hold Game/Attack mouse", "wait 30");
+            Assert.Contains("29 / 30", Screen());
+            Run("wait 90");
+            Assert.Contains("27 / 30", Screen());
+            Run("release Game/Attack mouse", "wait 120");
+            Assert.Contains("27 / 30", Screen());
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void MeleeSwingsAgainOnceTheLastSwingHasEnded()
+        {
+            GameData data = StartTrial();
+            ItemVariableData umbrella = data.m_ItemsInPossession[2];
+            ((ConsumableItemVariableData)umbrella).m_DurabilityValue = 20;
+            data.m_ShortcutKey[1] = umbrella;
+            HangedMan prisoner = Prisoner(2f);
+            int hp = prisoner.m_CurHP;
+
+            // Two swings a clip apart, no guard between: both hit, each wearing the umbrella by 5.
+            Run("Game/Shortcut2 keyboard", "Game/Attack mouse", "wait 60");
+            int afterOne = prisoner.m_CurHP;
+            Run("Game/Attack mouse", "wait 30");
+            Assert.True(afterOne < hp && prisoner.m_CurHP < afterOne, $"HP {hp}, {afterOne}, {prisoner.m_CurHP}");
+            Assert.Equal(10, umbrella.GetDurabilityValue());
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void AGunshotSetsAnEnemyWithinHearingChasingAndLeavesOneOutOfRangeWaiting()
+        {
+            GameData data = StartTrial();
+            data.m_ShortcutKey[0] = data.m_ItemsInPossession[0];
+            HangedMan near = Prisoner(15f), far = Prisoner(25f);
+            Vector3 nearAt = near.transform.position, farAt = far.transform.position;
+
+            // A handgun shot into the floor: the prisoner 15 m away, within its 20 m, comes for the player.
+            Run("hold UI/MOUSEPOS 960 0 mouse", "Game/Shortcut1 keyboard", "Game/Attack mouse", "wait 50");
+            Assert.Contains("5 / 6", Screen());
+            Assert.True(Vector3.Distance(near.transform.position, nearAt) > 0.5f, $"near prisoner at {near.transform.position}");
+            Assert.Equal(farAt, far.transform.position);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void MeleeSwingsWearTheUmbrellaUntilItBreaksAndGuardNeedsDurability()
+        {
+            GameData data = StartTrial();
+            ItemVariableData umbrella = data.m_ItemsInPossession[2];
+            ((ConsumableItemVariableData)umbrella).m_DurabilityValue = 10;
+            data.m_ShortcutKey[1] = umbrella;
+            HangedMan prisoner = Prisoner(2f);
+            int hp = prisoner.m_CurHP;
+
+            // Guarding, a swing is held back; released, it hits and wears the umbrella by 5.
+            Run("Game/Shortcut2 keyboard", "hold Game/Guard keyboard", "Game/Attack mouse", "wait 30");
+            Assert.Equal(hp, prisoner.m_CurHP);
+            Run("release Game/Guard keyboard", "Game/Attack mouse", "wait 30");
+            Assert.True(prisoner.m_CurHP < hp, $"HP {prisoner.m_CurHP} of {hp}");
+            Assert.Equal(5, umbrella.GetDurabilityValue());
+
+            // The next hit breaks it; a broken umbrella cannot guard.
+            Run("Game/Guard keyboard", "Game/Attack mouse", "wait 30");
+            Assert.Contains("Your melee weapon broke.", Screen());
+            Run("wait 200", "hold Game/Guard keyboard");
+            Assert.Contains("You cannot guard now.", Screen());
+            Assert.False(PlayerManager.instance.Guard);
+            Assert.Empty(Engine.Errors);
+        }
+    
+        [Fact]
+        public void StatusMenuRaisesMaxHpCuresPoisonAndUsesAKeyOnItsLock()
+        {
+            GameData data = StartTrial();
+            data.m_ItemsInPossession[3].Register(ItemName.交番1F備品保管室の鍵, 1);
+            data.m_ItemsInPossession[4].Register(ItemName.パープルポーション, 1);
+            data.m_ItemsInPossession[5].Register(ItemName.解毒剤, 1);
+            data.m_Poison = true;
+            // The storeroom's lock of the area, a metre before the player.
+            Engine.Build(() =>
+            {
+                var door = new GameObject("StoreroomDoor");
+                door.transform.position = PlayerManager.instance.transform.position + new Vector3(0f, 0f, 1f);
+                UseKeyItem lockOfDoor = door.AddComponent<UseKeyItem>();
+                lockOfDoor.m_ItemName = ItemName.交番1F備品保管室の鍵;
+                lockOfDoor.m_Flag = Flag.交番1F備品保管室の鍵を開けた;
+                KeyItemTargetContainer.instance.m_DataArray = new[] { new KeyItemTargetContainer.Data(door) };
+            });
+            Run("Game/OpenStatusMenu");
+
+            // The purple potion (slot 4): max HP 100 up by 10.
+            Pad("DOWN", "RIGHT", "DECISION_GAMEPAD", "DECISION_GAMEPAD", "DECISION_GAMEPAD");
+            Run("wait 60");
+            Assert.Contains("HP:100/110", Screen());
+
+            // The antidote (slot 5): poison cured.
+            Pad("RIGHT", "DECISION_GAMEPAD", "DECISION_GAMEPAD", "DECISION_GAMEPAD");
+            Assert.False(data.m_Poison);
+
+            // The key (slot 3): the lock opens and the key is used up.
+            Pad("LEFT", "LEFT", "DECISION_GAMEPAD", "DECISION_GAMEPAD", "DECISION_GAMEPAD");
+            Assert.True(BitCalculator.FlagCheck(Flag.交番1F備品保管室の鍵を開けた));
+            Assert.Equal(new[] { "6/6", "50", "HP:100/110" }, Screen().SkipWhile(t => t != "6/6").Take(3));
+            Assert.Equal(110, data.m_CurMaxHp);
+            Assert.Empty(Engine.Errors);
         }
     }
 }
