@@ -68,13 +68,15 @@ namespace ZaldaLia.Tests
         }
 
         [Fact]
-        public void TenHoursOfPlayUnlockTheTenHourAchievement()
+        public void FiveThenTenHoursOfPlayUnlockTheirAchievements()
         {
             BuildScene();
+            GManager.instance.m_CommonData.m_TotalPlayTime_Hour = 5;
+            Assert.Equal(new[] { Name(Achievement.総プレイ時間5時間) }, Shown(4f));
             GManager.instance.m_CommonData.m_TotalPlayTime_Hour = 10;
             Assert.Equal(new[] { Name(Achievement.総プレイ時間10時間) }, Shown(4f));
             SavedCommonData();
-            Assert.True(BitCalculator.FlagCheck(Achievement.総プレイ時間10時間));
+            Assert.True(BitCalculator.FlagCheck(Achievement.総プレイ時間5時間) && BitCalculator.FlagCheck(Achievement.総プレイ時間10時間));
         }
 
         [Fact]

@@ -96,6 +96,22 @@ namespace ZaldaLia.Tests
         }
     
         [Fact]
+        public void ANoSaveClearCountsOnlyWithFewContinuesAndFiveSavesGrantTheFiveAndTenSaveAchievements()
+        {
+            BuildEnding();
+            GManager.instance.NewGame();
+            Achievement[] saves = { Achievement.ノーセーブクリア, Achievement.セーブ回数5回以内, Achievement.セーブ回数10回以内 };
+            (GManager.instance.m_GameData.m_SaveCount, GManager.instance.m_GameData.m_ContinueCount) = (0, 4);
+            Clear(6, 0);
+            Assert.All(saves, a => Assert.False(BitCalculator.FlagCheck(a)));
+
+            (GManager.instance.m_GameData.m_SaveCount, GManager.instance.m_GameData.m_ContinueCount) = (5, 9);
+            Clear(6, 0);
+            Reboot();
+            Assert.Equal(new[] { false, true, true }, saves.Select(BitCalculator.FlagCheck));
+        }
+    
+        [Fact]
         public void TheClearSaveGoesIntoTheChosenSlotMarkedAsClearDataAndEverySaveOfTheClearedGameIsMarkedCleared()
         {
             TestPaths.StartTrialGame();

@@ -1,3 +1,4 @@
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -101,6 +102,41 @@ namespace ZaldaLia.Tests
             Assert.Equal(500, weakPoint.GetCurrentHP());
             Shoot(weakPoint, "Enemy_Body", 100f);
             Assert.Equal(500 - 99, weakPoint.GetCurrentHP());
+        }
+
+        [Fact]
+        public void ThreeOfTheFruitsShareTheHealthAndOnlyTheLastBurstOneKills()
+        {
+            EnemyFruits[] fruits = null;
+            var enemy = Spawn<EnemyDamageReceiverDerive_Fruits>(prepare: e =>
+            {
+                fruits = new[] { -0.9f, -0.6f, 0.6f, 0.9f }.Select((x, i) =>
+                {
+                    var fruit = new GameObject("Fruit" + i);
+                    fruit.transform.SetParent(e.transform, false);
+                    fruit.transform.localPosition = new Vector3(x, 1.4f, 0f);
+                    var f = fruit.AddComponent<EnemyFruits>();
+                    SerializedFields.Set(f, "m_MeshRenderer", fruit.AddComponent<MeshRenderer>());
+                    SerializedFields.Set(f, "m_Collider", fruit.AddComponent<Collider>());
+                    SerializedFields.Set(f, "m_Particle", fruit.AddComponent<ParticleSystem>());
+                    SerializedFields.Set(f, "m_AudioSource", fruit.AddComponent<AudioSource>());
+                    return f;
+                }).ToArray();
+                SerializedFields.Set(e.m_DamageReceiver, "m_Fruits", fruits);
+            });
+            EnemyFruits[] ripe = fruits.Where(f => f.GetComponent<Collider>().enabled).ToArray();
+            Assert.Equal(3, ripe.Length);
+            Assert.False(fruits.Except(ripe).Single().GetComponent<MeshRenderer>().enabled);
+
+            // The body feels nothing; each ripe fruit holds a third of the 500 HP.
+            Shoot(enemy, "Enemy_Body", 1000f);
+            Shoot(enemy, ripe[0].name, 160f);
+            Assert.True(ripe[0].GetComponent<Collider>().enabled);
+            Shoot(enemy, ripe[0].name, 10f);
+            Shoot(enemy, ripe[1].name, 1000f);
+            Assert.Equal((500, false, false), (enemy.GetCurrentHP(), ripe[0].GetComponent<MeshRenderer>().enabled, ripe[1].GetComponent<Collider>().enabled));
+            Shoot(enemy, ripe[2].name, 1000f);
+            Assert.Equal((0, State.死亡), (enemy.GetCurrentHP(), enemy.m_CurState));
         }
 
         [Fact]
