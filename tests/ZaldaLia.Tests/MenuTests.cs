@@ -71,6 +71,25 @@ namespace ZaldaLia.Tests
         }
 
         [Fact]
+        public void PauseSettingsChangedAreSavedAndAppliedOnBackToThePauseMenu()
+        {
+            StartTrialGame();
+            Run("Game/OpenPauseMenu", "UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad", "wait 10");
+            Assert.Contains("Settings", Screen());
+            Run("UI/DOWN gamepad", "UI/DOWN gamepad", "UI/RIGHT gamepad");
+            Assert.Equal("OFF", Screen().SkipWhile(t => t != "V-Sync").ElementAt(3));
+            Assert.Equal(1, QualitySettings.vSyncCount);
+
+            Run("UI/CANCEL gamepad", "wait 10");
+            Assert.Equal((ModeManager.Mode.ポーズ画面, 0), (ModeManager.m_CurMode, QualitySettings.vSyncCount));
+            Assert.Contains("Restart", Screen());
+            GManager.instance.m_SettingData = new SettingData();
+            Assert.True(DataManager.Load(DataManager.Data.設定データ));
+            Assert.False(GManager.instance.m_SettingData.m_Vsync);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void MapShowsTheExploredTileAndTheUpKeyChangesTheFloor()
         {
             StartTrialGame();

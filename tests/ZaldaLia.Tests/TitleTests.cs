@@ -51,7 +51,7 @@ namespace ZaldaLia.Tests
         }
 
         [Fact]
-        public void ALaterLaunchGoesStraightToTheMovie()
+        public void ALaterLaunchGoesStraightToTheMovieWhichPlaysToItsEnd()
         {
             ToTitle();
             Engine.Reset();
@@ -59,6 +59,15 @@ namespace ZaldaLia.Tests
             Run("wait 20");
             Assert.Contains("[Left Click] Skip", Screen());
             Assert.DoesNotContain("Select Language", Screen());
+
+            // Unskipped, the two-second movie plays on, then the loading ends.
+            Run("wait 60");
+            Assert.Contains("[Left Click] Skip", Screen());
+            Run("wait 300");
+            Assert.Contains("[Left Click] Continue", Screen());
+            Assert.DoesNotContain("[Left Click] Skip", Screen());
+            Run("UI/DECISION_MOUSE mouse");
+            Assert.Equal("Title", Engine.ActiveSceneName);
         }
 
         [Fact]
