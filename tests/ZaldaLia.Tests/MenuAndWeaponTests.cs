@@ -68,6 +68,28 @@ namespace ZaldaLia.Tests
         }
 
         [Fact]
+        public void ExaminingAnItemShowsItsModelTheStickTurnsItAndCancelPutsItAway()
+        {
+            GameData data = StartTrial();
+            Run("Game/OpenStatusMenu");
+            Transform models = Object.FindObjectOfType<ItemViewer>().GetComponentInChildren<Camera>().transform.GetChild(0);
+            GameObject potion = models.Find(data.m_ItemsInPossession[4].m_ItemName.ToString()).gameObject;
+
+            // The potion (slot 4), examine: its model shows and the held stick turns it.
+            Pad("DOWN", "RIGHT", "DECISION_GAMEPAD", "DOWN", "DECISION_GAMEPAD");
+            Assert.True(potion.activeSelf);
+            Run("hold UI/RIGHT gamepad", "wait 50", "release UI/RIGHT gamepad");
+            // About 100 degrees a second while held.
+            Assert.InRange(models.localEulerAngles.y, 100f, 130f);
+
+            // Cancel puts it away unturned, back in the item list.
+            Pad("CANCEL");
+            Assert.Equal((false, 0f), (potion.activeSelf, models.localEulerAngles.y));
+            Assert.Equal(ModeManager.Mode.ステータス画面, ModeManager.m_CurMode);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void CombiningAStackWithItselfIsRefusedAndARecipeMakesItsResult()
         {
             GameData data = StartTrial();
