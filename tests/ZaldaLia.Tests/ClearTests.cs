@@ -96,6 +96,18 @@ namespace ZaldaLia.Tests
         }
     
         [Fact]
+        public void ATopDifficultyClearGrantsItsAchievementWhichTheCommonDataKeeps()
+        {
+            BuildEnding();
+            GManager.instance.NewGame();
+            Clear(6, 0);
+            Assert.False(BitCalculator.FlagCheck(Achievement.最高難易度クリア));
+            Clear(6, 0, Difficulty.最高難易度);
+            Reboot();
+            Assert.True(BitCalculator.FlagCheck(Achievement.最高難易度クリア));
+        }
+    
+        [Fact]
         public void ANoSaveClearCountsOnlyWithFewContinuesAndFiveSavesGrantTheFiveAndTenSaveAchievements()
         {
             BuildEnding();

@@ -318,6 +318,58 @@ namespace ZaldaLia.Tests
         }
     
         [Fact]
+        public void ShotgunPelletsHitAnEnemyWithinTheirRange()
+        {
+            GameData data = StartTrial();
+            data.m_ItemsInPossession[2] = new GunItemVariableData(ItemName.ショットガン, 1);
+            data.m_ShortcutKey[2] = data.m_ItemsInPossession[2];
+            HangedMan prisoner = Prisoner(5f);
+            int hp = prisoner.m_CurHP;
+
+            Run("hold UI/MOUSEPOS 960 540 mouse", "Game/Shortcut3 keyboard", "Game/Attack mouse", "wait 30");
+            Assert.Contains("2 / 3", Screen());
+            Assert.True(prisoner.m_CurHP < hp, $"HP {prisoner.m_CurHP} of {hp}");
+            Assert.Empty(Engine.Errors);
+        }
+
+        /// <summary>
+        /// The submachine gun's own run-dry path (the held trigger plays the empty clip); its reload
+        /// is the handgun's path (the same override calling GunController.Reload) and is here only
+        /// to show the held trigger firing again out of the empty clip.
+        /// </summary>
+        [Fact]
+        public void SubmachineGunRunDryFiresNothingMoreAndAfterAReloadTheHeldTriggerFiresAgain()
+        {
+            GameData data = StartTrial();
+            var gun = new GunItemVariableData(ItemName.サブマシンガン, 1) { m_CurCap = 2 };
+            data.m_ItemsInPossession[4] = gun;
+            data.m_ItemsInPossession[5] = new ItemVariableData(ItemName.サブマシンガンの弾, 40);
+            data.m_ShortcutKey[3] = gun;
+            HangedMan prisoner = Prisoner(8f);
+
+            // Two rounds, then the trigger held on over several empty clips fires nothing more.
+            Run("hold UI/MOUSEPOS 960 540 mouse", "Game/Shortcut4 keyboard", "hold Game/Attack mouse", "wait 120");
+            Assert.Contains("0 / 30", Screen());
+            int hp = prisoner.m_CurHP;
+            Run("wait 200");
+            Assert.Contains("0 / 30", Screen());
+            Assert.Equal(hp, prisoner.m_CurHP);
+
+            // Reload takes 30 of the 40 rounds; the held trigger fires again; the save keeps both counts.
+            Run("release Game/Attack mouse", "Game/Reload keyboard", "wait 10");
+            Assert.Contains("30 / 30", Screen());
+            Assert.Equal(10, data.m_ItemsInPossession[5].m_Number);
+            Run("hold Game/Attack mouse", "wait 30", "release Game/Attack mouse");
+            Assert.Contains("29 / 30", Screen());
+            Assert.True(prisoner.m_CurHP < hp, $"HP {prisoner.m_CurHP} of {hp}");
+            DataManager.Save(DataManager.Data.ゲームデータ, 0);
+            Assert.True(DataManager.Load(DataManager.Data.ゲームデータ, 0));
+            ItemVariableData[] saved = GManager.instance.m_GameData.m_ItemsInPossession;
+            Assert.Equal((29, 10), (saved[4].GetCurrentCapacity(), saved[5].m_Number));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void SubmachineGunFiresOncePerAttackClipWhileTheTriggerIsHeldAndStopsOnRelease()
         {
             GameData data = StartTrial();
