@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using UnityEngine.Video;
@@ -282,5 +283,159 @@ namespace ZaldaLia.Tests
             Assert.True(BitCalculator.FlagCheck(Achievement.番人達との邂逅));
             Assert.Empty(Engine.Errors);
         }
-    }
+    
+        [Fact]
+        public void CutsceneGlidesTheCameraToAWomanWhoPlaysMusicShowsAnImageAndAMessageAndWaitsForTheGame()
+        {
+            GameObject eventCam = null;
+            Transform camSpot = null, womanSpot = null;
+            NavMeshAgent woman = null;
+            Animator animator = null;
+            AudioSource bgm = null, door = null;
+            AudioClip theme = SerializedFields.Set(new AudioClip(), "m_Length", 60f), knock = SerializedFields.Set(new AudioClip(), "m_Length", 60f);
+            Image picture = null;
+            Sprite letter = new Sprite();
+            TextMeshProUGUI guide = null;
+            BuildScene(() =>
+            {
+                eventCam = new GameObject("EventCamera");
+                camSpot = new GameObject("CamSpot").transform;
+                camSpot.position = new Vector3(4f, 2f, 0f);
+                woman = Ui<NavMeshAgent>("Woman");
+                animator = woman.gameObject.AddComponent<Animator>();
+                womanSpot = new GameObject("WomanSpot").transform;
+                womanSpot.position = new Vector3(0f, 0f, 2f);
+                womanSpot.forward = Vector3.right;
+                door = Ui<AudioSource>("Door");
+                picture = Ui<Image>("Picture");
+                picture.enabled = false;
+                var scene = Controller<GameEventController>("Cutscene", new GameEventController.ModeChangeEvent { m_Mode = ModeManager.Mode.イベント },
+                    new GameEventController.CameraMoveEvent { m_Cam = eventCam.transform, m_TargetPos = camSpot, m_UseLerp = true },
+                    new GameEventController.CharacterMoveEvent { m_Agent = woman, m_TargetPos = womanSpot, m_WaitForReach = true },
+                    new GameEventController.CameraFocusEvent { m_Cam = eventCam, m_TargetObj = woman.gameObject },
+                    new GameEventController.AnimationEvent_Play { m_Animator = animator, m_AnimName = "Bow", m_WaitForAnimEnd = true },
+                    new GameEventController.AnimationEvent_SetBool { m_Animator = animator, m_AnimName = "Bow", m_ParameterName = "Sit", m_Bool = true },
+                    SerializedFields.Set(SerializedFields.Set(new GameEventController.BgmEvent(), "m_Clip", theme), "m_Pitch", 0.8f),
+                    new GameEventController.SeEvent { m_AudioSource = door, m_AudioClip = knock },
+                    SerializedFields.Set(SerializedFields.Set(new GameEventController.ImageEvent(), "m_Image", picture), "m_Sprite", letter),
+                    SerializedFields.Set(new GameEventController.GameMessageEvent(), "m_Message", GameMessage.施錠),
+                    SerializedFields.Set(new GameEventController.OperationEvent(), "m_Guide", OperationGuide.オープニング),
+                    SerializedFields.Set(new GameEventController.WaitForMode(), "m_Mode", ModeManager.Mode.ゲーム),
+                    Sets(Flag.異界に迷い込んだ));
+                Add<GameEventTriggerByDistance>("Zone", ("m_Controller", scene), ("m_Character", m_Player), ("m_SqrDist", 400));
+            });
+            bgm = (AudioSource)SerializedFields.Get(SoundManager.instance, "m_AudioSource_Bgm");
+            guide = (TextMeshProUGUI)SerializedFields.Get(OperationGuideManager.instance, "m_Text_OperationGuide");
+
+            // Half a second into the camera's one-second glide: halfway to its spot.
+            Engine.Step(30);
+            Assert.Equal(ModeManager.Mode.イベント, ModeManager.m_CurMode);
+            Assert.InRange(eventCam.transform.position.x, 1f, 3f);
+
+            // The woman walks to her spot, the camera looks at her and follows her; she bows for a second.
+            Engine.Step(200);
+            Assert.True(Vector3.Distance(woman.transform.position, womanSpot.position) < 1f);
+            Assert.True(Vector3.Distance(eventCam.transform.position, new Vector3(4f, 2f, 0f)) < 1f, eventCam.transform.position.ToString());
+            Assert.True(Vector3.Dot(eventCam.transform.forward, (woman.transform.position - eventCam.transform.position).normalized) > 0.9f);
+            Assert.Same(woman.transform, eventCam.transform.parent);
+            Assert.Equal(Animator.StringToHash("Bow"), animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
+            Assert.True(animator.GetBool("Sit"));
+            Assert.True(bgm.isPlaying);
+            Assert.Same(theme, bgm.clip);
+            Assert.Equal(0.8f, bgm.pitch);
+            Assert.True(door.isPlaying);
+            Assert.True(picture.enabled);
+            Assert.Same(letter, picture.sprite);
+            Assert.True(m_Message.enabled);
+            Assert.Equal("It is locked.", m_Message.text);
+            Assert.True(guide.enabled);
+            Assert.NotEqual("", guide.text);
+
+            // The scene holds until the game gives control back.
+            Assert.False(Has(Flag.異界に迷い込んだ));
+            ModeManager.SetMode(ModeManager.Mode.ゲーム);
+            Engine.Step(3);
+            Assert.True(Has(Flag.異界に迷い込んだ));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void SavePointSceneSetsThePlayerAtTheDeskShowsItAndSavesThatPositionIntoTheChosenSlot()
+        {
+            TestPaths.StartTrialGame();
+            Transform player = PlayerManager.instance.transform;
+            GameObject eye = Camera.main.gameObject;
+            var desk = new GameObject("Desk").transform;
+            desk.position = player.position + new Vector3(3f, 0f, 1f);
+            desk.forward = Vector3.left;
+            var deskCamera = new GameObject("DeskCamera");
+            deskCamera.SetActive(false);
+            var savePoint = Add<GameEventController>("SavePoint", ("m_GameEventList", new List<GameEventController.GameEvent> {
+                    new GameEventController.ModeChangeEvent { m_Mode = ModeManager.Mode.イベント },
+                    new GameEventController.PlayerMove { m_PlayerFinalPos = desk },
+                    new GameEventController.CameraSwitchEvent { m_Cam1 = eye, m_Cam2 = deskCamera },
+                    SerializedFields.Set(new GameEventController.SaveEvent(), "m_InitPosIndex", 2),
+                    new GameEventController.CameraSwitchEvent { m_Cam1 = deskCamera, m_Cam2 = eye },
+                    new GameEventController.ModeChangeEvent { m_Mode = ModeManager.Mode.ゲーム } }),
+                ("m_RequiredFlags", new Flag[0]), ("m_RejectedFlags", new Flag[0]));
+
+            savePoint.StartCoroutine(savePoint.Execute());
+            Engine.Step(20);
+            Assert.Equal(desk.position, player.position);
+            Assert.True(Vector3.Dot(Vector3.left, player.forward) > 0.999f);
+            Assert.False(eye.activeSelf);
+            Assert.True(deskCamera.activeSelf);
+            Assert.Contains("Save", TestPaths.Screen());
+
+            TestPaths.Run("UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad", "wait 20", "UI/DECISION_GAMEPAD gamepad", "wait 20", "UI/CANCEL gamepad", "wait 10");
+            Assert.DoesNotContain("Save", TestPaths.Screen());
+            Assert.True(eye.activeSelf);
+            Assert.False(deskCamera.activeSelf);
+            Assert.Equal(ModeManager.Mode.ゲーム, ModeManager.m_CurMode);
+
+            GManager.instance.m_GameData.m_CurPosNum = 0;
+            Assert.True(DataManager.Load(DataManager.Data.ゲームデータ, 1));
+            Assert.Equal(2, GManager.instance.m_GameData.m_CurPosNum);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ElevatorTakesThePlayerToTheChosenFloorAndAScriptedSceneThereBringsHimBackAtOnce()
+        {
+            TestPaths.StartTrialGame();
+            GameEventController elevator = null;
+            Engine.Build(() =>
+            {
+                var menu = new GameObject("SelectionMenu");
+                var selections = new SelectionMenuController.Selection[3];
+                for (int i = 0; i < 3; i++)
+                    selections[i] = new SelectionMenuController.Selection { m_SelectionObj = new GameObject("Option"), m_Image = Ui<Image>("Button"), m_Text = Ui<TextMeshProUGUI>("Label") };
+                Add<SelectionMenuController>("SelectionMenuController", ("m_Menu", menu), ("m_Selections", selections)).enabled = false;
+                var floors = new GameEventController.SelectEvent3();
+                SerializedFields.Set(floors, "m_Data", new[] {
+                    new GameEventController.SelectEvent3.Data { m_Scene = SceneName.法律事務所1_体験版, m_InitPosNum = 1 },
+                    new GameEventController.SelectEvent3.Data { m_Scene = SceneName.市街地, m_InitPosNum = 5 } });
+                SerializedFields.Set(floors, "m_TextAssets", new[] { new TextAsset("Office\r\nTown") });
+                elevator = Add<GameEventController>("Elevator", ("m_GameEventList", new List<GameEventController.GameEvent> {
+                        new GameEventController.ModeChangeEvent { m_Mode = ModeManager.Mode.イベント }, floors }),
+                    ("m_RequiredFlags", new Flag[0]), ("m_RejectedFlags", new Flag[0]));
+            });
+            Engine.Step();
+            elevator.StartCoroutine(elevator.Execute());
+            TestPaths.Run("wait 5", "UI/DOWN gamepad", "wait 2", "UI/DECISION_GAMEPAD gamepad", "wait 100", "UI/DECISION_GAMEPAD gamepad", "wait 150");
+            Assert.Equal("Town", Engine.ActiveSceneName);
+            Assert.Equal(new Vector3(-2f, 0.9f, 4f), PlayerManager.instance.transform.position);
+
+            GameEventController back = null;
+            Engine.Build(() => back = Add<GameEventController>("Back", ("m_GameEventList", new List<GameEventController.GameEvent> {
+                    new GameEventController.LoadScene { m_SceneName = SceneName.法律事務所1_体験版, m_InitPos = 2, m_NoWait = true } }),
+                ("m_RequiredFlags", new Flag[0]), ("m_RejectedFlags", new Flag[0])));
+            back.StartCoroutine(back.Execute());
+            TestPaths.Run("wait 250");
+            Assert.Equal("LawFirm1_Trial", Engine.ActiveSceneName);
+            Assert.Equal(new Vector3(2f, 0.9f, -4f), PlayerManager.instance.transform.position);
+            Assert.Equal(ModeManager.Mode.ゲーム, ModeManager.m_CurMode);
+            Assert.Empty(Engine.Errors);
+        }
+}
 }
