@@ -1399,9 +1399,7 @@ namespace ZaldaLia
             {
                 for (int i = 0; i < m_TargetArray.Length; i++)
                 {
-                    // Skip only acts when the target is skippable, not paused, and the skip button
-                    // was pressed this frame; ForceSkip would skip it unconditionally.
-                    m_TargetArray[i].Skip();
+                    m_TargetArray[i].ForceSkip();
                 }
                 yield return null;
             }

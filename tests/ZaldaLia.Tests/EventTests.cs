@@ -437,5 +437,83 @@ namespace ZaldaLia.Tests
             Assert.Equal(ModeManager.Mode.ゲーム, ModeManager.m_CurMode);
             Assert.Empty(Engine.Errors);
         }
+
+        [Fact]
+        public void DrawerWithoutTheKeyIsLockedAndCanBeTurnedInHandWithTheKeyItOpens()
+        {
+            GameEventController drawer = null;
+            GameObject lid = null;
+            Transform box = null;
+            BuildScene(() =>
+            {
+                box = new GameObject("Drawer").transform;
+                lid = new GameObject("Lid");
+                var look = Controller<GameEventController>("Look", SerializedFields.Set(new GameEventController.ObjectViewer(), "m_Target", box));
+                var open = Controller<GameEventController>("Open", new GameEventController.FlagEvent { m_Events = new FlagEventBase[] {
+                    Add<FlagEvent_ObjectSet>("LidOff", ("m_Flag", Flag.交番1F備品保管室の鍵を入手した), ("m_Obj", lid), ("m_Type", 1)) } });
+                drawer = Controller<GameEventController>("Drawer",
+                    new GameEventController.FlagSwitchByItemPossession { m_ItemName = ItemName.交番1F備品保管室の鍵, m_Flag = Flag.交番1F備品保管室の鍵を入手した, m_Message = GameMessage.施錠 },
+                    SerializedFields.Set(SerializedFields.Set(SerializedFields.Set(new GameEventController.NextEvent(), "m_Flag", Flag.交番1F備品保管室の鍵を入手した),
+                        "m_GameEventController_Flag_No", look), "m_GameEventController_Flag_Yes", open));
+            });
+
+            // No key (the flag left set from a key since given away): the flag goes off, the message says so, and
+            // the drawer is turned in hand and put back on cancel.
+            BitCalculator.FlagChange(Flag.交番1F備品保管室の鍵を入手した);
+            drawer.StartCoroutine(drawer.Execute());
+            Engine.Step(3);
+            Assert.Equal("It is locked.", m_Message.text);
+            Assert.False(Has(Flag.交番1F備品保管室の鍵を入手した));
+            InputSystem.Press("UI/RIGHT", Gamepad.current);
+            Engine.Step(25);
+            InputSystem.Release("UI/RIGHT", Gamepad.current);
+            Assert.InRange(Quaternion.Angle(Quaternion.identity, box.rotation), 30f, 70f);
+            Press("UI/CANCEL");
+            Assert.Equal(0f, Quaternion.Angle(Quaternion.identity, box.rotation), 2);
+            Assert.True(lid.activeSelf);
+
+            // With the key: the flag is set and the lid comes off.
+            Assert.True(ItemGetHelper.ItemGet(ItemName.交番1F備品保管室の鍵, 1, out _));
+            drawer.StartCoroutine(drawer.Execute());
+            Engine.Step(5);
+            Assert.True(Has(Flag.交番1F備品保管室の鍵を入手した));
+            Assert.False(lid.activeSelf);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ChoosingToHurryStartsTheSceneThatCutsTheRunningOneShort()
+        {
+            GameObject menu = null;
+            GameEventController ambience = null, talk = null;
+            BuildScene(() =>
+            {
+                menu = new GameObject("SelectionMenu");
+                var selections = new SelectionMenuController.Selection[3];
+                for (int i = 0; i < 3; i++)
+                    selections[i] = new SelectionMenuController.Selection { m_SelectionObj = new GameObject("Option"), m_Image = Ui<Image>("Button"), m_Text = Ui<TextMeshProUGUI>("Label") };
+                Add<SelectionMenuController>("SelectionMenuController", ("m_Menu", menu), ("m_Selections", selections)).enabled = false;
+                ambience = Controller<GameEventController>("Ambience", new GameEventController.WaitEvent { m_WaitTime = 30 }, Sets(Flag.駅前にて敵と初めて会敵した));
+                var wait = Controller<GameEventController>("Wait", Sets(Flag.異界に迷い込んだ));
+                var hurry = Controller<GameEventController>("Hurry", new GameEventController.ForceSkipEvent { m_TargetArray = new[] { ambience } });
+                var choice = new GameEventController.SelectEvent2();
+                SerializedFields.Set(choice, "m_TextAssets", new[] { new TextAsset("Wait\r\nHurry") });
+                SerializedFields.Set(choice, "m_ControllerArray", new[] { wait, hurry });
+                talk = Controller<GameEventController>("Talk", choice);
+            });
+            ambience.StartCoroutine(ambience.Execute());
+            talk.StartCoroutine(talk.Execute());
+            Engine.Step(2);
+            Assert.True(menu.activeSelf);
+
+            Press("UI/DOWN");
+            Press("UI/DECISION_GAMEPAD", 5);
+
+            Assert.False(menu.activeSelf);
+            Assert.False(Has(Flag.異界に迷い込んだ));
+            Assert.True(Has(Flag.駅前にて敵と初めて会敵した));
+            Engine.Step(100);
+            Assert.Empty(Engine.Errors);
+        }
 }
 }
