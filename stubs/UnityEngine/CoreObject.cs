@@ -227,10 +227,6 @@ namespace UnityEngine
         {
             foreach (Coroutine co in m_Coroutines.ToArray()) co.Stop();
         }
-
-        public bool IsInvoking() => false;
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     /// <summary>Finds Unity messages (Awake, Start, Update, ...) on a script type by name, as Unity does.</summary>

@@ -106,7 +106,6 @@ namespace UnityEngine
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void LookAt(Vector3 worldPosition)
@@ -119,8 +118,6 @@ namespace UnityEngine
 
         public void Rotate(float xAngle, float yAngle, float zAngle) =>
             m_LocalRotation = m_LocalRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
-
-        public void Translate(Vector3 translation) => position += translation;
 
         public Transform Find(string n)
         {
