@@ -93,11 +93,11 @@ namespace ZaldaLia.Tests
             Engine.Step(2);
             Vector3 closed = door.transform.position;
 
-            EventTests.Message(sensor, "OnTriggerEnter", player.GetComponent<CharacterController>());
+            TestPaths.Send(sensor, "OnTriggerEnter", player.GetComponent<CharacterController>());
             Engine.Step(60);
             Assert.Equal(1.1f, Vector3.Distance(closed, door.transform.position), 2);
 
-            EventTests.Message(sensor, "OnTriggerExit", player.GetComponent<CharacterController>());
+            TestPaths.Send(sensor, "OnTriggerExit", player.GetComponent<CharacterController>());
             Engine.Step(60);
             Assert.Equal(closed, door.transform.position);
             Assert.Empty(Engine.Errors);
@@ -121,7 +121,7 @@ namespace ZaldaLia.Tests
             Engine.Step(2);
             Quaternion shut = door.transform.rotation;
 
-            EventTests.Message(enemy, "OnTriggerEnter", door.GetComponent<Collider>());
+            TestPaths.Send(enemy, "OnTriggerEnter", door.GetComponent<Collider>());
             Engine.Step(50);
             Assert.Equal(90f, Quaternion.Angle(shut, door.transform.rotation), 0);
             // The door swings away from the enemy: its free end moves to +z.

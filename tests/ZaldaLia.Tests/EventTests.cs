@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.AI;
@@ -16,10 +15,6 @@ namespace ZaldaLia.Tests
     {
         TextMeshProUGUI m_Message;
         Transform m_Player;
-
-        /// <summary>Sends a Unity message (e.g. OnTriggerEnter) to a component, as the engine does by name.</summary>
-        internal static void Message(Component target, string name, params object[] args) =>
-            target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
 
         /// <summary>The boot managers with the guide marks and the movie screen that every scripted scene uses (call inside Engine.Build).</summary>
         internal static void EventManagers()
@@ -67,7 +62,7 @@ namespace ZaldaLia.Tests
                 trigger = Add<GameEventTriggerByCollider>("Trigger", ("m_GameEventController", scene));
             });
 
-            Message(trigger, "OnTriggerEnter", m_Player.GetComponent<Collider>());
+            TestPaths.Send(trigger, "OnTriggerEnter", m_Player.GetComponent<Collider>());
             Engine.Step(2);
             Assert.Equal("暗い。", m_Message.text);
             Assert.False(Has(Flag.異界に迷い込んだ));

@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using ZaldaLia.Start;
+using static ZaldaLia.Tests.TestPaths;
 
 namespace ZaldaLia.Tests
 {
@@ -11,35 +11,12 @@ namespace ZaldaLia.Tests
     /// </summary>
     public class MenuAndWeaponTests : GameTest
     {
-        static string[] Screen() => ScreenText.Visible().Select(t => t.text).ToArray();
-
-        static void Run(params string[] lines)
-        {
-            foreach (string line in lines) Program.Run(line);
-        }
-
-        /// <summary>Gamepad buttons (UI map), each followed by the time a submenu takes to open.</summary>
-        static void Pad(params string[] buttons)
-        {
-            foreach (string button in buttons) Run("UI/" + button + " gamepad", "wait 20");
-        }
-
-        /// <summary>From the first launch into the first trial part on Normal, in play.</summary>
-        static GameData StartTrial()
-        {
-            Scenes.Start();
-            Run("UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad", "wait 300", "UI/DECISION_GAMEPAD gamepad",
-                "UI/DECISION_GAMEPAD gamepad", "UI/DECISION_GAMEPAD gamepad", "UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad",
-                "wait 60", "UI/DECISION_GAMEPAD gamepad", "wait 150");
-            return GManager.instance.m_GameData;
-        }
-
         static ItemName[] Carried(GameData data, int count) => data.m_ItemsInPossession.Take(count).Select(i => i.m_ItemName).ToArray();
 
         [Fact]
         public void StatusMenuUsesAPotionCombinesAmmoEquipsRegistersAShortcutAndRearranges()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_CurHp = 40f;
             data.m_ItemsInPossession[1].m_Number = 20;
             data.m_ItemsInPossession[5].Register(ItemName.ハンドガンの弾, 10);
@@ -70,7 +47,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void ExaminingAnItemShowsItsModelTheStickTurnsItAndCancelPutsItAway()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             Run("Game/OpenStatusMenu");
             Transform models = Object.FindObjectOfType<ItemViewer>().GetComponentInChildren<Camera>().transform.GetChild(0);
             GameObject potion = models.Find(data.m_ItemsInPossession[4].m_ItemName.ToString()).gameObject;
@@ -92,7 +69,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void CombiningAStackWithItselfIsRefusedAndARecipeMakesItsResult()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_ItemsInPossession[5].Register(ItemName.レッドポーション, 1);
             Run("Game/OpenStatusMenu");
 
@@ -134,7 +111,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void ItemBoxStoresPartOfAStackAndTheGunAndTakesTheGunOut()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             OpenItemBox();
 
             // The carried side: 20 of the 50 rounds (1 up 10, up 10, down 1), then the handgun.
@@ -154,7 +131,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void TakingOutOverTwoPartlyFullStacksMovesExactlyTheStoredCount()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_ItemsInPossession[1].m_Number = 45;
             data.m_ItemsInPossession[5].Register(ItemName.ハンドガンの弾, 44);
             data.m_ItemsInStorage[0].Register(ItemName.ハンドガンの弾, 10);
@@ -209,7 +186,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void HandgunOnShortcutOneHitsAnEnemyRunsDryReloadsAndShortcutTwoTakesTheUmbrella()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_ShortcutKey[0] = data.m_ItemsInPossession[0];
             data.m_ShortcutKey[1] = data.m_ItemsInPossession[2];
             HangedMan prisoner = Prisoner(8f);
@@ -236,7 +213,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void GrenadeOnShortcutFourBlastsTheEnemyAndWaitsWhileEveryGrenadeIsStillOut()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_ItemsInPossession[3].m_Number = 6;
             data.m_ShortcutKey[0] = data.m_ItemsInPossession[0];
             data.m_ShortcutKey[3] = data.m_ItemsInPossession[3];
@@ -265,7 +242,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void EachGunShootsItsOwnWayAsTheHudShows()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_ItemsInPossession[0] = new GunItemVariableData(ItemName.ライフル, 1);
             data.m_ItemsInPossession[2] = new GunItemVariableData(ItemName.ショットガン, 1);
             data.m_ItemsInPossession[4] = new GunItemVariableData(ItemName.サブマシンガン, 1);
@@ -320,7 +297,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void ShotgunPelletsHitAnEnemyWithinTheirRange()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_ItemsInPossession[2] = new GunItemVariableData(ItemName.ショットガン, 1);
             data.m_ShortcutKey[2] = data.m_ItemsInPossession[2];
             HangedMan prisoner = Prisoner(5f);
@@ -340,7 +317,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void SubmachineGunRunDryFiresNothingMoreAndAfterAReloadTheHeldTriggerFiresAgain()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             var gun = new GunItemVariableData(ItemName.サブマシンガン, 1) { m_CurCap = 2 };
             data.m_ItemsInPossession[4] = gun;
             data.m_ItemsInPossession[5] = new ItemVariableData(ItemName.サブマシンガンの弾, 40);
@@ -372,7 +349,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void SubmachineGunFiresOncePerAttackClipWhileTheTriggerIsHeldAndStopsOnRelease()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_ItemsInPossession[4] = new GunItemVariableData(ItemName.サブマシンガン, 1);
             data.m_ShortcutKey[3] = data.m_ItemsInPossession[4];
 
@@ -389,7 +366,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void MeleeSwingsAgainOnceTheLastSwingHasEnded()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             ItemVariableData umbrella = data.m_ItemsInPossession[2];
             ((ConsumableItemVariableData)umbrella).m_DurabilityValue = 20;
             data.m_ShortcutKey[1] = umbrella;
@@ -408,7 +385,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void AGunshotSetsAnEnemyWithinHearingChasingAndLeavesOneOutOfRangeWaiting()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_ShortcutKey[0] = data.m_ItemsInPossession[0];
             HangedMan near = Prisoner(15f), far = Prisoner(25f);
             Vector3 nearAt = near.transform.position, farAt = far.transform.position;
@@ -424,7 +401,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void MeleeSwingsWearTheUmbrellaUntilItBreaksAndGuardNeedsDurability()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             ItemVariableData umbrella = data.m_ItemsInPossession[2];
             ((ConsumableItemVariableData)umbrella).m_DurabilityValue = 10;
             data.m_ShortcutKey[1] = umbrella;
@@ -450,7 +427,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void StatusMenuRaisesMaxHpCuresPoisonAndUsesAKeyOnItsLock()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_ItemsInPossession[3].Register(ItemName.交番1F備品保管室の鍵, 1);
             data.m_ItemsInPossession[4].Register(ItemName.パープルポーション, 1);
             data.m_ItemsInPossession[5].Register(ItemName.解毒剤, 1);

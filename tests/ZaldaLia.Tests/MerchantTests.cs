@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using ZaldaLia.Start;
+using static ZaldaLia.Tests.TestPaths;
 
 namespace ZaldaLia.Tests
 {
@@ -12,29 +12,6 @@ namespace ZaldaLia.Tests
     /// </summary>
     public class MerchantTests : GameTest
     {
-        static string[] Screen() => ScreenText.Visible().Select(t => t.text).ToArray();
-
-        static void Run(params string[] lines)
-        {
-            foreach (string line in lines) Program.Run(line);
-        }
-
-        /// <summary>Gamepad buttons (UI map), each followed by the time a submenu takes to open.</summary>
-        static void Pad(params string[] buttons)
-        {
-            foreach (string button in buttons) Run("UI/" + button + " gamepad", "wait 20");
-        }
-
-        /// <summary>From the first launch into the first trial part on Normal, in play.</summary>
-        static GameData StartTrial()
-        {
-            Scenes.Start();
-            Run("UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad", "wait 300", "UI/DECISION_GAMEPAD gamepad",
-                "UI/DECISION_GAMEPAD gamepad", "UI/DECISION_GAMEPAD gamepad", "UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad",
-                "wait 60", "UI/DECISION_GAMEPAD gamepad", "wait 150");
-            return GManager.instance.m_GameData;
-        }
-
         /// <summary>
         /// The merchant of the area two metres before the player, as a scene holds him: his body
         /// (tagged as shots find it) with the taunt, and the talk collider whose event opens the shop.
@@ -67,7 +44,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void SellingTwoGrenadesPaysTheirPriceShowsTheMoneyAndCancelReturnsToPlay()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_Money = 300;
             OpenShop();
             Assert.Contains("300 Karma", Screen());
@@ -94,7 +71,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void AfterTheLastStackIsSoldOrWithNothingToSellAPickDoesNothingAndMoneyStopsAtTheCap()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_Money = int.MaxValue - 100;
             OpenShop();
 
@@ -116,7 +93,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void SellingWornArmourFoundElsewhereTakesItOffAndLeavesItOnSale()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             ItemGetHelper.ItemGet(ItemName.ボロボロアーマー, 1, out _);
             data.m_CurProtector1 = data.m_ItemsInPossession[5];
             Merchant(new Merchandise { m_ItemName = ItemName.ボロボロアーマー, m_Flag = Flag.ボロボロアーマーを入手した });
@@ -134,7 +111,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void UpgradingTheHandgunsAttackToTheCapChargesItsCostThenRefusesTheCapAndAShortPurse()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_Money = 15500;
             var handgun = (GunItemVariableData)data.m_ItemsInPossession[0];
             handgun.m_AtkLv = 4;
@@ -161,7 +138,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void RepairingTheUmbrellaChargesItsCostAndFillsItThenRefusesAFullOne()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_Money = 6000;
             var umbrella = (ConsumableItemVariableData)data.m_ItemsInPossession[2];
             umbrella.m_DurabilityValue = 20;
@@ -185,7 +162,7 @@ namespace ZaldaLia.Tests
         [Fact]
         public void ShootingTheMerchantMakesHimTauntThenSettleBack()
         {
-            GameData data = StartTrial();
+            GameData data = StartTrialGame();
             data.m_ShortcutKey[0] = data.m_ItemsInPossession[0];
             Animator anim = Merchant().GetComponent<Animator>();
 

@@ -281,7 +281,7 @@ namespace ZaldaLia.Tests
             ModeManager.SetMode(ModeManager.Mode.ゲーム);
             Engine.Step(5);
 
-            EventTests.Message(warp, "OnTriggerEnter", player.GetComponent<CharacterController>());
+            TestPaths.Send(warp, "OnTriggerEnter", player.GetComponent<CharacterController>());
 
             Assert.Equal(new Vector3(100f, 0.9f, 10f), player.transform.position);
             Assert.Empty(Engine.Errors);

@@ -2,19 +2,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using ZaldaLia.Start;
+using static ZaldaLia.Tests.TestPaths;
 
 namespace ZaldaLia.Tests
 {
     /// <summary>Jobs 5, 11, 12, 16 and 19 through the start's own scene builders: from the title into the game scene and back.</summary>
     public class StartGameTests : GameTest
     {
-        static string[] Screen() => ScreenText.Visible().Select(t => t.text).ToArray();
-
-        static void Run(params string[] lines)
-        {
-            foreach (string line in lines) Program.Run(line);
-        }
-
         [Fact]
         public void TrialPartAndDifficultyStartTheGameWithTheTrialItemsAndPauseReturnsToTitle()
         {

@@ -2,14 +2,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using ZaldaLia.Start;
+using static ZaldaLia.Tests.TestPaths;
 
 namespace ZaldaLia.Tests
 {
     /// <summary>Jobs 3, 5 and 6 through the start's own scene builders: first launch to the title, and its slot list.</summary>
     public class StartTests : GameTest
     {
-        static string[] Screen() => ScreenText.Visible().Select(t => t.text).ToArray();
-
         [Fact]
         public void FirstLaunchChoosesLanguageThenTitleOffersEntriesAndLoadListsSlots()
         {

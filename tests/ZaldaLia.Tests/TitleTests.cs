@@ -2,19 +2,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using ZaldaLia.Start;
+using static ZaldaLia.Tests.TestPaths;
 
 namespace ZaldaLia.Tests
 {
     /// <summary>Jobs 3 to 10 through the start: first launch, the title's pages, their links and exit.</summary>
     public class TitleTests : GameTest
     {
-        static string[] Screen() => ScreenText.Visible().Select(t => t.text).ToArray();
-
-        static void Run(params string[] lines)
-        {
-            foreach (string line in lines) Program.Run(line);
-        }
-
         /// <summary>First launch with the gamepad: the first language, the movie skipped, the loading passed.</summary>
         static void ToTitle(System.Action beforeTitle = null)
         {
