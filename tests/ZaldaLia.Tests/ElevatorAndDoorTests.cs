@@ -28,7 +28,7 @@ namespace ZaldaLia.Tests
             Engine.Build(() =>
             {
                 EventTests.EventManagers();
-                player = PlayerTests.Player();
+                player = Player();
                 // The car waits at the ground floor 3 m ahead; the upper floor is 10 m up.
                 car = new GameObject("Car").transform;
                 car.position = new Vector3(0f, 0f, 3f);
@@ -85,7 +85,7 @@ namespace ZaldaLia.Tests
             Engine.Build(() =>
             {
                 Managers();
-                player = PlayerTests.Player();
+                player = Player();
                 door = Door<SlideDoorController>("Door", new Vector3(-0.5f, 0f, 3f));
                 sensor = Add<AutoDoorController>("Sensor", ("m_Doors", new[] { door }));
             });

@@ -48,34 +48,10 @@ namespace ZaldaLia.Tests
 
         void BuildPlayer()
         {
-            Collider floor = Add<Collider>("Floor", ("m_Size", new Vector3(400f, 1f, 400f)));
-            floor.transform.position = new Vector3(0f, -0.5f, 0f);
-            floor.tag = "Ground_Concrete";
-
-            var player = new GameObject("Player") { tag = "Player" };
             // Off the origin: the activators wait for a ground position other than (0, 0, 0).
-            player.transform.position = new Vector3(0f, 0.9f, -1f);
-            CharacterController cc = player.AddComponent<CharacterController>();
-            SerializedFields.Set(cc, "m_Height", 1.8f);
-            AudioSource audio = player.AddComponent<AudioSource>();
-            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-            camera.transform.SetParent(player.transform, false);
-            camera.transform.localPosition = new Vector3(0f, 0.8f, 0f);
-            Eye = camera.AddComponent<Camera>();
-            var light = new GameObject("FlashLight").AddComponent<Light>();
-            light.transform.SetParent(camera.transform, false);
-            var unarmed = new GameObject("Unarmed").AddComponent<WeaponController>();
-
-            Player = player.AddComponent<PlayerManager>();
-            SerializedFields.Set(Player, "m_CharacterController", cc);
-            SerializedFields.Set(Player.m_Look, "m_PlayerObj", player.transform);
-            SerializedFields.Set(Player.m_Move, "m_CharacterController", cc);
-            SerializedFields.Set(Player.m_FootStep, "m_PlayerObj", player.transform);
-            SerializedFields.Set(Player.m_FootStep, "m_AudioSource", audio);
-            SerializedFields.Set(Player.m_FootStep, "m_CharacterController", cc);
-            SerializedFields.Set(SerializedFields.Get(Player, "m_Landing"), "m_AudioSource", audio);
-            SerializedFields.Set(SerializedFields.Get(Player, "m_FlashLight"), "m_Light", light);
-            SerializedFields.Set(SerializedFields.Get(Player, "m_Weapon"), "m_Weapons", new[] { unarmed });
+            Player = GameTest.Player(new Vector3(0f, 0f, -1f), 400f);
+            Eye = Player.GetComponentInChildren<Camera>();
+            GameObject player = Player.gameObject;
             var damage = player.AddComponent<PlayerDamageReceiver>();
             SerializedFields.Set(damage, "m_AudioSource", Ui<AudioSource>("HeartBeat"));
             Add<PlayerDamageEffect>("PlayerDamageEffect", ("m_Image", Ui<Image>("DamageImage")), ("m_Sprites", new[] { new Sprite(), new Sprite(), new Sprite() }));

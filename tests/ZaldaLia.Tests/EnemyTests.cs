@@ -27,32 +27,7 @@ namespace ZaldaLia.Tests
                 Managers();
                 Add<EnemyAnimationHashContainer>("EnemyAnimationHashContainer");
 
-                Collider floor = Add<Collider>("Floor", ("m_Size", new Vector3(400f, 1f, 400f)));
-                floor.transform.position = new Vector3(0f, -0.5f, 0f);
-                floor.tag = "Ground_Concrete";
-
-                var player = new GameObject("Player") { tag = "Player" };
-                player.transform.position = playerPos + new Vector3(0f, 0.9f, 0f);
-                CharacterController cc = player.AddComponent<CharacterController>();
-                SerializedFields.Set(cc, "m_Height", 1.8f);
-                AudioSource audio = player.AddComponent<AudioSource>();
-                var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-                camera.transform.SetParent(player.transform, false);
-                camera.transform.localPosition = new Vector3(0f, 0.8f, 0f);
-                camera.AddComponent<Camera>();
-                var light = new GameObject("FlashLight").AddComponent<Light>();
-                light.transform.SetParent(camera.transform, false);
-
-                m_Player = player.AddComponent<PlayerManager>();
-                SerializedFields.Set(m_Player, "m_CharacterController", cc);
-                SerializedFields.Set(m_Player.m_Look, "m_PlayerObj", player.transform);
-                SerializedFields.Set(m_Player.m_Move, "m_CharacterController", cc);
-                SerializedFields.Set(m_Player.m_FootStep, "m_PlayerObj", player.transform);
-                SerializedFields.Set(m_Player.m_FootStep, "m_AudioSource", audio);
-                SerializedFields.Set(m_Player.m_FootStep, "m_CharacterController", cc);
-                SerializedFields.Set(SerializedFields.Get(m_Player, "m_Landing"), "m_AudioSource", audio);
-                SerializedFields.Set(SerializedFields.Get(m_Player, "m_FlashLight"), "m_Light", light);
-                SerializedFields.Set(SerializedFields.Get(m_Player, "m_Weapon"), "m_Weapons", new[] { new GameObject("Unarmed").AddComponent<WeaponController>() });
+                m_Player = Player(playerPos, 400f);
 
                 extra();
             });

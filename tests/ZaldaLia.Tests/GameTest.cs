@@ -70,6 +70,45 @@ namespace ZaldaLia.Tests
             Add<SpriteContainer>("SpriteContainer", ("m_ItemIcons", Enum.GetValues(typeof(ItemName)).Cast<ItemName>().Select(_ => new Sprite())), ("m_Disable", new Sprite()));
         }
 
+        /// <summary>
+        /// A concrete floor of the given width and a player standing on it at the given point, looking
+        /// along +z, as a game scene holds them (call inside Engine.Build).
+        /// </summary>
+        protected static PlayerManager Player(Vector3 position = default, float floorSize = 50f)
+        {
+            Collider floor = Add<Collider>("Floor", ("m_Size", new Vector3(floorSize, 1f, floorSize)));
+            floor.transform.position = new Vector3(0f, -0.5f, 0f);
+            floor.tag = "Ground_Concrete";
+
+            var player = new GameObject("Player") { tag = "Player" };
+            player.transform.position = position + new Vector3(0f, 0.9f, 0f);
+            CharacterController cc = player.AddComponent<CharacterController>();
+            SerializedFields.Set(cc, "m_Height", 1.8f);
+            AudioSource audio = player.AddComponent<AudioSource>();
+
+            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+            camera.transform.SetParent(player.transform, false);
+            camera.transform.localPosition = new Vector3(0f, 0.8f, 0f);
+            camera.AddComponent<Camera>();
+
+            var light = new GameObject("FlashLight").AddComponent<Light>();
+            light.transform.SetParent(camera.transform, false);
+            var unarmed = new GameObject("Unarmed").AddComponent<WeaponController>();
+
+            var manager = player.AddComponent<PlayerManager>();
+            SerializedFields.Set(manager, "m_CharacterController", cc);
+            SerializedFields.Set(manager.m_Look, "m_PlayerObj", player.transform);
+            SerializedFields.Set(manager.m_Move, "m_CharacterController", cc);
+            SerializedFields.Set(manager.m_FootStep, "m_PlayerObj", player.transform);
+            SerializedFields.Set(manager.m_FootStep, "m_AudioSource", audio);
+            SerializedFields.Set(manager.m_FootStep, "m_CharacterController", cc);
+            SerializedFields.Set(SerializedFields.Get(manager, "m_Landing"), "m_AudioSource", audio);
+            SerializedFields.Set(SerializedFields.Get(manager, "m_FlashLight"), "m_Light", light);
+            SerializedFields.Set(SerializedFields.Get(manager, "m_Weapon"), "m_Weapons", new[] { unarmed });
+
+            return manager;
+        }
+
         /// <summary>Taps an action on the gamepad and runs the frames the game needs to answer.</summary>
         protected static void Press(string action, int frames = 2)
         {

@@ -153,30 +153,11 @@ namespace ZaldaLia.Tests
         /// </summary>
         static void BuildTown()
         {
-            Collider floor = Add<Collider>("Floor", ("m_Size", new Vector3(50f, 1f, 50f)));
-            floor.transform.position = new Vector3(0f, -0.5f, 0f);
-
-            var player = new GameObject("Player") { tag = "Player" };
-            player.transform.position = new Vector3(0f, 0.9f, 0f);
-            CharacterController cc = player.AddComponent<CharacterController>();
-            SerializedFields.Set(cc, "m_Height", 1.8f);
-            AudioSource audio = player.AddComponent<AudioSource>();
-            Camera camera = Ui<Camera>("Main Camera", player.transform);
-            camera.tag = "MainCamera";
-            camera.transform.localPosition = new Vector3(0f, 0.8f, 0f);
-
-            PlayerManager manager = player.AddComponent<PlayerManager>();
-            SerializedFields.Set(manager, "m_CharacterController", cc);
-            SerializedFields.Set(manager.m_Look, "m_PlayerObj", player.transform);
-            SerializedFields.Set(manager.m_Move, "m_CharacterController", cc);
-            SerializedFields.Set(manager.m_FootStep, "m_PlayerObj", player.transform);
-            SerializedFields.Set(manager.m_FootStep, "m_AudioSource", audio);
-            SerializedFields.Set(manager.m_FootStep, "m_CharacterController", cc);
-            SerializedFields.Set(SerializedFields.Get(manager, "m_Landing"), "m_AudioSource", audio);
-            SerializedFields.Set(SerializedFields.Get(manager, "m_FlashLight"), "m_Light", Ui<Light>("FlashLight", camera.transform));
-            SerializedFields.Set(SerializedFields.Get(manager, "m_Weapon"), "m_Weapons", new[] { Ui<WeaponController>("Unarmed") });
+            GameObject player = Player().gameObject;
+            AudioSource audio = player.GetComponent<AudioSource>();
+            Transform camera = player.GetComponentInChildren<Camera>().transform;
             SerializedFields.Set(player.AddComponent<PlayerDamageReceiver>(), "m_AudioSource", audio);
-            SerializedFields.Set(player.AddComponent<PlayerGameOver>(), "m_Camera", camera.transform);
+            SerializedFields.Set(player.AddComponent<PlayerGameOver>(), "m_Camera", camera);
             Add<PlayerDamageEffect>("DamageEffect", ("m_Sprites", new[] { new Sprite(), new Sprite() }), ("m_Image", Ui<Image>("DamageImage")));
 
             // After the player: placing it on arrival uses the camera its Start takes.

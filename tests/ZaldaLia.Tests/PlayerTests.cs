@@ -14,42 +14,6 @@ namespace ZaldaLia.Tests
         PlayerManager m_Player;
         Camera m_Camera;
 
-        /// <summary>A concrete floor and a player standing on it at the origin, looking along +z, as a game scene holds them (call inside Engine.Build).</summary>
-        internal static PlayerManager Player()
-        {
-            Collider floor = Add<Collider>("Floor", ("m_Size", new Vector3(50f, 1f, 50f)));
-            floor.transform.position = new Vector3(0f, -0.5f, 0f);
-            floor.tag = "Ground_Concrete";
-
-            var player = new GameObject("Player") { tag = "Player" };
-            player.transform.position = new Vector3(0f, 0.9f, 0f);
-            CharacterController cc = player.AddComponent<CharacterController>();
-            SerializedFields.Set(cc, "m_Height", 1.8f);
-            AudioSource audio = player.AddComponent<AudioSource>();
-
-            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-            camera.transform.SetParent(player.transform, false);
-            camera.transform.localPosition = new Vector3(0f, 0.8f, 0f);
-            camera.AddComponent<Camera>();
-
-            var light = new GameObject("FlashLight").AddComponent<Light>();
-            light.transform.SetParent(camera.transform, false);
-            var unarmed = new GameObject("Unarmed").AddComponent<WeaponController>();
-
-            var manager = player.AddComponent<PlayerManager>();
-            SerializedFields.Set(manager, "m_CharacterController", cc);
-            SerializedFields.Set(manager.m_Look, "m_PlayerObj", player.transform);
-            SerializedFields.Set(manager.m_Move, "m_CharacterController", cc);
-            SerializedFields.Set(manager.m_FootStep, "m_PlayerObj", player.transform);
-            SerializedFields.Set(manager.m_FootStep, "m_AudioSource", audio);
-            SerializedFields.Set(manager.m_FootStep, "m_CharacterController", cc);
-            SerializedFields.Set(SerializedFields.Get(manager, "m_Landing"), "m_AudioSource", audio);
-            SerializedFields.Set(SerializedFields.Get(manager, "m_FlashLight"), "m_Light", light);
-            SerializedFields.Set(SerializedFields.Get(manager, "m_Weapon"), "m_Weapons", new[] { unarmed });
-
-            return manager;
-        }
-
         /// <summary>
         /// The boot objects and a player standing on a concrete floor at the origin, looking along +z,
         /// as a game scene holds them; extra builds the scene's own objects. Ends in mode ゲーム.

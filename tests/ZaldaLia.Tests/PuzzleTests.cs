@@ -242,7 +242,7 @@ namespace ZaldaLia.Tests
             Transform Point(float y, float z) { var t = new GameObject("Point").transform; t.position = new Vector3(0f, y, z); return t; }
             Build(() =>
             {
-                player = PlayerTests.Player();
+                player = Player();
                 // The ladder stands 1 m ahead and leads to a floor 3 m up.
                 Add<Collider>("UpperFloor", ("m_Size", new Vector3(4f, 1f, 4f))).transform.position = new Vector3(0f, 2.5f, 3f);
                 return Add<LadderEvent>("Ladder", ("m_DownPosition", Point(0.9f, 0f)), ("m_StartPosition_Down", Point(0.9f, 0.6f)), ("m_DownEventPos", Point(0.8f, 0.6f)),
@@ -274,7 +274,7 @@ namespace ZaldaLia.Tests
             Engine.Build(() =>
             {
                 Managers();
-                player = PlayerTests.Player();
+                player = Player();
                 warp = Add<PlayerWarpGimmick>("Warp", ("m_ColliderRange", new[] { new Vector3(0f, 0f, -5f), new Vector3(0f, 0f, 15f) }),
                     ("m_WarpTargetRange", new[] { new Vector3(100f, 0.9f, 0f), new Vector3(100f, 0.9f, 40f) }));
             });
