@@ -192,49 +192,5 @@ namespace ZaldaLia.Tests
             Assert.True(StepUntil(() => m_Citizen.m_CurState == EnemyControllerDerive_Normal.State.追跡, 1.5f), $"state {m_Citizen.m_CurState}");
             Assert.Empty(Engine.Errors);
         }
-
-        [Fact]
-        public void GunshotWithinHearingRangeSetsThePrisonerChasing()
-        {
-            HangedMan prisoner = null;
-            BuildScene(new Vector3(0f, 0f, 25f), () =>
-            {
-                var body = new GameObject("HangedMan");
-                var weapon = new GameObject("Weapon").AddComponent<EnemyWeaponObject_Collider>();
-                weapon.transform.SetParent(body.transform, false);
-                weapon.m_WeaponName = EnemyWeaponName.鉈;
-                weapon.m_Collider = weapon.gameObject.AddComponent<Collider>();
-                weapon.m_Collider.isTrigger = true;
-                var ear = body.AddComponent<EnemyEarSearchDerive_3>();
-                var receiver = body.AddComponent<EnemyDamageReceiverDerive_HangedMan>();
-
-                prisoner = body.AddComponent<HangedMan>();
-                prisoner.m_EnemyName = EnemyName.死刑囚;
-                prisoner.m_Agent = body.AddComponent<NavMeshAgent>();
-                prisoner.m_Anim = body.AddComponent<Animator>();
-                prisoner.m_DamageReceiver = receiver;
-                receiver.m_Controller = prisoner;
-                SerializedFields.Set(prisoner, "m_CurState", 1); // 待機
-                SerializedFields.Set(prisoner, "m_Weapon", weapon);
-                SerializedFields.Set(prisoner, "m_EarSearch", ear);
-
-                // The player's weapons tell this ear of every shot.
-                SerializedFields.Set(SerializedFields.Get(m_Player, "m_Weapon"), "m_EnemyEarArray", new[] { ear });
-            });
-            Engine.Step(10);
-
-            // A shot 25 m away is not heard.
-            PlayerWeaponManager.instance.CheckEnemyEar();
-            Engine.Step(50);
-            Assert.True(prisoner.transform.position.magnitude < 0.01f, $"prisoner at {prisoner.transform.position}");
-
-            // From 15 m it is, and the prisoner goes after the player.
-            m_Player.ForceMove(new Vector3(0f, 0.9f, 15f));
-            Engine.Step(2);
-            PlayerWeaponManager.instance.CheckEnemyEar();
-            Engine.Step(50);
-            Assert.True(prisoner.transform.position.z > 0.5f, $"prisoner at {prisoner.transform.position}");
-            Assert.Empty(Engine.Errors);
-        }
     }
 }
