@@ -8,7 +8,7 @@ namespace ZaldaLia.Tests
 {
     /// <summary>
     /// Enemy behaviour parts: a citizen patrols, sees, chases, loses the player and goes home, flinches
-    /// and falls; the prisoner hears a gunshot.
+    /// and falls.
     /// </summary>
     public class EnemyTests : GameTest
     {
