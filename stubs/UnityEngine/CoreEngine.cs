@@ -136,10 +136,11 @@ namespace UnityEngine
             }
         }
 
+        // A behaviour enabled during a pass gets that message from the next frame on.
         static void ForEachScript(Action<MonoBehaviour> send)
         {
-            foreach (MonoBehaviour mb in s_Scripts.ToArray())
-                if (mb.m_Started && !mb.m_Destroyed && mb.isActiveAndEnabled) send(mb);
+            foreach (MonoBehaviour mb in s_Scripts.Where(m => m.m_Started && m.isActiveAndEnabled).ToArray())
+                if (!mb.m_Destroyed && mb.isActiveAndEnabled) send(mb);
         }
 
         static void StepCoroutines(Coroutine.Wait kind)
