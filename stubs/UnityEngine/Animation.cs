@@ -108,10 +108,8 @@ namespace UnityEngine.Animations
     public struct ConstraintSource
     {
         [SerializeField] float m_Weight;
-        [SerializeField] Transform m_SourceTransform;
 
         public float weight { get => m_Weight; set => m_Weight = value; }
-        public Transform sourceTransform { get => m_SourceTransform; set => m_SourceTransform = value; }
     }
 
     public class ParentConstraint : Behaviour

@@ -41,7 +41,6 @@ namespace UnityEngine.InputSystem
         public InputActionMap actionMap { get; internal set; }
         public bool enabled { get; private set; }
         public InputControl activeControl { get; private set; }
-        public IReadOnlyList<string> bindings => m_Bindings;
 
         public InputAction(string name = null, InputActionType type = InputActionType.Button, string binding = null)
         {
@@ -77,15 +76,6 @@ namespace UnityEngine.InputSystem
             if (enabled) return;
             enabled = true;
             InputSystem.Notify(this, InputActionChange.ActionEnabled);
-        }
-
-        public void Disable()
-        {
-            if (!enabled) return;
-            enabled = false;
-            m_Held = false;
-            m_Value = null;
-            InputSystem.Notify(this, InputActionChange.ActionDisabled);
         }
 
         public bool WasPressedThisFrame() => enabled && m_PressedFrame == Time.frameCount;
@@ -132,7 +122,6 @@ namespace UnityEngine.InputSystem
         readonly List<InputAction> m_Actions = new List<InputAction>();
 
         public string name { get; }
-        public IReadOnlyList<InputAction> actions => m_Actions;
         public bool enabled { get; private set; }
 
         public InputActionMap(string name = null)
@@ -160,12 +149,6 @@ namespace UnityEngine.InputSystem
         {
             enabled = true;
             foreach (InputAction a in m_Actions) a.Enable();
-        }
-
-        public void Disable()
-        {
-            enabled = false;
-            foreach (InputAction a in m_Actions) a.Disable();
         }
     }
 

@@ -135,8 +135,8 @@ namespace UnityEngine
             return component != null;
         }
 
-        public T GetComponentInChildren<T>() => m_Transform.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_Transform.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>() => m_Transform.ComponentInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_Transform.ComponentsInChildren<T>(includeInactive);
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.AllGameObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
@@ -174,8 +174,8 @@ namespace UnityEngine
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
-        public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>() => transform.ComponentInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.ComponentsInChildren<T>(includeInactive);
 
         /// <summary>Per-frame work of a built-in (non-script) component; the frame loop calls it after the scripts' Update.</summary>
         internal virtual void EngineUpdate() { }

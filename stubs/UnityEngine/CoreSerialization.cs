@@ -28,7 +28,7 @@ namespace UnityEngine
 
         internal static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized || f.IsLiteral) return false;
+            if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsLiteral) return false;
             if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && f.GetCustomAttribute<SerializeReference>() == null) return false;
             return IsSerializableType(f.FieldType);
         }
@@ -45,12 +45,12 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsGenericType || t.IsArray) return false;
             if (t.Namespace == "UnityEngine" && t.IsValueType) return true;
-            return t.IsSerializable && (t.IsClass || t.IsValueType);
+            return t.IsDefined(typeof(SerializableAttribute), false) && (t.IsClass || t.IsValueType);
         }
 
         static bool IsPlainClass(Type t) =>
             t.IsClass && !t.IsAbstract && t != typeof(string) && !typeof(Object).IsAssignableFrom(t)
-            && t.IsSerializable && !t.IsArray && !t.IsGenericType && t.GetConstructor(Type.EmptyTypes) != null;
+            && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsArray && !t.IsGenericType && t.GetConstructor(Type.EmptyTypes) != null;
 
         /// <summary>Gives null serialized fields what Unity's loader gives them: empty arrays and lists, fresh plain objects.</summary>
         internal static void FillDefaults(object target, int depth = 0)
@@ -142,7 +142,7 @@ namespace UnityEngine
                     return newList;
             }
             Type type = value.GetType();
-            if (type.IsValueType || !type.IsSerializable || depth > 7 || typeof(Delegate).IsAssignableFrom(type)) return value;
+            if (type.IsValueType || !type.IsDefined(typeof(SerializableAttribute), false) || depth > 7 || typeof(Delegate).IsAssignableFrom(type)) return value;
             object result = Activator.CreateInstance(type, true);
             foreach (FieldInfo f in Of(type)) f.SetValue(result, CopyValue(f.GetValue(value), map, depth + 1));
             return result;
@@ -225,7 +225,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
-        public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
     }
 }

@@ -125,13 +125,13 @@ namespace UnityEngine
             return null;
         }
 
-        internal T GetComponentInChildren<T>()
+        internal T ComponentInChildren<T>()
         {
-            foreach (T t in GetComponentsInChildren<T>(false)) return t;
+            foreach (T t in ComponentsInChildren<T>(false)) return t;
             return default;
         }
 
-        internal T[] GetComponentsInChildren<T>(bool includeInactive)
+        internal T[] ComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
             Collect(this, list, includeInactive);

@@ -144,18 +144,15 @@ namespace UnityEngine
     public static class Screen
     {
         static int s_Width = 1920, s_Height = 1080;
-        static FullScreenMode s_FullScreenMode = FullScreenMode.FullScreenWindow;
 
         public static int width => s_Width;
         public static int height => s_Height;
-        public static FullScreenMode fullScreenMode => s_FullScreenMode;
 
-        // There is no window: the size and mode are only stored.
+        // There is no window: the size is only stored.
         public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
         {
             s_Width = width;
             s_Height = height;
-            s_FullScreenMode = fullscreenMode;
         }
     }
 
