@@ -76,7 +76,7 @@ namespace ZaldaLia
         /// </summary>
         public override void Execute()
         {
-            // NONE means no requirement. Otherwise the button does nothing until the flag is set.
+            // なし means no requirement. Otherwise the button does nothing until the flag is set.
             if (m_Flag != Flag.なし)
             {
                 if (!BitCalculator.FlagCheck(m_Flag))

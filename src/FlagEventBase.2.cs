@@ -27,8 +27,8 @@ namespace ZaldaLia
         /// <returns>フラグの条件を満たしているか?</returns>
         public bool CheckFlag()
         {
-            // NONE disables that half of the test. The condition holds when m_Flag is set, or
-            // NONE, and m_RejectFlag is not set, or NONE. With both NONE it always holds.
+            // なし disables that half of the test. The condition holds when m_Flag is set, or
+            // なし, and m_RejectFlag is not set, or なし. With both なし it always holds.
             if (m_Flag != Flag.なし)
             {
                 if (!BitCalculator.FlagCheck(m_Flag))

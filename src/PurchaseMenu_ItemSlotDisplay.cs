@@ -80,7 +80,7 @@ namespace ZaldaLia
                 {
                     ItemName itemName = GManager.instance.m_GameData.m_ItemsInPossession[slotIndex].m_ItemName;
 
-                    // The 素手 entry marks an empty slot: black tint, no sprite and no count, and it
+                    // The 未登録 entry marks an empty slot: black tint, no sprite and no count, and it
                     // returns before the type checks.
                     if (itemName == ItemName.未登録)
                     {

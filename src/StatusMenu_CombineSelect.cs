@@ -99,8 +99,8 @@ namespace ZaldaLia
 
         private void Event(int index)
         {
-            // Empty slots (無し) and the source slot itself give an error sound. Check decides whether the two slots can be
-            // combined; index assumes a slot within m_ItemsInPossession.
+            // Empty slots (未登録) and the source slot itself give an error sound. Check decides whether
+            // the two slots can be combined; index assumes a slot within m_ItemsInPossession.
             if (GManager.instance.m_GameData.m_ItemsInPossession[index].m_ItemName != ItemName.未登録)
             {
                 m_Index = index;

@@ -59,7 +59,7 @@ namespace ZaldaLia
         public void Increase(int num, Flag flag)
         {
             Number += num;
-            // Any flag other than 未登録 limits the quantity to one.
+            // Any flag other than なし limits the quantity to one.
             if (flag != Flag.なし && Number > 1)
             {
                 Number = 1;
