@@ -34,8 +34,8 @@ namespace ZaldaLia
             // While every pooled grenade is still out, it waits until one comes back.
             if (m_CoolTime <= 0.0f && Search(out int index))
             {
-                // 手榴弾をActive trueにする
-                m_Weapons[m_Index = index].Activate(true);
+                // 手榴弾をActive trueにする(構えを解かれていたら出さない)
+                if (m_Hold) m_Weapons[m_Index = index].Activate(true);
 
                 // 無効にする
                 enabled = false;
@@ -235,8 +235,8 @@ namespace ZaldaLia
 
         public override void ForcedReleaseHold()
         {
-            // 手榴弾をActive falseにする
-            m_Weapons[m_Index].Activate(false);
+            // 手榴弾をActive falseにする(投擲後は投げた手榴弾を非表示にしない)
+            if (!enabled) m_Weapons[m_Index].Activate(false);
 
             // 武器ステータスUIを非表示にする
             WeaponPropertyDisplay.instance.Erase();

@@ -211,7 +211,7 @@ namespace ZaldaLia.Tests
         }
     
         [Fact]
-        public void GrenadeOnShortcutFourBlastsTheEnemyAndWaitsWhileEveryGrenadeIsStillOut()
+        public void GrenadeOnShortcutFourBlastsTheEnemyAndStillBlastsWhenKeyOneTakesTheHandgunInItsCoolTime()
         {
             GameData data = StartTrialGame();
             data.m_ItemsInPossession[3].m_Number = 6;
@@ -229,13 +229,13 @@ namespace ZaldaLia.Tests
             Run("wait 100");
             Assert.True(prisoner.m_CurHP < hp, $"HP {prisoner.m_CurHP} of {hp}");
 
-            // A throw, key 1 and key 4 again, two more throws: the pool's three grenades are all out,
-            // so the next pull throws nothing until a blast brings one back.
-            Run("Game/Attack mouse", "Game/Shortcut1 keyboard", "wait 60", "Game/Shortcut4 keyboard");
-            Run("Game/Attack mouse", "wait 60", "Game/Attack mouse", "wait 60", "Game/Attack mouse");
-            Assert.Contains("2", Screen());
-            Run("wait 100", "Game/Attack mouse");
-            Assert.Contains("1", Screen());
+            // A throw, then key 1 within the one-second cool time: the grenade in flight still blasts,
+            // and no grenade comes back into the hand while the handgun is held.
+            hp = prisoner.m_CurHP;
+            Run("Game/Attack mouse", "Game/Shortcut1 keyboard", "wait 200");
+            Assert.True(prisoner.m_CurHP < hp, $"HP {prisoner.m_CurHP} of {hp}");
+            Assert.Same(data.m_ItemsInPossession[0], data.m_CurWeapon);
+            Assert.Empty(ThrowingController.instance.GetComponentsInChildren<ThrowingWeapon>());
             Assert.Empty(Engine.Errors);
         }
     
