@@ -60,6 +60,9 @@ namespace ZaldaLia
             }
             else
             {
+                // 一部だけ入手した時も残り数を記録する
+                ItemGetDataManager.instance.DataUpdate(this);
+
                 // 所持数オーバーメッセージ
                 GameMessageManager.instance.Display(GameMessage.所持数オーバー, true);
             }

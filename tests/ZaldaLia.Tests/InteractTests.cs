@@ -1,11 +1,12 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using ZaldaLia.Start;
 using static ZaldaLia.Tests.TestPaths;
 
 namespace ZaldaLia.Tests
 {
-    /// <summary>Job 14: a backpack, a locked door and a drawer placed in the running game scene, in the player's line of sight.</summary>
+    /// <summary>Job 14: a backpack, a locked door and a drawer placed in the running game scene, and an ammo box in the town, in the player's line of sight.</summary>
     public class InteractTests : GameTest
     {
         // The player stands at the first arrival point (x -6, z -4), looking along +z at eye height 1.7.
@@ -54,6 +55,38 @@ namespace ZaldaLia.Tests
             MeshCollider collider = obj.AddComponent<MeshCollider>();
             SerializedFields.Set(collider, "m_Center", new Vector3(0.5f, 0f, 0f));
             SerializedFields.Set(collider, "m_Size", new Vector3(1f, 2f, 0.1f));
+        }
+
+        [Fact]
+        public void AnAmmoBoxPartlyTakenWithTheBagNearlyFullHoldsTheRestWhenTheAreaIsEnteredAgain()
+        {
+            GameData data = StartTrialGame();
+            // Room for 5 more rounds, and no empty slot.
+            data.m_ItemsInPossession[1].m_Number = 45;
+            foreach (ItemVariableData slot in data.m_ItemsInPossession.Where(i => i.m_ItemName == 0)) slot.Register(ItemName.グリーンポーション, 1);
+            // The town holds a box of 15 rounds before its first arrival point, listed in the area's item record.
+            ItemObject box = null;
+            Engine.RegisterScene("Town", () =>
+            {
+                GameScene.Build();
+                box = Add<ItemObject>("AmmoBox", ("m_ItemName", ItemName.ハンドガンの弾), ("m_Number", 15));
+                box.transform.position = new Vector3(-6f, 1.7f, -2f);
+                box.gameObject.AddComponent<Collider>();
+                Object.FindObjectOfType<ItemGetDataManager>().m_ItemObjects = new[] { box };
+            });
+            void EnterTown()
+            {
+                SceneManager.instance.StartCoroutine(SceneManager.instance.LoadScene(SceneName.市街地, 0, false, true));
+                Run("wait 200");
+            }
+
+            EnterTown();
+            Run("Game/Interact keyboard");
+            Assert.Equal((50, 10), (data.m_ItemsInPossession[1].m_Number, box.m_Number));
+
+            EnterTown();
+            Assert.Equal((true, 10), (box.gameObject.activeSelf, box.m_Number));
+            Assert.Empty(Engine.Errors);
         }
 
         [Fact]
