@@ -52,6 +52,8 @@ namespace ZaldaLia.Start
             Collider floor = Add<Collider>("Floor", null, ("m_Size", new Vector3(2f * HalfSize, 1f, 2f * HalfSize)));
             floor.transform.position = new Vector3(0f, -0.5f, 0f);
             floor.tag = "Ground_Concrete";
+            // A user layer of its own: rays find the floor, but the grenades' cover mask (the walls' Default layer) leaves it out.
+            floor.gameObject.layer = 8;
 
             Transform parent = Obj("ArrivalPoints").transform;
             var points = new Transform[ArrivalPoints];
@@ -312,7 +314,7 @@ namespace ZaldaLia.Start
                 Add<AudioSource>(explosion, ("m_Clip", new AudioClip()));
                 Add<ParticleSystem>(explosion, ("m_Duration", 2f));
                 explosion.AddComponent<ExplosionEffect>();
-                grenades[i] = Add<ThrowingWeapon>(grenade, ("m_LayerMask", (LayerMask)1));
+                grenades[i] = Add<ThrowingWeapon>(grenade, ("m_LayerMask", (LayerMask)(1 << (int)CustomLayer.Default)));
             }
             ThrowingController thrower = Add<ThrowingController>(throwing, ("m_Weapons", grenades));
             // Enabled only for the cool time after a throw.

@@ -1,10 +1,11 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 namespace ZaldaLia.Tests
 {
-    /// <summary>Job 27: explosive props blown up by a shot or a grenade, and remembered in the save.</summary>
-    public class ExplosionTests : GameTest
+    /// <summary>Job 27: explosive props blown up by a shot or a grenade, and remembered in the save; a grenade's blast on enemies (jobs 21, 31).</summary>
+    public class ExplosionTests : EnemyAreaTest
     {
         /// <summary>A drum with its blast effect, 5 m ahead on the z axis, in the scene's container.</summary>
         static ExplosionObject Drum()
@@ -81,6 +82,34 @@ namespace ZaldaLia.Tests
             Assert.False(grenade.gameObject.activeSelf);
             Assert.False(drum.GetComponent<MeshRenderer>().enabled);
             Assert.True(drum.m_DataArray[0].m_AudioSource.isPlaying);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void GrenadeHurtsAnEnemyStandingOnTheFloorOfTheStartsGameScene()
+        {
+            GameData data = TestPaths.StartTrialGame();
+            data.m_ShortcutKey[3] = data.m_ItemsInPossession[3];
+            // A police officer of the area's pool spawned on the floor 3 m ahead, its body parts on the
+            // enemies' own layer, which the grenade's cover check leaves out.
+            var enemy = Citizen("Enemy");
+            foreach (Collider part in enemy.GetComponentsInChildren<Collider>(true)) part.gameObject.layer = 9;
+            Engine.Build(() =>
+            {
+                Add<EnemySkinChanger>("EnemySkinChanger", ("m_SkinDatas", System.Enum.GetValues(typeof(EnemyName)).Cast<EnemyName>()
+                    .Select(_ => new EnemySkinChanger.SkinData { m_Mesh = new Mesh(), m_Materials = new[] { new Material((Shader)null) } })));
+                Add<EnemyPoolSystem>("EnemyPoolSystem", ("m_Enemy", new EnemyControllerDerive_Normal[] { enemy }));
+                Add<EnemyActivatorsInitializer>("EnemyActivatorsInitializer", ("m_Activators", new EnemyActivatorBase[]
+                    { Activator<EnemyActivator_Citizen>("Activator", 0, EnemyName.男性警官, PlayerManager.m_GroundPos + new Vector3(0f, 0f, 3f)) }));
+            });
+            // The area lists its enemies' receivers.
+            EnemyDamageReceiverContainer.instance.m_EnemyDamageReceiverArray = new[] { enemy.m_DamageReceiver };
+            Engine.Step(3);
+            int hp = enemy.GetCurrentHP();
+
+            // Key 4 holds a grenade; thrown, it bursts after its 3 s fuse beside the enemy.
+            TestPaths.Run("Game/Shortcut4 keyboard", "Game/Attack mouse", "wait 160");
+            Assert.True(enemy.GetCurrentHP() < hp, $"HP {enemy.GetCurrentHP()} of {hp}");
             Assert.Empty(Engine.Errors);
         }
     }
