@@ -20,6 +20,7 @@ namespace ZaldaLia.Start
             Console.Out.Write(ScreenText.Show());
 
             string line;
+            int urls = 0;
             while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
             {
                 line = line.Trim();
@@ -34,6 +35,8 @@ namespace ZaldaLia.Start
                     continue;
                 }
                 Console.Out.WriteLine("> " + line);
+                // Addresses the game handed to the browser (Application.OpenURL) since the last screen.
+                for (; urls < Engine.OpenedUrls.Count; urls++) Console.Out.WriteLine("(opened " + Engine.OpenedUrls[urls] + ")");
                 Console.Out.Write(ScreenText.Show());
             }
 
