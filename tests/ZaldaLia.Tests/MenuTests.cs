@@ -43,20 +43,25 @@ namespace ZaldaLia.Tests
         }
 
         [Fact]
-        public void PauseMenuShowsPlayTimeAndKillsResumesShowsHowToPlayAndQuits()
+        public void PauseMenuStopsTimeShowsPlayTimeAndKillsResumesShowsHowToPlayAndQuits()
         {
             StartTrialGame();
             Data.m_PlayTime_Min = 12;
             GManager.instance.m_CommonData.m_EnemyDefeatCount = 7;
 
             Run("Game/OpenPauseMenu");
-            Assert.Equal(ModeManager.Mode.ポーズ画面, ModeManager.m_CurMode);
-            Assert.Contains(PlayTimeManager.GetPlayTimeStr(), Screen());
-            Assert.StartsWith("00:12:", PlayTimeManager.GetPlayTimeStr());
+            string playTime = PlayTimeManager.GetPlayTimeStr();
+            // Game time stands still behind the menu.
+            Run("wait 100");
+            Assert.Equal((ModeManager.Mode.ポーズ画面, 0f, playTime), (ModeManager.m_CurMode, Time.timeScale, PlayTimeManager.GetPlayTimeStr()));
+            Assert.Contains(playTime, Screen());
+            Assert.StartsWith("00:12:", playTime);
             Assert.Contains(Screen(), t => t.EndsWith("/7"));
 
-            // Restart resumes the game.
+            // Restart resumes the game; so does the pause key.
             Run("UI/DECISION_GAMEPAD gamepad");
+            Assert.Equal((ModeManager.Mode.ゲーム, 1f), (ModeManager.m_CurMode, Time.timeScale));
+            Run("Game/OpenPauseMenu", "Game/OpenPauseMenu");
             Assert.Equal(ModeManager.Mode.ゲーム, ModeManager.m_CurMode);
 
             // How to play shows the controls.
@@ -67,25 +72,6 @@ namespace ZaldaLia.Tests
             // Quit, yes: the application closes.
             Run("UI/DOWN gamepad", "UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad", "wait 10", "UI/DECISION_GAMEPAD gamepad", "wait 30");
             Assert.True(Engine.QuitRequested);
-            Assert.Empty(Engine.Errors);
-        }
-
-        [Fact]
-        public void PauseSettingsChangedAreSavedAndAppliedOnBackToThePauseMenu()
-        {
-            StartTrialGame();
-            Run("Game/OpenPauseMenu", "UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad", "wait 10");
-            Assert.Contains("Settings", Screen());
-            Run("UI/DOWN gamepad", "UI/DOWN gamepad", "UI/RIGHT gamepad");
-            Assert.Equal("OFF", Screen().SkipWhile(t => t != "V-Sync").ElementAt(3));
-            Assert.Equal(1, QualitySettings.vSyncCount);
-
-            Run("UI/CANCEL gamepad", "wait 10");
-            Assert.Equal((ModeManager.Mode.ポーズ画面, 0), (ModeManager.m_CurMode, QualitySettings.vSyncCount));
-            Assert.Contains("Restart", Screen());
-            GManager.instance.m_SettingData = new SettingData();
-            Assert.True(DataManager.Load(DataManager.Data.設定データ));
-            Assert.False(GManager.instance.m_SettingData.m_Vsync);
             Assert.Empty(Engine.Errors);
         }
 

@@ -16,7 +16,7 @@ namespace ZaldaLia.Tests
         /// The merchant of the area two metres before the player, as a scene holds him: his body
         /// (tagged as shots find it) with the taunt, and the talk collider whose event opens the shop.
         /// </summary>
-        static GameObject Merchant(params Merchandise[] goods)
+        internal static GameObject Merchant(params Merchandise[] goods)
         {
             GameObject body = null;
             Engine.Build(() =>

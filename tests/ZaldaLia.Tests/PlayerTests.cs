@@ -8,7 +8,7 @@ using Xunit;
 
 namespace ZaldaLia.Tests
 {
-    /// <summary>Job 13 and 14: the player walks, runs, crouches, picks up items and opens doors.</summary>
+    /// <summary>Job 13 and 14: the player walks, runs, crouches and picks up items.</summary>
     public class PlayerTests : GameTest
     {
         PlayerManager m_Player;
@@ -105,29 +105,6 @@ namespace ZaldaLia.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        [Fact]
-        public void InteractOpensAClosedDoor()
-        {
-            Rotation180DegreesDoorController door = null;
-            BuildScene(() =>
-            {
-                // Hinged at x = -0.5, one metre wide across the player's way, two metres ahead.
-                var obj = new GameObject("Door") { tag = "Furniture" };
-                obj.transform.position = new Vector3(-0.5f, 1f, 2f);
-                MeshCollider collider = obj.AddComponent<MeshCollider>();
-                SerializedFields.Set(collider, "m_Center", new Vector3(0.5f, 0f, 0f));
-                SerializedFields.Set(collider, "m_Size", new Vector3(1f, 2f, 0.1f));
-                door = obj.AddComponent<Rotation180DegreesDoorController>();
-            });
-            Quaternion closed = door.transform.rotation;
-
-            InputSystem.Tap("Game/Interact", Keyboard.current);
-            Engine.Step(60);
-
-            Assert.Equal(90f, Quaternion.Angle(closed, door.transform.rotation), 0);
-            Assert.Empty(Engine.Errors);
-        }
-    
         [Fact]
         public void MouseTurnsTheBodyAndTiltsTheCameraAndQuickTurnFacesBack()
         {

@@ -77,7 +77,9 @@ namespace ZaldaLia.Tests
             });
 
             Send(trap, "OnTriggerEnter", PlayerManager.instance.GetComponent<CharacterController>());
-            // The player falls; the loading screen that follows shows the game-over text until the area reloads.
+            Engine.Step(20);
+            Assert.Equal(ModeManager.Mode.イベント, ModeManager.m_CurMode);
+            // The player falls out of play; the loading screen that follows shows the game-over text until the area reloads.
             var gameOver = Object.FindObjectsOfType<TMPro.TextMeshProUGUI>(true).First(t => t.name == "GameOver");
             bool shown = false;
             for (int i = 0; i < 200; i++, Engine.Step()) shown |= gameOver.enabled;

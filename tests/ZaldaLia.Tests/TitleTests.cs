@@ -82,28 +82,21 @@ namespace ZaldaLia.Tests
             Assert.Contains("[Mouse] Select  [Left Click] Decide", Screen());
         }
 
-        [Theory]
-        [InlineData(0, SceneName.法律事務所1_体験版, Difficulty.イージー, true)]
-        [InlineData(1, SceneName.裁判所地下1階, Difficulty.ノーマル, true)]
-        [InlineData(2, SceneName.駅_通常世界, Difficulty.ハード, false)]
-        public void NewGameLoadsTheChosenTrialAreaWithTheChosenDifficulty(int part, SceneName scene, Difficulty difficulty, bool trialItems)
+        /// <summary>The third trial part starts a plain new game (the first two take the trial's new game, whose items StartGameTests checks).</summary>
+        [Fact]
+        public void TheThirdTrialPartLoadsItsAreaWithTheChosenDifficultyAndNoItems()
         {
             ToTitle();
             Open(0);
-            for (int i = 0; i < part; i++) Run("UI/DOWN gamepad");
-            Run("UI/DECISION_GAMEPAD gamepad");
-            Open((int)difficulty);
+            Run("UI/DOWN gamepad", "UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad");
+            Open((int)Difficulty.ハード);
             Run("wait 100", "UI/DECISION_GAMEPAD gamepad", "wait 100");
 
-            Assert.Equal(new SceneManager().GetSceneNameStr(scene), Engine.ActiveSceneName);
+            Assert.Equal(new SceneManager().GetSceneNameStr(SceneName.駅_通常世界), Engine.ActiveSceneName);
             GameData data = GManager.instance.m_GameData;
-            Assert.Equal((scene, difficulty), (data.m_CurScene, data.m_Difficulty));
+            Assert.Equal((SceneName.駅_通常世界, Difficulty.ハード), (data.m_CurScene, data.m_Difficulty));
             Assert.Equal(ModeManager.Mode.ゲーム, ModeManager.m_CurMode);
-            ItemName[] items = data.m_ItemsInPossession.Where(i => i != null && i.m_ItemName != ItemName.未登録).Select(i => i.m_ItemName).ToArray();
-            if (trialItems)
-                Assert.Equal(new[] { ItemName.ハンドガン, ItemName.ハンドガンの弾, ItemName.傘, ItemName.手榴弾, ItemName.グリーンポーション }, items);
-            else
-                Assert.Empty(items);
+            Assert.All(data.m_ItemsInPossession, i => Assert.Equal(ItemName.未登録, i.m_ItemName));
         }
     
         [Fact]

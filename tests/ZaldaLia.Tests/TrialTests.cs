@@ -24,12 +24,15 @@ namespace ZaldaLia.Tests
 
             data.m_PlayTime_Min = 59;
             data.m_PlayTime_Sec = 55f;
+            CommonData common = GManager.instance.m_CommonData;
+            (common.m_TotalPlayTime_Hour, common.m_TotalPlayTime_Min, common.m_TotalPlayTime_Sec) = (4, 59, 55f);
             Run("wait 1");
             Assert.Contains("<color=#ff0000>0:04</color>", Screen());
 
             // Five seconds of play later the hour is up: the key visual, the release line, then the title.
             Run("wait 380");
             Assert.Equal(ModeManager.Mode.イベント, ModeManager.m_CurMode);
+            Assert.StartsWith("05:00:0", PlayTimeManager.GetTotalPlayTimeStr());
             Assert.False(Hud("TrialTime").enabled);
             Assert.Contains(Screen(), t => t.StartsWith("2025/12/16\r\n"));
             Run("wait 300");
