@@ -89,5 +89,15 @@ namespace ZaldaLia.Tests
             Assert.Equal(20, Screen().Count(t => t == "---"));
             Assert.Empty(Engine.Errors);
         }
+
+        [Fact]
+        public void EnteringPurchaseASecondTimeWaitsForAChoice()
+        {
+            OpenPurchaseMenu(1000, new Merchandise { m_ItemName = ItemName.ハンドガンの弾 });
+            // Back to the shop's services, then "Purchase" again: the goods list waits, no quantity step.
+            Pad("CANCEL", "DECISION_GAMEPAD");
+            Assert.Equal(PurchaseMenuController.State.商品選択, SerializedFields.Get(PurchaseMenuController.instance, "m_CurState"));
+            Assert.Empty(Engine.Errors);
+        }
     }
 }
