@@ -30,12 +30,13 @@ namespace ZaldaLia.Start
         public static void Build()
         {
             Transform[] arrivals = World();
+            // The player starts before the SceneManager, which places it on arrival.
+            Player(arrivals[0]);
             CommonUi.Parts common = CommonUi.Build(arrivals);
             Transform canvas = common.Canvas;
 
             Containers();
             Hud(canvas);
-            Player(arrivals[0]);
             StatusMenu(canvas);
             PauseMenu(canvas);
             MapMenu(canvas);

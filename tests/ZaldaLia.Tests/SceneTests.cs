@@ -50,6 +50,25 @@ namespace ZaldaLia.Tests
         }
 
         [Fact]
+        public void ASaveMadeAtTheThirdArrivalPointLoadsFromTheTitleIntoPlayThere()
+        {
+            StartTrialGame().m_CurPosNum = 2;
+            DataManager.Save(DataManager.Data.ゲームデータ, 0);
+            // A new launch: nothing is kept of the last one, not even the camera the player's code holds.
+            Engine.Reset();
+            PlayerManager.m_Camera = null;
+            ZaldaLia.Start.Scenes.Start();
+            // The movie plays out and the loading passes; then Load Game, the first slot, and the loading again.
+            Run("wait 300", "UI/DECISION_GAMEPAD gamepad", "UI/DOWN gamepad", "UI/DECISION_GAMEPAD gamepad", "UI/DECISION_GAMEPAD gamepad",
+                "wait 100", "UI/DECISION_GAMEPAD gamepad", "wait 100");
+
+            Assert.Equal("LawFirm1_Trial", Engine.ActiveSceneName);
+            Assert.Equal(ModeManager.Mode.ゲーム, ModeManager.m_CurMode);
+            Assert.Equal(new Vector3(2f, 0.9f, -4f), PlayerManager.instance.transform.position);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void InteractingWithADoorwayLoadsItsScene()
         {
             StartTrialGame();
