@@ -134,7 +134,8 @@ namespace ZaldaLia.Start
 
         /// <summary>
         /// What stays on screen in play: the white dot, the trial's remaining time, the held
-        /// weapon's icon and ammo, game messages, guide marks, the damage flash and the rifle scope.
+        /// weapon's icon and ammo, game messages, the karma gained from a kill, guide marks, the
+        /// damage flash and the rifle scope.
         /// </summary>
         static void Hud(Transform canvas)
         {
@@ -171,6 +172,11 @@ namespace ZaldaLia.Start
             message.raycastTarget = false;
             Add<GameMessageManager>("GameMessageManager", hud,
                 ("m_Image", messageBack), ("m_Text_Message", message), ("m_TextAssets_Message", PerLanguage("GameMessage.txt")));
+
+            // 敵を倒して得た所持金
+            TextMeshProUGUI karma = Text("KarmaGained", hud, new Vector2(1780f, 980f));
+            karma.raycastTarget = false;
+            Add<MoneyGetDisplayAtEnemyDefeat>(karma.gameObject, ("m_Text", karma));
 
             // ガイドマーク(画面中央を原点とする親の中で動く)
             var markParent = new GameObject("GuideMarks", typeof(RectTransform));

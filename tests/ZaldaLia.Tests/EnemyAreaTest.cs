@@ -28,9 +28,7 @@ namespace ZaldaLia.Tests
                 Add<AchievementDisplayController>("AchievementDisplay", ("m_Image", Ui<Image>("PopupBack")), ("m_Text", Ui<TextMeshProUGUI>("PopupName")),
                     ("m_TextAssets", Enum.GetValues(typeof(Language)).Cast<Language>().Select(_ => Text("Achievement.txt")).ToArray()));
                 Add<EnemyAnimationHashContainer>("EnemyAnimationHashContainer");
-                Add<EnemySkinChanger>("EnemySkinChanger", ("m_SkinDatas", Enum.GetValues(typeof(EnemyName)).Cast<EnemyName>()
-                    .Select(_ => new EnemySkinChanger.SkinData { m_Mesh = SerializedFields.Set(new Mesh(), "m_BlendShapeCount", 6), m_Materials = new[] { new Material((Shader)null) } }).ToArray()),
-                    ("m_SporeMatArray", new[] { new Material((Shader)null), new Material((Shader)null) }));
+                SkinChanger();
                 Add<EnemyDamageReceiverContainer>("EnemyDamageReceiverContainer", ("m_EnemyDamageReceiverArray", new EnemyDamageReceiverAbstract[0]));
                 Add<MoneyGetDisplayAtEnemyDefeat>("MoneyDisplay", ("m_Text", Ui<TextMeshProUGUI>("MoneyText")));
                 var particles = Add<ParticleSystemContainer>("ParticleSystemContainer");
@@ -45,6 +43,23 @@ namespace ZaldaLia.Tests
             ModeManager.SetMode(ModeManager.Mode.ゲーム);
             Engine.Step(5);
         }
+
+        /// <summary>The area's own objects (extra) added to the game scene the start has loaded, the player at its first arrival point.</summary>
+        protected void BuildInStartedGame(Action extra)
+        {
+            (Player, Eye) = (PlayerManager.instance, Camera.main);
+            Engine.Build(() =>
+            {
+                SkinChanger();
+                extra();
+            });
+            Engine.Step(5);
+        }
+
+        static void SkinChanger() =>
+            Add<EnemySkinChanger>("EnemySkinChanger", ("m_SkinDatas", Enum.GetValues(typeof(EnemyName)).Cast<EnemyName>()
+                .Select(_ => new EnemySkinChanger.SkinData { m_Mesh = SerializedFields.Set(new Mesh(), "m_BlendShapeCount", 6), m_Materials = new[] { new Material((Shader)null) } }).ToArray()),
+                ("m_SporeMatArray", new[] { new Material((Shader)null), new Material((Shader)null) }));
 
         void BuildPlayer()
         {

@@ -9,17 +9,23 @@ namespace ZaldaLia.Tests
     /// <summary>Job 31: shots hurt enemies by body part, armour, weak point and invincibility; a kill pays money and counts.</summary>
     public class EnemyDamageTests : EnemyAreaTest
     {
-        /// <summary>The area with one enemy of the given kind, spawned 10 m in front of the player; prepare fits its receiver.</summary>
-        EnemyController_Citizen Spawn<R>(EnemyName kind = EnemyName.男性市民A, System.Action<EnemyController_Citizen> prepare = null) where R : EnemyDamageReceiverAbstract
+        /// <summary>
+        /// The area with one enemy of the given kind, spawned 10 m in front of the player; prepare fits its receiver.
+        /// Started: in the game scene the start has loaded, 9 m in front of its first arrival point.
+        /// </summary>
+        EnemyController_Citizen Spawn<R>(EnemyName kind = EnemyName.男性市民A, System.Action<EnemyController_Citizen> prepare = null, bool started = false) where R : EnemyDamageReceiverAbstract
         {
+            if (started) TestPaths.StartTrialGame();
             var enemy = Body<EnemyController_Citizen, R>("Enemy", EnemyWeaponName.弱拳);
             prepare?.Invoke(enemy);
-            var activator = Activator<EnemyActivator_Citizen>("Activator", 0, kind, new Vector3(0f, 0f, 9f));
-            BuildArea(() =>
+            var activator = Activator<EnemyActivator_Citizen>("Activator", 0, kind, started ? new Vector3(-6f, 0f, 5f) : new Vector3(0f, 0f, 9f));
+            System.Action area = () =>
             {
                 Add<EnemyPoolSystem>("EnemyPoolSystem", ("m_Enemy", new EnemyControllerDerive_Normal[] { enemy }));
                 Add<EnemyActivatorsInitializer>("EnemyActivatorsInitializer", ("m_Activators", new EnemyActivatorBase[] { activator }));
-            });
+            };
+            if (started) BuildInStartedGame(area);
+            else BuildArea(area);
             Engine.Step(3);
             Assert.True(enemy.gameObject.activeSelf);
             return enemy;
@@ -140,9 +146,9 @@ namespace ZaldaLia.Tests
         }
 
         [Fact]
-        public void AKillShowsTheKarmaGainedCountsTheKillAndTheBodyFadesAway()
+        public void AKillInTheStartedGameShowsTheKarmaGainedCountsTheKillOnceAndTheBodyFadesAway()
         {
-            var enemy = Spawn<EnemyDamageReceiverDerive_Normal>(EnemyName.男性警官);
+            var enemy = Spawn<EnemyDamageReceiverDerive_Normal>(EnemyName.男性警官, started: true);
             GManager.instance.m_GameData.m_Money = 1000;
             GManager.instance.m_CommonData.m_EnemyDefeatCount = 99;
             Shoot(enemy, "Enemy_Head", 1300f);
