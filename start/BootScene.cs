@@ -109,7 +109,17 @@ namespace ZaldaLia.Start
                 Text(s_Languages[i], targets, new Vector2(760f + 400f * (i % 2), 800f - 60f * (i / 2)), s_Languages[i], true);
             Highlight(menu.transform);
 
-            movieCanvas = Obj("MovieCanvas", canvas);
+            movieCanvas = Movie(canvas, new VideoClip { name = "Opening" });
+            return menu;
+        }
+
+        /// <summary>
+        /// The movie canvas (screen, subtitle, pause text) and the MovieManager that plays on it;
+        /// the game scene holds one too for its movie events, which hand it their clips.
+        /// </summary>
+        internal static GameObject Movie(Transform canvas, VideoClip clip = null)
+        {
+            GameObject movieCanvas = Obj("MovieCanvas", canvas);
             GameObject screen = Obj("MovieScreen", movieCanvas.transform, false);
             screen.transform.position = new Vector2(960f, 540f);
             RawImage raw = screen.AddComponent<RawImage>();
@@ -122,13 +132,13 @@ namespace ZaldaLia.Start
 
             GameObject movie = Obj("MovieManager");
             VideoPlayer player = movie.AddComponent<VideoPlayer>();
-            player.clip = new VideoClip { name = "Opening" };
+            player.clip = clip;
             Add<MovieManager>(movie,
                 ("m_VideoPlayer", player),
                 ("m_RawImageObj", screen),
                 ("m_Text", subtitle),
                 ("m_PauseText", pause));
-            return menu;
+            return movieCanvas;
         }
 
         /// <summary>A HighlightController on the highlight image a builder put under the menu.</summary>

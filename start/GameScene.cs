@@ -9,9 +9,10 @@ namespace ZaldaLia.Start
     /// <summary>
     /// The game scene, one builder serving every play area's name: the common objects, a floor
     /// with arrival points, the player with the weapons it equips, the HUD, the in-game menus
-    /// (status, pause, map, save, item box, shop) and the scene-wide containers the player's code
-    /// calls. The areas' own contents (rooms, enemies, items, events) are engine scenes that are
-    /// not written, so the containers of those contents are empty.
+    /// (status, pause, map, save, item box, shop), the screens scripted events open (choices,
+    /// keypad, background, movie) and the scene-wide containers the player's code calls. The
+    /// areas' own contents (rooms, enemies, items, events) are engine scenes that are not
+    /// written, so the containers of those contents are empty.
     /// </summary>
     public static class GameScene
     {
@@ -26,6 +27,9 @@ namespace ZaldaLia.Start
 
         /// <summary>The item box's slots (GameData.m_ItemsInStorage) and the save slots (DataManager's ten).</summary>
         const int StorageSlots = 50, SaveSlots = 10;
+
+        /// <summary>The keypad's panels, in PasswordInputManager's order (a 4 x 3 grid).</summary>
+        static readonly string[] s_Keys = { "1", "2", "3", "4", "5", "6", "7", "8", "9", "Clear", "0", "Enter" };
 
         public static void Build()
         {
@@ -43,6 +47,7 @@ namespace ZaldaLia.Start
             SaveMenu(canvas);
             ItemBoxMenu(canvas);
             ShopMenus(canvas);
+            EventScreens(canvas);
         }
 
         #region 床と到着地点
@@ -860,6 +865,48 @@ namespace ZaldaLia.Start
                 ("m_Scrollbar", scrollbar), ("m_Highlight", HighlightIn(menu)));
             Set(SerializedFields.Get(repair, "m_Confirm"), ("m_Menu", confirm.gameObject), ("m_SelectTargetsParent", confirmTargets), ("m_Highlight", HighlightIn(confirm)));
             repair.enabled = false;
+        }
+
+        #endregion
+
+        #region イベントの画面
+
+        /// <summary>
+        /// The screens GameEventController's events open: the choices (SelectionMenuController),
+        /// the keypad (PasswordInputManager), the background (BackgroundController) and the movie
+        /// (MovieManager).
+        /// </summary>
+        static void EventScreens(Transform canvas)
+        {
+            // 選択肢(上から順、ボタンの画像をマウスで選ぶ)
+            Transform choices = Panel("SelectionMenu", canvas);
+            var selections = new SelectionMenuController.Selection[4];
+            for (int i = 0; i < selections.Length; i++)
+            {
+                Vector2 at = new Vector2(960f, 640f - 80f * i);
+                Image button = Image("Selection", choices, at);
+                TextMeshProUGUI label = Text("Label", button.transform, at);
+                label.raycastTarget = false;
+                selections[i] = new SelectionMenuController.Selection { m_SelectionObj = button.gameObject, m_Image = button, m_Text = label };
+            }
+            Add<SelectionMenuController>("SelectionMenuController", canvas, ("m_Menu", choices.gameObject), ("m_Selections", selections)).enabled = false;
+
+            // パスワード入力(4行3列)
+            Transform keypad = Panel("PasswordInput", canvas);
+            Transform keys = Obj("SelectTargets", keypad).transform;
+            for (int i = 0; i < s_Keys.Length; i++)
+                Text(s_Keys[i], keys, new Vector2(860f + 100f * (i % 3), 700f - 100f * (i / 3)), s_Keys[i]);
+            TextMeshProUGUI entered = Text("Password", keypad, new Vector2(960f, 820f));
+            entered.raycastTarget = false;
+            Add<PasswordInputManager>("PasswordInputManager", canvas,
+                ("m_Menu", keypad.gameObject), ("m_SelectTargetParent", keys), ("m_Text", entered), ("m_Highlight", HighlightIn(keypad)))
+                .enabled = false;
+
+            GameObject background = Overlay("Background", canvas, new Vector2(960f, 540f), true).gameObject;
+            background.SetActive(false);
+            Add<BackgroundController>("BackgroundController", canvas, ("m_Background", background));
+
+            BootScene.Movie(canvas);
         }
 
         #endregion

@@ -25,18 +25,12 @@ namespace ZaldaLia.Tests
                 ("m_Text", Ui<TextMeshProUGUI>("Subtitle")), ("m_PauseText", new GameObject("Paused")));
         }
 
-        /// <summary>The boot managers, the guide marks, the movie screen and the player, as a play area holds them; extra builds the scene's events.</summary>
+        /// <summary>The game scene the start has loaded, the player at its first arrival point; extra builds the scene's events.</summary>
         void BuildScene(System.Action extra)
         {
-            Engine.Build(() =>
-            {
-                EventManagers();
-                m_Player = Ui<Collider>("Player").transform;
-                m_Player.tag = "Player";
-                m_Player.position = new Vector3(0f, 0f, 10f);
-                extra();
-            });
-            ModeManager.SetMode(ModeManager.Mode.ゲーム);
+            TestPaths.StartTrialGame();
+            m_Player = PlayerManager.instance.transform;
+            Engine.Build(extra);
             Engine.Step();
             m_Message = (TextMeshProUGUI)SerializedFields.Get(GameMessageManager.instance, "m_Text_Message");
         }
@@ -162,26 +156,20 @@ namespace ZaldaLia.Tests
         [Fact]
         public void ChoiceMadeInTheSelectionMenuSetsTheFlagOfThatLine()
         {
-            GameObject menu = null;
             BuildScene(() =>
             {
-                menu = new GameObject("SelectionMenu");
-                var selections = new SelectionMenuController.Selection[3];
-                for (int i = 0; i < 3; i++)
-                    selections[i] = new SelectionMenuController.Selection { m_SelectionObj = new GameObject("Option"), m_Image = Ui<Image>("Button"), m_Text = Ui<TextMeshProUGUI>("Label") };
-                Add<SelectionMenuController>("SelectionMenuController", ("m_Menu", menu), ("m_Selections", selections)).enabled = false;
                 var choice = new GameEventController.SelectEvent1 { m_FlagArray = new[] { Flag.異界に迷い込んだ, Flag.駅改札を開けるボタンを押した }, m_EventArray = new FlagEventBase[2] };
                 SerializedFields.Set(choice, "m_TextAssets", new[] { new TextAsset("Leave it\r\nPress the button") });
                 var scene = Controller<GameEventController>("Button", choice);
                 Add<GameEventTriggerByDistance>("Zone", ("m_Controller", scene), ("m_Character", m_Player), ("m_SqrDist", 400));
             });
             Engine.Step(2);
-            Assert.True(menu.activeSelf);
+            Assert.Contains("Press the button", TestPaths.Screen());
 
             Press("UI/DOWN");
             Press("UI/DECISION_GAMEPAD", 3);
 
-            Assert.False(menu.activeSelf);
+            Assert.DoesNotContain("Press the button", TestPaths.Screen());
             Assert.True(Has(Flag.駅改札を開けるボタンを押した));
             Assert.False(Has(Flag.異界に迷い込んだ));
             Assert.Empty(Engine.Errors);
@@ -226,18 +214,16 @@ namespace ZaldaLia.Tests
         public void FadeOutDarkensTheScreenBehindWhichTheBackgroundOpensAndFadeInClearsIt()
         {
             Image fade = null;
-            GameObject background = null;
             BuildScene(() =>
             {
                 fade = Ui<Image>("Fade");
                 fade.enabled = false;
-                Add<BackgroundController>("BackgroundController", ("m_Background", background = new GameObject("Background")));
-                background.SetActive(false);
                 var open = SerializedFields.Set(new GameEventController.BackgroundDisplayEvent(), "m_Action", 0);
                 var scene = Controller<GameEventController>("Scene", new GameEventController.FadeOutEvent { m_Image = fade, m_Speed = 2f }, open,
                     new GameEventController.FadeInEvent { m_Image = fade, m_Speed = 2f });
                 Add<GameEventTriggerByDistance>("Zone", ("m_Controller", scene), ("m_Character", m_Player), ("m_SqrDist", 400));
             });
+            GameObject background = (GameObject)SerializedFields.Get(BackgroundController.instance, "m_Background");
 
             // Half a second of a two-per-second fade: half dark, the background not yet open.
             Engine.Step(12);
@@ -401,11 +387,6 @@ namespace ZaldaLia.Tests
             GameEventController elevator = null;
             Engine.Build(() =>
             {
-                var menu = new GameObject("SelectionMenu");
-                var selections = new SelectionMenuController.Selection[3];
-                for (int i = 0; i < 3; i++)
-                    selections[i] = new SelectionMenuController.Selection { m_SelectionObj = new GameObject("Option"), m_Image = Ui<Image>("Button"), m_Text = Ui<TextMeshProUGUI>("Label") };
-                Add<SelectionMenuController>("SelectionMenuController", ("m_Menu", menu), ("m_Selections", selections)).enabled = false;
                 var floors = new GameEventController.SelectEvent3();
                 SerializedFields.Set(floors, "m_Data", new[] {
                     new GameEventController.SelectEvent3.Data { m_Scene = SceneName.法律事務所1_体験版, m_InitPosNum = 1 },
@@ -479,15 +460,9 @@ namespace ZaldaLia.Tests
         [Fact]
         public void ChoosingToHurryStartsTheSceneThatCutsTheRunningOneShort()
         {
-            GameObject menu = null;
             GameEventController ambience = null, talk = null;
             BuildScene(() =>
             {
-                menu = new GameObject("SelectionMenu");
-                var selections = new SelectionMenuController.Selection[3];
-                for (int i = 0; i < 3; i++)
-                    selections[i] = new SelectionMenuController.Selection { m_SelectionObj = new GameObject("Option"), m_Image = Ui<Image>("Button"), m_Text = Ui<TextMeshProUGUI>("Label") };
-                Add<SelectionMenuController>("SelectionMenuController", ("m_Menu", menu), ("m_Selections", selections)).enabled = false;
                 ambience = Controller<GameEventController>("Ambience", new GameEventController.WaitEvent { m_WaitTime = 30 }, Sets(Flag.駅前にて敵と初めて会敵した));
                 var wait = Controller<GameEventController>("Wait", Sets(Flag.異界に迷い込んだ));
                 var hurry = Controller<GameEventController>("Hurry", new GameEventController.ForceSkipEvent { m_TargetArray = new[] { ambience } });
@@ -499,12 +474,12 @@ namespace ZaldaLia.Tests
             ambience.StartCoroutine(ambience.Execute());
             talk.StartCoroutine(talk.Execute());
             Engine.Step(2);
-            Assert.True(menu.activeSelf);
+            Assert.Contains("Hurry", TestPaths.Screen());
 
             Press("UI/DOWN");
             Press("UI/DECISION_GAMEPAD", 5);
 
-            Assert.False(menu.activeSelf);
+            Assert.DoesNotContain("Hurry", TestPaths.Screen());
             Assert.False(Has(Flag.異界に迷い込んだ));
             Assert.True(Has(Flag.駅前にて敵と初めて会敵した));
             Engine.Step(100);

@@ -187,17 +187,11 @@ namespace ZaldaLia.Tests
         [Fact]
         public void KeypadOpensOnTheRightCodeAndClearsAWrongOne()
         {
-            GameObject pad = null;
-            TMPro.TextMeshProUGUI shown = null;
+            TestPaths.StartTrialGame();
+            var pad = (GameObject)SerializedFields.Get(PasswordInputManager.instance, "m_Menu");
+            var shown = (TMPro.TextMeshProUGUI)SerializedFields.Get(PasswordInputManager.instance, "m_Text");
             Engine.Build(() =>
             {
-                EventTests.EventManagers();
-                pad = new GameObject("Keypad");
-                Transform keys = new GameObject("Keys").transform;
-                foreach (string key in new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "Clear", "0", "Enter" }) Ui<UnityEngine.UI.Image>(key, keys);
-                shown = Ui<TMPro.TextMeshProUGUI>("Entered");
-                Add<PasswordInputManager>("PasswordInputManager", ("m_Menu", pad), ("m_SelectTargetParent", keys), ("m_Text", shown),
-                    ("m_Highlight", SerializedFields.Set(new HighlightController(), "m_Image", Ui<UnityEngine.UI.Image>("Highlight")))).enabled = false;
                 var code = new GameEventController.PasswordInputEvent();
                 SerializedFields.Set(code, "m_Max", 2);
                 SerializedFields.Set(code, "m_CorrectWord", "15");
@@ -206,7 +200,6 @@ namespace ZaldaLia.Tests
                 m_Scene = Add<GameEventController>("Door", ("m_GameEventList", new List<GameEventController.GameEvent> {
                     new GameEventController.ModeChangeEvent { m_Mode = ModeManager.Mode.イベント }, code, new GameEventController.ModeChangeEvent { m_Mode = ModeManager.Mode.ゲーム } }));
             });
-            ModeManager.SetMode(ModeManager.Mode.ゲーム);
             Engine.Step(2);
             Examine();
             Assert.True(pad.activeSelf);
