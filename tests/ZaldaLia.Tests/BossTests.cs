@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.Video;
 using Xunit;
 using static ZaldaLia.GameEventController;
 
@@ -26,12 +24,12 @@ namespace ZaldaLia.Tests
             return Add<GameEventController>(name, ("m_GameEventList", new List<GameEvent> { ran }), ("m_RequiredFlags", new Flag[0]), ("m_RejectedFlags", new Flag[0]));
         }
 
-        /// <summary>The managers the scene's events use (call inside Engine.Build).</summary>
-        static void EventManagers()
+        /// <summary>The boss's area in the game scene the start has loaded, whose guide marks and movie screen the boss's scene events use.</summary>
+        void StartedArea(System.Action extra, SceneName scene)
         {
-            Add<GuideMarkDisplayManager>("GuideMark", ("m_Image_GuideMark", Ui<Image>("Mark")), ("m_Image_ItemIcon", Ui<Image>("Icon")),
-                ("m_Text_ItemNum", Ui<TextMeshProUGUI>("Num")), ("m_GuideTargets", new GuideActionBase[0]));
-            Add<MovieManager>("MovieManager", ("m_VideoPlayer", Ui<VideoPlayer>("Video")), ("m_RawImageObj", new GameObject("Screen")), ("m_Text", Ui<TextMeshProUGUI>("Subtitle")));
+            TestPaths.StartTrialGame();
+            GManager.instance.m_GameData.m_CurScene = scene;
+            BuildInStartedGame(extra);
         }
 
         static Transform Point(string name, Vector3 pos)
@@ -63,9 +61,8 @@ namespace ZaldaLia.Tests
         {
             Executioner boss = null;
             Ran defeat = null;
-            BuildArea(() =>
+            StartedArea(() =>
             {
-                EventManagers();
                 boss = Boss<Executioner, EnemyDamageReceiverDerive_Boss>("Executioner", EnemyName.執行者, Flag.執行者を倒した, new Vector3(0f, 0f, 12f),
                     ("m_RelayPointArray", new[] { Point("Relay1", new Vector3(5f, 0f, 10f)), Point("Relay2", new Vector3(-5f, 0f, 10f)) }),
                     ("m_WeaponArray", new EnemyWeaponObject_Collider[0]),
@@ -91,9 +88,8 @@ namespace ZaldaLia.Tests
         {
             Guardian boss = null;
             Ran h = null, f = null, c = null;
-            BuildArea(() =>
+            StartedArea(() =>
             {
-                EventManagers();
                 boss = Boss<Guardian, EnemyDamageReceiverDerive_Boss>("Guardian", EnemyName.守護者, Flag.守護者を倒した, new Vector3(0f, 0f, 12f),
                     ("m_RelayPointArray", new[] { Point("Relay1", new Vector3(5f, 0f, 10f)), Point("Relay2", new Vector3(-5f, 0f, 10f)) }),
                     ("m_HeliportDestruction", Event("Heliport", out h)), ("m_FinalPhaseEvent", Event("FinalPhase", out f)), ("m_ClearEvent", Event("Clear", out c)));
@@ -168,9 +164,8 @@ namespace ZaldaLia.Tests
             Judgement boss = null;
             JudgementAlterEgo ego = null;
             Ran pd = null, pa = null, d = null;
-            BuildArea(() =>
+            StartedArea(() =>
             {
-                EventManagers();
                 var dais = Add<Collider>("Dais", ("m_Size", new Vector3(4f, 1f, 4f)));
                 dais.transform.position = new Vector3(30f, 0f, 0f);
                 ego = Body<JudgementAlterEgo, EnemyDamageReceiverDerive_Normal>("AlterEgo");
