@@ -15,7 +15,7 @@ namespace ZaldaLia.Tests
     /// </summary>
     public abstract class EnemyAreaTest : GameTest
     {
-        protected PlayerManager Player;
+        protected new PlayerManager Player;
         protected Camera Eye;
 
         /// <summary>Builds the area; extra adds the area's own objects. Ends in mode ゲーム with the player landed.</summary>
