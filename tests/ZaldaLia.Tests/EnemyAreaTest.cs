@@ -15,7 +15,7 @@ namespace ZaldaLia.Tests
     /// </summary>
     public abstract class EnemyAreaTest : GameTest
     {
-        protected new PlayerManager Player;
+        protected PlayerManager m_Player;
         protected Camera Eye;
 
         /// <summary>Builds the area; extra adds the area's own objects. Ends in mode ゲーム with the player landed.</summary>
@@ -47,7 +47,7 @@ namespace ZaldaLia.Tests
         /// <summary>The area's own objects (extra) added to the game scene the start has loaded, the player at its first arrival point.</summary>
         protected void BuildInStartedGame(Action extra)
         {
-            (Player, Eye) = (PlayerManager.instance, Camera.main);
+            (m_Player, Eye) = (PlayerManager.instance, Camera.main);
             Engine.Build(() =>
             {
                 SkinChanger();
@@ -64,9 +64,9 @@ namespace ZaldaLia.Tests
         void BuildPlayer()
         {
             // Off the origin: the activators wait for a ground position other than (0, 0, 0).
-            Player = GameTest.Player(new Vector3(0f, 0f, -1f), 400f);
-            Eye = Player.GetComponentInChildren<Camera>();
-            GameObject player = Player.gameObject;
+            m_Player = Player(new Vector3(0f, 0f, -1f), 400f);
+            Eye = m_Player.GetComponentInChildren<Camera>();
+            GameObject player = m_Player.gameObject;
             var damage = player.AddComponent<PlayerDamageReceiver>();
             SerializedFields.Set(damage, "m_AudioSource", Ui<AudioSource>("HeartBeat"));
             Add<PlayerDamageEffect>("PlayerDamageEffect", ("m_Image", Ui<Image>("DamageImage")), ("m_Sprites", new[] { new Sprite(), new Sprite(), new Sprite() }));

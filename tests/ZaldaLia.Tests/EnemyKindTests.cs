@@ -70,10 +70,10 @@ namespace ZaldaLia.Tests
             PrisonerArea();
             m_Prisoner.m_DamageReceiver.ThrowDamage(600f);
             // The player walks far off and comes back: the prisoner is put out again with what it had left.
-            Player.ForceMove(new Vector3(0f, 0.9f, -500f));
+            m_Player.ForceMove(new Vector3(0f, 0.9f, -500f));
             Engine.Step(3);
             Assert.False(m_Prisoner.gameObject.activeSelf);
-            Player.ForceMove(new Vector3(0f, 0.9f, -1f));
+            m_Player.ForceMove(new Vector3(0f, 0.9f, -1f));
             Engine.Step(3);
             Assert.True(m_Prisoner.gameObject.activeSelf);
 
@@ -127,9 +127,9 @@ namespace ZaldaLia.Tests
             for (int i = 0; i < 400 && !thrown.gameObject.activeSelf; i++) Engine.Step();
             Assert.True(thrown.gameObject.activeSelf, $"nothing thrown, state {citizen.m_CurState} at {citizen.transform.position}");
             Assert.False(hammer.gameObject.activeSelf);
-            Vector3 toPlayer = (Player.transform.position - thrown.transform.position).normalized;
+            Vector3 toPlayer = (m_Player.transform.position - thrown.transform.position).normalized;
             Assert.True(Vector3.Dot(thrown.m_Rigidbody.velocity.normalized, toPlayer) > 0.95f, $"flies {thrown.m_Rigidbody.velocity}");
-            Send(thrown, "OnTriggerEnter", Player.GetComponent<CharacterController>());
+            Send(thrown, "OnTriggerEnter", m_Player.GetComponent<CharacterController>());
             Assert.Equal(full - (int)hammer.GetDamage(), GManager.instance.m_GameData.m_CurHp);
             Assert.Equal(Vector3.zero, thrown.m_Rigidbody.velocity);
 
@@ -197,7 +197,7 @@ namespace ZaldaLia.Tests
             Assert.Equal(State.攻撃, dog.m_CurState);
             Engine.Step(2);
             Assert.Equal(EnemyAnimationHashContainer.instance.m_PounceHash, Anim(dog));
-            Assert.True(Flat(dog, Player) > 4f, $"it pounced from {Flat(dog, Player)} m");
+            Assert.True(Flat(dog, m_Player) > 4f, $"it pounced from {Flat(dog, m_Player)} m");
             Assert.Empty(Engine.Errors);
         }
 
@@ -255,7 +255,7 @@ namespace ZaldaLia.Tests
             Assert.True(parasite.transform.position.z < 8.9f, "it did not come after the player");
 
             // The player gets away: after 15 s it gives up and waits there, far from where it came out.
-            Player.ForceMove(new Vector3(0f, 0.9f, -150f));
+            m_Player.ForceMove(new Vector3(0f, 0.9f, -150f));
             for (int i = 0; i < 1000 && parasite.m_CurState == State.追跡; i++) Engine.Step();
             Assert.Equal(State.待機, parasite.m_CurState);
             Vector3 at = parasite.transform.position;

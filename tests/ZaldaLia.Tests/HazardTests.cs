@@ -6,7 +6,7 @@ namespace ZaldaLia.Tests
     /// <summary>Job 33: what hurts the player — damage colliders and enemy weapon colliders — scaled by difficulty.</summary>
     public class HazardTests : EnemyAreaTest
     {
-        Collider PlayerCollider => Player.GetComponent<CharacterController>();
+        Collider PlayerCollider => m_Player.GetComponent<CharacterController>();
 
         float Hp => GManager.instance.m_GameData.m_CurHp;
 
@@ -99,7 +99,7 @@ namespace ZaldaLia.Tests
             Assert.Equal(full - hurt, Hp);
 
             // The player steps aside out of the muzzle's aim: the next shot goes past.
-            Player.ForceMove(new Vector3(9f, 0.9f, 4f));
+            m_Player.ForceMove(new Vector3(9f, 0.9f, 4f));
             Engine.Step(2);
             gun.StartAttack();
             Engine.Step(5);
@@ -127,15 +127,15 @@ namespace ZaldaLia.Tests
             spray.StartAttack();
             Assert.True(spray.m_Particle.isPlaying);
             Vector3 aim = spray.transform.rotation * Euler(spray.m_Particle.shape.rotation) * Vector3.forward;
-            Vector3 toPlayer = (Player.transform.position - spray.transform.position).normalized;
+            Vector3 toPlayer = (m_Player.transform.position - spray.transform.position).normalized;
             Assert.True(Vector3.Dot(aim, toPlayer) > 0.99f, $"the spray goes {aim}, the player is {toPlayer}");
-            Send(Player, "OnParticleCollision", spray.m_Particle.gameObject);
+            Send(m_Player, "OnParticleCollision", spray.m_Particle.gameObject);
             Assert.True(GManager.instance.m_GameData.m_Poison);
 
             fire.ApplyCharacter(EnemyName.男性市民A);
-            Send(Player, "OnParticleCollision", fire.gameObject);
+            Send(m_Player, "OnParticleCollision", fire.gameObject);
             Engine.Step(55);
-            Send(Player, "OnParticleCollision", fire.gameObject);
+            Send(m_Player, "OnParticleCollision", fire.gameObject);
             Assert.Equal(full - 2 * fire.DamageAmount, Hp);
             Assert.True(fire.DamageAmount > 0);
         }
