@@ -117,7 +117,7 @@ namespace ZaldaLia.Start
         /// The movie canvas (screen, subtitle, pause text) and the MovieManager that plays on it;
         /// the game scene holds one too for its movie events, which hand it their clips.
         /// </summary>
-        internal static GameObject Movie(Transform canvas, VideoClip clip = null)
+        public static GameObject Movie(Transform canvas, VideoClip clip = null)
         {
             GameObject movieCanvas = Obj("MovieCanvas", canvas);
             GameObject screen = Obj("MovieScreen", movieCanvas.transform, false);

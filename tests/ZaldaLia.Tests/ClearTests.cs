@@ -4,7 +4,6 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Video;
 using Xunit;
 using static ZaldaLia.GameEventController;
 
@@ -25,7 +24,7 @@ namespace ZaldaLia.Tests
                     ("m_TextAssets", Enum.GetValues(typeof(Language)).Cast<Language>().Select(_ => Text("Achievement.txt")).ToArray()));
                 Add<GuideMarkDisplayManager>("GuideMark", ("m_Image_GuideMark", Ui<Image>("Mark")), ("m_Image_ItemIcon", Ui<Image>("Icon")),
                     ("m_Text_ItemNum", Ui<TextMeshProUGUI>("Num")), ("m_GuideTargets", new GuideActionBase[0]));
-                Add<MovieManager>("MovieManager", ("m_VideoPlayer", Ui<VideoPlayer>("Video")), ("m_RawImageObj", new GameObject("Screen")), ("m_Text", Ui<TextMeshProUGUI>("Subtitle")));
+                Start.BootScene.Movie(new GameObject("Canvas").transform);
                 m_Ending = Add<GameEventController>("Ending", ("m_GameEventList", new List<GameEvent> { new ClearTimeRegister(), new GameClearEvent() }),
                     ("m_RequiredFlags", new Flag[0]), ("m_RejectedFlags", new Flag[0]));
             });

@@ -21,8 +21,7 @@ namespace ZaldaLia.Tests
         {
             Managers();
             Add<GuideMarkDisplayManager>("GuideMarkDisplayManager", ("m_Image_GuideMark", Ui<Image>("Mark")), ("m_Image_ItemIcon", Ui<Image>("Icon")), ("m_Text_ItemNum", Ui<TextMeshProUGUI>("Num")));
-            Add<MovieManager>("MovieManager", ("m_VideoPlayer", Ui<VideoPlayer>("Video")), ("m_RawImageObj", new GameObject("Screen")),
-                ("m_Text", Ui<TextMeshProUGUI>("Subtitle")), ("m_PauseText", new GameObject("Paused")));
+            Start.BootScene.Movie(new GameObject("Canvas").transform);
         }
 
         /// <summary>The game scene the start has loaded, the player at its first arrival point; extra builds the scene's events.</summary>
