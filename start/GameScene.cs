@@ -180,10 +180,7 @@ namespace ZaldaLia.Start
             Add<GameMessageManager>("GameMessageManager", hud,
                 ("m_Image", messageBack), ("m_Text_Message", message), ("m_TextAssets_Message", PerLanguage("GameMessage.txt")));
 
-            // 敵を倒して得た所持金
-            TextMeshProUGUI karma = Text("KarmaGained", hud, new Vector2(1780f, 980f));
-            karma.raycastTarget = false;
-            Add<MoneyGetDisplayAtEnemyDefeat>(karma.gameObject, ("m_Text", karma));
+            KarmaGained(hud);
 
             // ガイドマーク(画面中央を原点とする親の中で動く)
             var markParent = new GameObject("GuideMarks", typeof(RectTransform));
@@ -207,6 +204,14 @@ namespace ZaldaLia.Start
             // ライフルのスコープ
             Image scope = Overlay("RifleScope", hud, new Vector2(960f, 540f), false);
             scope.gameObject.AddComponent<RifleScopeImage>();
+        }
+
+        /// <summary>敵を倒して得た所持金 (MoneyGetDisplayAtEnemyDefeat on its text).</summary>
+        public static void KarmaGained(Transform hud)
+        {
+            TextMeshProUGUI karma = Text("KarmaGained", hud, new Vector2(1780f, 980f));
+            karma.raycastTarget = false;
+            Add<MoneyGetDisplayAtEnemyDefeat>(karma.gameObject, ("m_Text", karma));
         }
 
         /// <summary>An image laid over the view that the pointer passes through.</summary>

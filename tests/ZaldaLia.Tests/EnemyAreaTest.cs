@@ -30,7 +30,7 @@ namespace ZaldaLia.Tests
                 Add<EnemyAnimationHashContainer>("EnemyAnimationHashContainer");
                 SkinChanger();
                 Add<EnemyDamageReceiverContainer>("EnemyDamageReceiverContainer", ("m_EnemyDamageReceiverArray", new EnemyDamageReceiverAbstract[0]));
-                Add<MoneyGetDisplayAtEnemyDefeat>("MoneyDisplay", ("m_Text", Ui<TextMeshProUGUI>("MoneyText")));
+                Start.GameScene.KarmaGained(new GameObject("Hud").transform);
                 var particles = Add<ParticleSystemContainer>("ParticleSystemContainer");
                 for (int i = 0; i < 4; i++) new GameObject("Slot" + i).transform.SetParent(particles.transform, false);
                 particles.m_BloodSplatterArray = new[] { Ui<ParticleSystem>("Splatter", particles.transform.GetChild(1)) };
