@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -94,17 +93,14 @@ namespace ZaldaLia.Tests
             // enemies' own layer, which the grenade's cover check leaves out.
             var enemy = Citizen("Enemy");
             foreach (Collider part in enemy.GetComponentsInChildren<Collider>(true)) part.gameObject.layer = 9;
-            Engine.Build(() =>
+            BuildInStartedGame(() =>
             {
-                Add<EnemySkinChanger>("EnemySkinChanger", ("m_SkinDatas", System.Enum.GetValues(typeof(EnemyName)).Cast<EnemyName>()
-                    .Select(_ => new EnemySkinChanger.SkinData { m_Mesh = new Mesh(), m_Materials = new[] { new Material((Shader)null) } })));
                 Add<EnemyPoolSystem>("EnemyPoolSystem", ("m_Enemy", new EnemyControllerDerive_Normal[] { enemy }));
                 Add<EnemyActivatorsInitializer>("EnemyActivatorsInitializer", ("m_Activators", new EnemyActivatorBase[]
                     { Activator<EnemyActivator_Citizen>("Activator", 0, EnemyName.男性警官, PlayerManager.m_GroundPos + new Vector3(0f, 0f, 3f)) }));
             });
             // The area lists its enemies' receivers.
             EnemyDamageReceiverContainer.instance.m_EnemyDamageReceiverArray = new[] { enemy.m_DamageReceiver };
-            Engine.Step(3);
             int hp = enemy.GetCurrentHP();
 
             // Key 4 holds a grenade; thrown, it bursts after its 3 s fuse beside the enemy.
