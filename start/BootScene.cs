@@ -42,7 +42,7 @@ namespace ZaldaLia.Start
         /// The managers of the first scene. GManager comes first: the others read the saved
         /// settings when they wake.
         /// </summary>
-        static void BuildManagers()
+        public static void BuildManagers()
         {
             Add<GManager>("GManager");
             Add<InputManager>("InputManager");

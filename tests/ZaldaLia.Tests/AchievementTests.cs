@@ -1,8 +1,6 @@
-using System;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace ZaldaLia.Tests
@@ -10,23 +8,19 @@ namespace ZaldaLia.Tests
     /// <summary>Job 34: achievements unlock, each shows its popup once, and the unlock is kept in the common data.</summary>
     public class AchievementTests : GameTest
     {
-        AchievementDisplayController m_Popup;
-
-        /// <summary>The boot managers with the achievement popup, and a play area's achievement manager granting sceneAchievement.</summary>
+        /// <summary>The boot managers (the achievement popup among them), and a play area's achievement manager granting sceneAchievement.</summary>
         void BuildScene(Achievement sceneAchievement = Achievement.なし)
         {
             Engine.Build(() =>
             {
                 Managers();
-                m_Popup = Add<AchievementDisplayController>("AchievementDisplay", ("m_Image", Ui<Image>("PopupBack")), ("m_Text", Ui<TextMeshProUGUI>("PopupName")),
-                    ("m_TextAssets", Enum.GetValues(typeof(Language)).Cast<Language>().Select(_ => Text("Achievement.txt")).ToArray()));
                 Add<AchievementManager>("AchievementManager", ("m_Achievement", sceneAchievement));
             });
             ModeManager.SetMode(ModeManager.Mode.ゲーム);
             Engine.Step(2);
         }
 
-        TextMeshProUGUI PopupText => (TextMeshProUGUI)SerializedFields.Get(m_Popup, "m_Text");
+        TextMeshProUGUI PopupText => (TextMeshProUGUI)SerializedFields.Get(AchievementDisplayController.instance, "m_Text");
 
         static string Name(Achievement a) => Text("Achievement.txt").text.Split("\r\n")[(int)a];
 

@@ -20,8 +20,6 @@ namespace ZaldaLia.Tests
             Engine.Build(() =>
             {
                 Managers();
-                Add<AchievementDisplayController>("AchievementDisplay", ("m_Image", Ui<Image>("PopupBack")), ("m_Text", Ui<TextMeshProUGUI>("PopupName")),
-                    ("m_TextAssets", Enum.GetValues(typeof(Language)).Cast<Language>().Select(_ => Text("Achievement.txt")).ToArray()));
                 Add<GuideMarkDisplayManager>("GuideMark", ("m_Image_GuideMark", Ui<Image>("Mark")), ("m_Image_ItemIcon", Ui<Image>("Icon")),
                     ("m_Text_ItemNum", Ui<TextMeshProUGUI>("Num")), ("m_GuideTargets", new GuideActionBase[0]));
                 Start.BootScene.Movie(new GameObject("Canvas").transform);

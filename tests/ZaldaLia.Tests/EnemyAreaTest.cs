@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using TMPro;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -25,8 +24,6 @@ namespace ZaldaLia.Tests
             {
                 Managers();
                 BuildPlayer();
-                Add<AchievementDisplayController>("AchievementDisplay", ("m_Image", Ui<Image>("PopupBack")), ("m_Text", Ui<TextMeshProUGUI>("PopupName")),
-                    ("m_TextAssets", Enum.GetValues(typeof(Language)).Cast<Language>().Select(_ => Text("Achievement.txt")).ToArray()));
                 Add<EnemyAnimationHashContainer>("EnemyAnimationHashContainer");
                 SkinChanger();
                 Add<EnemyDamageReceiverContainer>("EnemyDamageReceiverContainer", ("m_EnemyDamageReceiverArray", new EnemyDamageReceiverAbstract[0]));

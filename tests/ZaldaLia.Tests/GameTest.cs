@@ -1,9 +1,7 @@
 using System;
 using System.IO;
-using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
@@ -45,29 +43,18 @@ namespace ZaldaLia.Tests
             return go.AddComponent<T>();
         }
 
-        /// <summary>The managers of the boot scene, as the game's first scene holds them (call inside Engine.Build).</summary>
+        /// <summary>The boot scene's managers as the start builds them, with the guide, explainer and message managers a scene's UI holds (call inside Engine.Build).</summary>
         protected static void Managers()
         {
-            Add<GManager>("GManager");
+            Start.BootScene.BuildManagers();
             Add<EventSystem>("EventSystem");
-            Add<InputManager>("InputManager");
-            Add<ModeManager>("ModeManager");
-            Add<ScreenManager>("ScreenManager");
-            Add<PostProcessManager>("PostProcessManager",
-                ("m_BrightnessMaterial", new Material((Shader)null)), ("m_AmbientOcclusion", new GameObject("AO")), ("m_Bloom", new GameObject("Bloom")),
-                ("m_Poison", new GameObject("Poison")), ("m_Bleed", new GameObject("Bleed")), ("m_Weaken", new GameObject("Weaken")));
-            Add<SoundManager>("SoundManager", ("m_AudioSource_Bgm", Ui<AudioSource>("Bgm")), ("m_AudioSources_Se", new[] { Ui<AudioSource>("Se") }),
-                ("m_SeArray", Enum.GetValues(typeof(SE)).Cast<SE>().Select(_ => new AudioClip())),
-                ("m_AudioMixer", new AudioMixer()), ("m_SnapShots", new[] { new AudioMixerSnapshot(), new AudioMixerSnapshot(), new AudioMixerSnapshot() }));
             Add<OperationGuideManager>("OperationGuideManager", ("m_Image_OperationGuide", Ui<Image>("GuideBack")), ("m_Text_OperationGuide", Ui<TextMeshProUGUI>("Guide")),
                 ("m_TextAssets_OperationGuide_MouseAndKeyboard", new[] { Text("OperationGuide_MouseAndKeyboard.txt") }),
                 ("m_TextAssets_OperationGuide_Gamepad", new[] { Text("OperationGuide_Gamepad.txt") }));
             Add<UiExplainer>("UiExplainer", ("m_Image_Guide", Ui<Image>("ExplainBack")), ("m_Text_Guide", Ui<TextMeshProUGUI>("Explain")),
                 ("m_TextAssets_Guide", new[] { Text("UiExplanation.txt") }));
-            Add<ItemExplainer>("ItemExplainer", ("m_TextAssets", new[] { Text("ItemExplanation.txt") }));
             Add<GameMessageManager>("GameMessageManager", ("m_Image", Ui<Image>("MessageBack")), ("m_Text_Message", Ui<TextMeshProUGUI>("Message")),
                 ("m_TextAssets_Message", new[] { Text("GameMessage.txt") }));
-            Add<SpriteContainer>("SpriteContainer", ("m_ItemIcons", Enum.GetValues(typeof(ItemName)).Cast<ItemName>().Select(_ => new Sprite())), ("m_Disable", new Sprite()));
         }
 
         /// <summary>
