@@ -52,8 +52,8 @@ namespace ZaldaLia
             // 構えていないとき
             if (!m_Hold)
             {
-                // 手榴弾をActive trueにする
-                if (Search(out m_Index)) m_Weapons[m_Index].Activate(true);
+                // 手榴弾をActive trueにする(クールタイム中はUpdateが出す)
+                if (!enabled && Search(out m_Index)) m_Weapons[m_Index].Activate(true);
 
                 // 武器ステータスをUIに表示
                 WeaponPropertyDisplay.instance.ThrowingPropDisp();
@@ -211,8 +211,8 @@ namespace ZaldaLia
         {
             if (!m_Hold)
             {
-                // 手榴弾をActive trueにする
-                if (Search(out m_Index)) m_Weapons[m_Index].Activate(true);
+                // 手榴弾をActive trueにする(クールタイム中はUpdateが出す)
+                if (!enabled && Search(out m_Index)) m_Weapons[m_Index].Activate(true);
 
                 // 武器ステータスをUIに表示
                 WeaponPropertyDisplay.instance.ThrowingPropDisp();

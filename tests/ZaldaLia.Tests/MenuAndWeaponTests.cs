@@ -229,13 +229,17 @@ namespace ZaldaLia.Tests
             Run("wait 100");
             Assert.True(prisoner.m_CurHP < hp, $"HP {prisoner.m_CurHP} of {hp}");
 
-            // A throw, then key 1 within the one-second cool time: the grenade in flight still blasts,
-            // and no grenade comes back into the hand while the handgun is held.
+            // A throw, then key 1 within the one-second cool time: no grenade comes back into the hand
+            // while the handgun is held; key 4 again in the cool time brings one grenade when it ends,
+            // and the grenade in flight still blasts.
             hp = prisoner.m_CurHP;
-            Run("Game/Attack mouse", "Game/Shortcut1 keyboard", "wait 200");
-            Assert.True(prisoner.m_CurHP < hp, $"HP {prisoner.m_CurHP} of {hp}");
+            Run("Game/Attack mouse", "Game/Shortcut1 keyboard", "wait 10");
             Assert.Same(data.m_ItemsInPossession[0], data.m_CurWeapon);
             Assert.Empty(ThrowingController.instance.GetComponentsInChildren<ThrowingWeapon>());
+            Run("Game/Shortcut4 keyboard", "wait 70");
+            Assert.Single(ThrowingController.instance.GetComponentsInChildren<ThrowingWeapon>());
+            Run("wait 120");
+            Assert.True(prisoner.m_CurHP < hp, $"HP {prisoner.m_CurHP} of {hp}");
             Assert.Empty(Engine.Errors);
         }
     
