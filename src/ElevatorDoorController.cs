@@ -25,7 +25,7 @@ public class ElevatorDoorController : MonoBehaviour
     private bool m_OnEvent;
 
     /// <summary>
-    /// Stores the closing direction in local space for the localPosition moves in Close.
+    /// Stores the closing direction in local space; it is turned back to world space when moving.
     /// </summary>
     private void Start()
     {
@@ -83,26 +83,25 @@ public class ElevatorDoorController : MonoBehaviour
 
     private Vector3 GetOpenedPosition()
     {
-        // m_CloseDirection is local but used here with world position; this matches only while the
-        // parent has no rotation or scale.
-        Ray ray = new Ray(this.transform.position, -m_CloseDirection);
+        // m_CloseDirection is local, so it is turned into world space for the world position.
+        Ray ray = new Ray(this.transform.position, this.transform.TransformDirection(-m_CloseDirection));
         return ray.GetPoint(m_Dist);
     }
 
     private IEnumerator Close()
     {
         float t = 0f;
-        Vector3 openedPos = this.transform.localPosition;
+        Vector3 openedPos = this.transform.position;
         Vector3 closedPos = GetClosedPosition();
 
         while (t < 1f)
         {
             t += Time.deltaTime;
-            this.transform.localPosition = Vector3.Lerp(openedPos, closedPos, t);
+            this.transform.position = Vector3.Lerp(openedPos, closedPos, t);
             yield return null;
         }
 
-        this.transform.localPosition = closedPos;
+        this.transform.position = closedPos;
 
         m_Opened = false;
         m_OnEvent = false;
@@ -110,7 +109,7 @@ public class ElevatorDoorController : MonoBehaviour
 
     private Vector3 GetClosedPosition()
     {
-        Ray ray = new Ray(this.transform.localPosition, m_CloseDirection);
+        Ray ray = new Ray(this.transform.position, this.transform.TransformDirection(m_CloseDirection));
         return ray.GetPoint(m_Dist);
     }
 
@@ -125,6 +124,7 @@ public class ElevatorDoorController : MonoBehaviour
             yield return null;
         }
 
+        m_OnEvent = true;
         StartCoroutine(Close());
     }
 
