@@ -505,7 +505,7 @@ namespace ZaldaLia
                 case EnemyName.死刑囚 : return 0;
                 case EnemyName.チェーンソーおじさん : return 1;
                 
-                default : return 20 * 20;
+                default : return 1;
             }
         }
         
@@ -538,7 +538,7 @@ namespace ZaldaLia
                 case EnemyName.死刑囚 : return 0;
                 case EnemyName.チェーンソーおじさん : return 5;
                 
-                default : return 20 * 20;
+                default : return 2;
             }
         }
 
