@@ -68,7 +68,8 @@ namespace ZaldaLia
 		public override void RelayStart(NavMeshAgent agent)
 		{
 			// Walks to the point through the NavMesh instead of warping; arrival is checked in
-			// Relay.
+			// Relay; with no relay point it goes straight to the player approach.
+			if (m_RelayPoints.Count == 0) { m_CurState = State.プレイヤー追跡開始; return; }
 			agent.SetDestination(m_RelayPoints[m_Index]);
 			m_CurState = State.中継点移動中;
 		}

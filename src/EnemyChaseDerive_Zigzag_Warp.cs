@@ -115,19 +115,21 @@ namespace ZaldaLia
 
 		public virtual void RelayStart(NavMeshAgent agent)
 		{
-			// Indexes the list directly; this needs at least one relay point to have survived the
-			// NavMesh sampling.
+			// Indexes the list directly once at least one relay point has survived the NavMesh
+			// sampling; with none, it goes straight to the player approach.
+			if (m_RelayPoints.Count == 0) { m_CurState = State.プレイヤー追跡開始; return; }
 			agent.Warp(m_RelayPoints[m_Index]);
 			m_CurState = State.中継点更新;
 		}
 
 		public void UpdateRelayPoint()
 		{
-			// Stays in this state and advances one index per call until the last point, then moves
-			// on to the player approach.
+			// Advances one index and returns to the relay start to warp there, until the last point,
+			// then moves on to the player approach.
 			if (m_Index < m_RelayPoints.Count - 1)
 			{
 				m_Index += 1;
+				m_CurState = State.中継点移動開始;
 				return;
 			}
 
