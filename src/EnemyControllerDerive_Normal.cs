@@ -115,7 +115,7 @@ namespace ZaldaLia
             // timer.
             if (targets == null || targets != null && targets.Length == 0) 
             { 
-                if (m_Wait != null) m_Wait.Init();
+                if (m_Wait != null && m_Wait is EnemyWaitDerive_WaitOnly) m_Wait.Init();
                 else m_Wait = new EnemyWaitDerive_WaitOnly();
 
                 return;
