@@ -25,7 +25,7 @@ namespace ZaldaLia
 
                     bool isFind = EnemyEyeSearch.Execute(transform, m_Eye, m_SqrVisibleRange);
 
-                    if (m_Wait.Execute(m_Agent, m_Anim, EnemyAnimationHashContainer.instance.m_IdleHash, isFind)) 
+                    if (m_Wait.Execute(m_Agent, m_Anim, EnemyAnimationHashContainer.instance.m_IdleHash, isFind) && isFind) 
                     {
                         m_Voice.FoundVoice();
 
