@@ -90,8 +90,8 @@ public class EnemyOnlyDoor : FurnitureController
 
         // 少し回転
         float t = 0f;
-        // Lerp runs before t advances, so each half takes about one second and ends near but not
-        // exactly at the target.
+        // Lerp runs before t advances, so each half takes about one second; the swing ends near but
+        // not exactly at the target, and the return is snapped to the start.
         while (t < 1f)
         {
             this.transform.rotation = Quaternion.Lerp(start, end, t);
@@ -107,6 +107,7 @@ public class EnemyOnlyDoor : FurnitureController
             t += Time.deltaTime;
             yield return null;
         }
+        this.transform.rotation = start;
 
         // ハンドリング終了時にフラグを下げる
         m_OnEvent = false;
