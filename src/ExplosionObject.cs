@@ -60,6 +60,12 @@ namespace ZaldaLia
         /// </summary>
         public bool Check(Vector3 pos)
         {
+            // An object hidden at load or already exploded is never near.
+            if (!this.gameObject.activeSelf || !GetComponent<Collider>().enabled)
+            {
+                return false;
+            }
+
             // A squared distance of 100 means a radius of 10 units.
             return Vector3.SqrMagnitude(this.transform.position - pos) <= 100;
         }
