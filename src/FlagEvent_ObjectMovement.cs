@@ -91,8 +91,8 @@ namespace ZaldaLia
 
             float elapsedTime = 0f;
 
-            // Progress is 1 divided by m_Speed seconds. At speed 2 the move takes 0.5 s. The last
-            // frame stops short of the target, and no snap follows.
+            // Progress is 1 divided by m_Speed seconds. At speed 2 the move takes 0.5 s. After the
+            // last frame the object is set exactly on the target.
             while (elapsedTime < 1f)
             {
                 m_TargetObj.position = Vector3.Lerp(from, to, elapsedTime);
@@ -101,6 +101,8 @@ namespace ZaldaLia
 
                 yield return null;
             }
+
+            m_TargetObj.position = to;
         }
 
         private IEnumerator MoveByLocal()
@@ -118,6 +120,8 @@ namespace ZaldaLia
 
                 yield return null;
             }
+
+            m_TargetObj.localPosition = to;
         }
     }
 }
