@@ -411,8 +411,8 @@ namespace ZaldaLia
 
             for (int i = 0; i < m_EnemyDestroy.Length; i++)
             {
-                // Throws if any entry is still null, which it is in a freshly constructed
-                // GameData, so the entries must be filled before Init runs.
+                // Entries that are still null, as in a freshly constructed GameData, are skipped.
+                if (m_EnemyDestroy[i] == null) continue;
                 for (int j = 0; j < m_EnemyDestroy[i].m_DataArray.Length; j++)
                 {
                     m_EnemyDestroy[i].m_DataArray[j] = 0;
@@ -421,6 +421,7 @@ namespace ZaldaLia
 
             for (int i = 0; i < m_ExplosionObjsFlagArray.Length; i++)
             {
+                if (m_ExplosionObjsFlagArray[i] == null) continue;
                 for (int j = 0; j < m_ExplosionObjsFlagArray[i].m_DataArray.Length; j++)
                 {
                     m_ExplosionObjsFlagArray[i].m_DataArray[j] = 0;
