@@ -188,9 +188,10 @@ namespace ZaldaLia
 				}
 				else
 				{
-					// The second protector slot is cleared for every stored gas mask, with no
-					// check that this slot is the one worn.
-					if( itemType == ItemType.ガスマスク && GManager.instance.m_GameData.m_ItemsInPossession[ ItemBoxMenu_SelectFromPossessionSlot.instance.m_Index ].m_ItemName == ItemName.ガスマスク )
+					// The second protector slot is cleared only when the stored gas mask is the
+					// one worn.
+					if( itemType == ItemType.ガスマスク && GManager.instance.m_GameData.m_ItemsInPossession[ ItemBoxMenu_SelectFromPossessionSlot.instance.m_Index ].m_ItemName == ItemName.ガスマスク
+						&& GManager.instance.m_GameData.m_ItemsInPossession[ ItemBoxMenu_SelectFromPossessionSlot.instance.m_Index ] == GManager.instance.m_GameData.m_CurProtector2 )
 					{
 						GManager.instance.m_GameData.m_CurProtector2 = null;
 					}
