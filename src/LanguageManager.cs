@@ -141,7 +141,7 @@ namespace ZaldaLia
                     int num = GetUiNumber(uiName);
 
                     // テキストを書き換える
-                    uiTexts[i].text = textLines[num];
+                    if (num >= 0) uiTexts[i].text = textLines[num];
                 }
             }
 
