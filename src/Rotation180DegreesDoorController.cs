@@ -184,8 +184,6 @@ public class Rotation180DegreesDoorController : FurnitureController
     /// </summary>
     public override void Execute(Vector3 pos)
     {
-        StopAllCoroutines();
-
         if (PositionCheck(pos) == Position.外側)
         {
             if (LockedCheck(m_Locked))
@@ -197,6 +195,7 @@ public class Rotation180DegreesDoorController : FurnitureController
             {
                 case State.閉じている:
                 {
+                    StopAllCoroutines();
                     StartCoroutine(Open(State.内側に開いている, m_Opened_In));
                     break;
                 }
@@ -213,6 +212,7 @@ public class Rotation180DegreesDoorController : FurnitureController
             {
                 case State.閉じている:
                 {
+                    StopAllCoroutines();
                     StartCoroutine(Open(State.外側に開いている, m_Opened_Out));
                     break;
                 }
