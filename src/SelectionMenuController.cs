@@ -317,10 +317,11 @@ namespace ZaldaLia
                 }
 
                 // 決定ボタンで選択した選択肢で選択画面を終了
-                if (InputManager.instance.m_InputAction.UI.DECISION_GAMEPAD.WasPressedThisFrame())
+                if (InputManager.instance.m_InputAction.UI.DECISION_GAMEPAD.WasPressedThisFrame()
+                    && (m_Index == -1 || m_Selections[m_Index].m_Image.raycastTarget))
                 {
-                    // Confirms whatever index is highlighted, even an option greyed out by Open
-                    // with flags, since only its raycastTarget was turned off. No sound plays on
+                    // Confirms the highlighted index unless Open with flags greyed it out, which
+                    // is marked by its raycastTarget being off. No sound plays on
                     // this path, unlike a mouse click.
                     Close();
                 }
