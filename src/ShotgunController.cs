@@ -145,8 +145,8 @@ namespace ZaldaLia
             return new Vector3[]
             {
                 PlayerManager.m_Camera.transform.forward,
-                Quaternion.Euler(3 + UnityEngine.Random.Range(-1f, 1f), 0, 0) * PlayerManager.m_Camera.transform.forward,
-                Quaternion.Euler(-3 + UnityEngine.Random.Range(-1f, 1f), 0, 0) * PlayerManager.m_Camera.transform.forward,
+                PlayerManager.m_Camera.transform.rotation * Quaternion.Euler(3 + UnityEngine.Random.Range(-1f, 1f), 0, 0) * Vector3.forward,
+                PlayerManager.m_Camera.transform.rotation * Quaternion.Euler(-3 + UnityEngine.Random.Range(-1f, 1f), 0, 0) * Vector3.forward,
                 Quaternion.Euler(0, 3 + UnityEngine.Random.Range(-1f, 1f), 0) * PlayerManager.m_Camera.transform.forward,
                 Quaternion.Euler(0, -3 + UnityEngine.Random.Range(-1f, 1f), 0) * PlayerManager.m_Camera.transform.forward
             };
