@@ -119,7 +119,7 @@ namespace ZaldaLia
             else
             {
                 m_OpenedPos =
-                    new Ray(transform.position, -dirToSupport).GetPoint(m_MaxDist);
+                    new Ray(transform.position, dirToSupport).GetPoint(m_MaxDist);
             }
         }
 
