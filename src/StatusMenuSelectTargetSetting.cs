@@ -227,9 +227,10 @@ namespace ZaldaLia
             Setting(parent, SelectTarget.使用, false);
             Setting(parent, SelectTarget.ショートカット登録, false);
 
-            // Both armour and gas masks are compared with the current weapon here, not with the
-            // protector fields that GetActiveList checks.
-            if (itemData != GManager.instance.m_GameData.m_CurWeapon)
+            // Both armour and gas masks are compared with the protector fields that GetActiveList
+            // checks.
+            if (itemData != GManager.instance.m_GameData.m_CurProtector1 &&
+                itemData != GManager.instance.m_GameData.m_CurProtector2)
             {
                 Setting(parent, SelectTarget.装備, true);
                 Setting(parent, SelectTarget.装備解除, false);
