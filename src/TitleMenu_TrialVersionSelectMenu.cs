@@ -129,9 +129,9 @@ namespace ZaldaLia
                 Event();
             }
 
-            // Cancel is checked in both handlers, so one press can close the page and start the
-            // main menu twice in the same frame.
-            if (InputManager.instance.m_InputAction.UI.CANCEL.WasPressedThisFrame())
+            // Cancel is checked in both handlers; here it applies only while the page is still
+            // open, so one press closes the page and starts the main menu once.
+            if (m_Menu.activeSelf && InputManager.instance.m_InputAction.UI.CANCEL.WasPressedThisFrame())
             {
                 Close();
                 TitleMenuController_ForTrial.instance.StartCoroutine(TitleMenu_MainMenu_ForTrial.instance.Open());
