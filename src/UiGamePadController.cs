@@ -101,14 +101,16 @@ namespace ZaldaLia
 
             if (InputManager.instance.m_InputAction.UI.UP.WasPressedThisFrame())
             {
-                // The wrap is applied only to this first step. Later steps taken by the skip
-                // callback are not wrapped.
+                // The wrap is applied to this first step and to each later step taken by the skip
+                // callback.
                 m_CurRow--;
                 if (m_CurRow < 0)
                     m_CurRow = m_MaxRow - 1;
                 index = GetIndex(ngIndex, () =>
                 {
                     m_CurRow--;
+                    if (m_CurRow < 0)
+                        m_CurRow = m_MaxRow - 1;
                 });
                 return true;
             }
@@ -121,6 +123,8 @@ namespace ZaldaLia
                 index = GetIndex(ngIndex, () =>
                 {
                     m_CurRow++;
+                    if (m_CurRow > m_MaxRow - 1)
+                        m_CurRow = 0;
                 });
                 return true;
             }
@@ -133,6 +137,8 @@ namespace ZaldaLia
                 index = GetIndex(ngIndex, () =>
                 {
                     m_CurCol--;
+                    if (m_CurCol < 0)
+                        m_CurCol = m_MaxCol - 1;
                 });
                 return true;
             }
@@ -145,6 +151,8 @@ namespace ZaldaLia
                 index = GetIndex(ngIndex, () =>
                 {
                     m_CurCol++;
+                    if (m_CurCol > m_MaxCol - 1)
+                        m_CurCol = 0;
                 });
                 return true;
             }
@@ -235,9 +243,8 @@ namespace ZaldaLia
         }
 
         /// <summary>
-        /// Recomputes the index after each skip step. The loop compares ngIndex[i] with the same i,
-        /// so it only keeps skipping while consecutive ngIndex entries match in order, and it stops
-        /// at the first mismatch.
+        /// Recomputes the index after each skip step. The loop keeps skipping while the index is any
+        /// entry of ngIndex, taking at most ngIndex.Length steps.
         /// </summary>
         private int GetIndex(int[] ngIndex, Callback1 callback)
         {
@@ -245,7 +252,7 @@ namespace ZaldaLia
 
             for (int i = 0; i < ngIndex.Length; i++)
             {
-                if (value == ngIndex[i])
+                if (System.Array.IndexOf(ngIndex, value) >= 0)
                 {
                     callback();
                     value = m_CurRow * m_MaxCol + m_CurCol;
