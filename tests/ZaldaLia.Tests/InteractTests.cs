@@ -50,6 +50,39 @@ namespace ZaldaLia.Tests
             Assert.Empty(Engine.Errors);
         }
 
+        [Fact]
+        public void ADoorASecondEnemyReachesWhileItSwingsStillOpensFully()
+        {
+            Rotation180DegreesDoorController door = null;
+            EnemyDoorOpener Enemy(string name)
+            {
+                var body = new GameObject(name) { tag = "Enemy" };
+                body.AddComponent<Rigidbody>();
+                body.transform.position = new Vector3(-6f, 1f, -2f);
+                return body.AddComponent<EnemyDoorOpener>();
+            }
+            EnemyDoorOpener first = null, second = null;
+            Engine.Build(() =>
+            {
+                var obj = new GameObject("Door") { tag = "Furniture" };
+                obj.transform.position = new Vector3(-6.5f, 1f, -1f);
+                DoorLeaf(obj);
+                door = obj.AddComponent<Rotation180DegreesDoorController>();
+                Add<EnemyTargetDoorContainer>("EnemyTargetDoorContainer").m_Controllers = new FurnitureController[] { door };
+                first = Enemy("Enemy1");
+                second = Enemy("Enemy2");
+            });
+            Engine.Step(2);
+            Quaternion closed = door.transform.rotation;
+
+            Send(first, "OnTriggerEnter", door.GetComponent<Collider>());
+            Engine.Step(10);
+            Send(second, "OnTriggerEnter", door.GetComponent<Collider>());
+            Engine.Step(75);
+            Assert.Equal(90f, Quaternion.Angle(closed, door.transform.rotation), 0);
+            Assert.Empty(Engine.Errors);
+        }
+
         static void DoorLeaf(GameObject obj)
         {
             MeshCollider collider = obj.AddComponent<MeshCollider>();
