@@ -77,6 +77,37 @@ namespace ZaldaLia.Tests
         }
 
         [Fact]
+        public void ElevatorDoorOfATurnedHallOpensAwayFromTheShaftAndClosesBackWhenThePlayerLeaves()
+        {
+            PlayerManager player = null;
+            ElevatorDoorController door = null;
+            Engine.Build(() =>
+            {
+                Managers();
+                player = Player();
+                // The hall is turned a quarter about the vertical, so the door's body lies to -z of its pivot.
+                var hall = new GameObject("Hall").transform;
+                hall.SetPositionAndRotation(new Vector3(2f, 0f, 3f), Quaternion.Euler(0f, 90f, 0f));
+                door = Door<ElevatorDoorController>("Door", Vector3.zero, hall);
+            });
+            ModeManager.SetMode(ModeManager.Mode.ゲーム);
+            Engine.Step(5);
+            Vector3 closed = door.transform.position;
+
+            door.Handler();
+            Engine.Step(60);
+            Assert.Equal(0f, Vector3.Distance(closed + Vector3.forward, door.transform.position), 2);
+
+            // The player walks away: the door closes by itself, and a press meanwhile does not send it back.
+            player.ForceMove(new Vector3(0f, 0.9f, -6f));
+            Engine.Step(10);
+            door.Handler();
+            Engine.Step(60);
+            Assert.Equal(0f, Vector3.Distance(closed, door.transform.position), 2);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void AutoDoorSlidesOpenForThePlayerAndClosesBehind()
         {
             SlideDoorController door = null;
