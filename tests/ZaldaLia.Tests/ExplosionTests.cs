@@ -81,6 +81,16 @@ namespace ZaldaLia.Tests
             Assert.False(grenade.gameObject.activeSelf);
             Assert.False(drum.GetComponent<MeshRenderer>().enabled);
             Assert.True(drum.m_DataArray[0].m_AudioSource.isPlaying);
+
+            // The next grenade, thrown from the same spot, bursts beside the blown-up drum: it does not go off again.
+            Engine.Step(60);
+            Assert.False(drum.m_DataArray[0].m_Particle.isPlaying);
+            grenade.transform.position = new Vector3(0f, 1f, 0f);
+            grenade.gameObject.SetActive(true);
+            grenade.Throw();
+            Engine.Step(160);
+            Assert.False(grenade.gameObject.activeSelf);
+            Assert.False(drum.m_DataArray[0].m_Particle.isPlaying);
             Assert.Empty(Engine.Errors);
         }
 
