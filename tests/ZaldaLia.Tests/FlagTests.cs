@@ -139,7 +139,7 @@ namespace ZaldaLia.Tests
         public void FlagChangeMovesTurnsAndTintsGraduallyLaunchesThePiecesAndPlaysTheSoundOnce()
         {
             FlagChange blast = null;
-            Transform cart = null, valve = null;
+            Transform cart = null, lid = null, valve = null;
             Rigidbody debris = null;
             AudioSource wall = null;
             Material sky = new Material((Shader)null);
@@ -151,6 +151,7 @@ namespace ZaldaLia.Tests
                 FlagEventBase[] events =
                 {
                     Add<FlagEvent_ObjectMovement>("CartRolls", ("m_Flag", f), ("m_TargetObj", cart = new GameObject("Cart").transform), ("m_TargetPosition", new Vector3(0f, 0f, 4f)), ("m_Speed", 2f)),
+                    Add<FlagEvent_ObjectMovement>("LidSlides", ("m_Flag", f), ("m_TargetObj", lid = new GameObject("Lid").transform), ("m_TargetPosition", new Vector3(0f, 1f, 0f)), ("m_Local", true), ("m_Speed", 2f)),
                     Add<FlagEvent_ObjectRotation>("ValveTurns", ("m_Flag", f), ("m_Array", new[] { new FlagEvent_ObjectRotation.ObjAndRot {
                         m_Target = valve = new GameObject("Valve").transform, m_Angle = 90, m_Axis = FlagEvent_ObjectRotation.ObjAndRot.Axis.Y軸 } })),
                     Add<FlagEvent_Rigidbody>("WallBreaks", ("m_Flag", f), ("m_RbArray", new[] { debris = SerializedFields.Set(Ui<Rigidbody>("Debris"), "m_IsKinematic", true) }),
@@ -172,7 +173,8 @@ namespace ZaldaLia.Tests
             Assert.InRange(sky.GetColor("_Tint").r, 0.1f, 0.9f);
 
             Engine.Step(40);
-            Assert.Equal(4f, cart.position.z, 0);
+            Assert.Equal(new Vector3(0f, 0f, 4f), cart.position);
+            Assert.Equal(new Vector3(0f, 1f, 0f), lid.localPosition);
             Assert.Equal(90f, valve.eulerAngles.y, 1);
             Assert.Equal(Color.red, sky.GetColor("_Tint"));
             Assert.Empty(Engine.Errors);
