@@ -102,16 +102,17 @@ namespace ZaldaLia.Tests
         public void BodiesThePoolHadToCopyAreUsedAgainOnceTheirEnemiesHaveFaded()
         {
             EnemyControllerDerive_Normal[] bodies = Bodies(1);
-            EnemyActivatorBase[] Wave(int id) => new EnemyActivatorBase[]
+            // The first wave patrols; the second stands out of the player's sight with no patrol points.
+            EnemyActivatorBase[] Wave(int id, float z, Transform[] patrol) => new EnemyActivatorBase[]
             {
-                Activator<EnemyActivator_Citizen>("A" + id, id, EnemyName.男性市民A, new Vector3(-2f, 0f, 10f)),
-                Activator<EnemyActivator_Citizen>("B" + id, id + 1, EnemyName.男性市民B, new Vector3(2f, 0f, 10f)),
+                Activator<EnemyActivator_Citizen>("A" + id, id, EnemyName.男性市民A, new Vector3(-2f, 0f, z), ("m_PatrolTargetArray", patrol)),
+                Activator<EnemyActivator_Citizen>("B" + id, id + 1, EnemyName.男性市民B, new Vector3(2f, 0f, z), ("m_PatrolTargetArray", patrol)),
             };
             BattleEvent first = null, second = null;
             BuildSpawnArea(bodies, new EnemyActivatorBase[0], extra: () =>
             {
-                first = Add<BattleEvent>("Wave1", ("m_Activators", Wave(0)), ("m_WaveEndDefeatNum", 2), ("m_Events", new FlagEventBase[0]));
-                second = Add<BattleEvent>("Wave2", ("m_Activators", Wave(2)), ("m_WaveEndDefeatNum", 2), ("m_Events", new FlagEventBase[0]));
+                first = Add<BattleEvent>("Wave1", ("m_Activators", Wave(0, 10f, new[] { new GameObject("Patrol").transform })), ("m_WaveEndDefeatNum", 2), ("m_Events", new FlagEventBase[0]));
+                second = Add<BattleEvent>("Wave2", ("m_Activators", Wave(2, 20f, null)), ("m_WaveEndDefeatNum", 2), ("m_Events", new FlagEventBase[0]));
                 first.enabled = second.enabled = false;
             });
 
@@ -128,6 +129,9 @@ namespace ZaldaLia.Tests
             Engine.Step(2);
             Assert.Equal(2, Object.FindObjectsOfType<EnemyController_Citizen>(false).Length);
             Assert.Equal(2, Object.FindObjectsOfType<EnemyController_Citizen>(true).Length);
+            // With nothing to patrol they stand past any wait time, until they see the player.
+            Engine.Step(50 * 11);
+            Assert.All(Object.FindObjectsOfType<EnemyController_Citizen>(false), e => Assert.Equal(EnemyControllerDerive_Normal.State.待機, e.m_CurState));
             Assert.Empty(Engine.Errors);
         }
 
