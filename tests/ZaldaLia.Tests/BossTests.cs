@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -144,6 +145,19 @@ namespace ZaldaLia.Tests
             Random.InitState(0);
             Engine.Step(1);
             Assert.Equal(typeof(EnemyChaseDerive_Zigzag_Warp), boss.m_Chase.GetType());
+
+            // It warps from point to point of its zigzag until it goes for the player or is near enough to strike.
+            var zigzag = (EnemyChaseDerive_Zigzag_Warp)boss.m_Chase;
+            var visited = new List<Vector3>();
+            do
+            {
+                Engine.Step(1);
+                visited.Add(boss.transform.position);
+            }
+            while (zigzag.m_CurState != EnemyChaseAbstract.State.追跡開始 && zigzag.m_CurState != EnemyChaseAbstract.State.プレイヤー追跡中 && visited.Count < 50);
+            int reached = zigzag.m_RelayPoints.TakeWhile(visited.Contains).Count();
+            Assert.True(reached > 1, $"warped to {reached} of {zigzag.m_RelayPoints.Count} zigzag points");
+            Assert.Empty(Engine.Errors);
         }
 
         /// <summary>A throwable of the court: a body with its visible, solid part as first child.</summary>
