@@ -175,10 +175,10 @@ namespace ZaldaLia
             else
             {
                 // The gamepad controller calls Setting itself on a decision press.
-                m_Gamepad.UiEvent(Setting, out var index, out var escapeFlag);
+                m_Gamepad.UiEvent(Setting, out var index, out var decision);
 
                 // フラグをチェック
-                if (escapeFlag) return;
+                if (decision) return;
 
                 if (m_Index != index)
                 {

@@ -111,14 +111,14 @@ namespace ZaldaLia
             }
 
             // ゲームパッドでの操作
-            if (m_Gamepad.UiEvent(PasswordInputEvent, out index, out var escapeFlag))
+            if (m_Gamepad.UiEvent(PasswordInputEvent, out index, out var decision))
             {
                 // 選択対象を更新
                 m_Index = index;
             }
 
             // フラグをチェック
-            if (escapeFlag)
+            if (decision)
             {
                 // Returning here skips the cancel check for this frame.
                 return;

@@ -78,11 +78,11 @@ namespace ZaldaLia
                 }
             }
            
-             // When isNotInput is set the frame ends here, so the cancel check below only runs on
+             // When decision is set the frame ends here, so the cancel check below only runs on
              // frames where the gamepad reported input.
-             var isNotChange = m_Gamepad.UiEvent(Event, out index, out var isNotInput);
-            if(isNotChange) m_Index = index;
-            if(isNotInput)return;
+             var isGamepadMode = m_Gamepad.UiEvent(Event, out index, out var decision);
+            if(isGamepadMode) m_Index = index;
+            if(decision)return;
             
             if(TargetChangeObserver.CheckForGamepad(m_Index, out var isChange))
             {

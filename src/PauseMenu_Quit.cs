@@ -64,9 +64,9 @@ namespace ZaldaLia
                 }
             }
 
-            var isNotChange = m_Gamepad.UiEvent(Event, out index, out var isNotInput);
-            if (isNotChange) m_Index = index;
-            if (isNotInput) return;
+            var isGamepadMode = m_Gamepad.UiEvent(Event, out index, out var decision);
+            if (isGamepadMode) m_Index = index;
+            if (decision) return;
 
             if (TargetChangeObserver.CheckForGamepad(m_Index, out var isChange))
             {

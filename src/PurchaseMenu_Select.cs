@@ -99,13 +99,13 @@ namespace ZaldaLia
 
             // [ゲームパッド操作]
             // 本メニューのUiの操作
-            if (m_Gamepad.UiEvent(OpenTradingVolumeMenu, out int current, out bool isNone))
+            if (m_Gamepad.UiEvent(OpenTradingVolumeMenu, out int current, out bool decision))
             {
                 m_Index = current;
             }
 
             // [ゲームパッド操作]
-            if (isNone)
+            if (decision)
             {
                 return;
             }

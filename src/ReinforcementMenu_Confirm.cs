@@ -76,13 +76,13 @@ namespace ZaldaLia
 
             // [ゲームパッド操作]
             // 本メニューのUiの操作
-            if (m_Gamepad.UiEvent(ConfirmEvent, out int current, out bool isNone))
+            if (m_Gamepad.UiEvent(ConfirmEvent, out int current, out bool decision))
             {
                 m_Index = current;
             }
 
             // [ゲームパッド操作]
-            if (isNone)
+            if (decision)
             {
                 // When the gamepad gave no input this frame, Cancel is not checked either.
                 return;

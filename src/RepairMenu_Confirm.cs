@@ -58,8 +58,8 @@ namespace ZaldaLia
 
             // The index from the gamepad overwrites the mouse index above, and from here on only
             // the gamepad value is used.
-            m_Gamepad.UiEvent(Event, out index, out bool doNotRun);
-            if (doNotRun)
+            m_Gamepad.UiEvent(Event, out index, out bool decision);
+            if (decision)
             {
                 return;
             }

@@ -73,11 +73,11 @@ namespace ZaldaLia
             // 所持品がない場合はゲームパッド関連の処理をスキップ
             if (RepairMenuController.instance.m_RepairTargetList.Count != 0)
             {
-                if (m_Gamepad.UiEvent(Event, out index, out bool doNotRun))
+                if (m_Gamepad.UiEvent(Event, out index, out bool decision))
                 {
                     m_Index = index;
                 }
-                if (doNotRun)
+                if (decision)
                 {
                     return;
                 }

@@ -64,8 +64,8 @@ namespace ZaldaLia
 
             // Unlike the other menus, the gamepad index is not kept in a field here, so the
             // highlight follows the index returned on this frame.
-            var isNotChange = m_Gamepad.UiEvent(Event, out index, out var isNotInput);
-            if (isNotInput) return;
+            m_Gamepad.UiEvent(Event, out index, out var decision);
+            if (decision) return;
 
             
             if(TargetChangeObserver.CheckForGamepad(index, out var isChange))

@@ -65,11 +65,11 @@ namespace ZaldaLia
                 }
             }
 
-            var isNotChange = m_Gamepad.UiEvent(Event, out index, out var isNotInput);
+            var isGamepadMode = m_Gamepad.UiEvent(Event, out index, out var decision);
             // m_Index is overwritten here, so Event's own assignment only matters when a mouse
             // click chooses the slot.
-            if(isNotChange) m_Index = index;
-            if (isNotInput) return;
+            if(isGamepadMode) m_Index = index;
+            if (decision) return;
 
             if(TargetChangeObserver.CheckForGamepad(m_Index, out var isChange))
             {

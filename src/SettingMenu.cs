@@ -123,13 +123,13 @@ namespace ZaldaLia
 
             // [ゲームパッド操作]
             // Up and down pick the row, left and right change its value.
-            if (m_Gamepad.UiEvent(Decide, out newIndex, out bool decided))
+            if (m_Gamepad.UiEvent(Decide, out newIndex, out bool decision))
             {
                 m_Index = newIndex;
             }
 
             // The decision may have left this screen (language select).
-            if (decided) return;
+            if (decision) return;
 
             UiGamePadController.UiEventLeftAndRight(() => Change(m_Index, -1), () => Change(m_Index, 1));
 

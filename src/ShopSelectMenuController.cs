@@ -107,16 +107,16 @@ namespace ZaldaLia
             }
 
             // UIイベント(ゲームパッド)
-            if (m_Gamepad.UiEvent(Event, out int selectIndex, out bool isReturn))
+            if (m_Gamepad.UiEvent(Event, out int selectIndex, out bool decision))
             {
-                // This screen's gamepad call also reports isReturn.
+                // This screen's gamepad call also reports decision.
                 m_Index = selectIndex;
             }
 
             // 離して終了
-            if (isReturn)
+            if (decision)
             {
-                // When isReturn is set, the rest of this frame is skipped, including the highlight
+                // When decision is set, the rest of this frame is skipped, including the highlight
                 // update and the cancel check.
                 return;
             }

@@ -47,12 +47,12 @@ namespace ZaldaLia
                     m_Highlight.Erase();
             }
 
-            if (m_Gamepad.UiEvent(Event, out nextIndex, out bool disableGamepad))
+            if (m_Gamepad.UiEvent(Event, out nextIndex, out bool decision))
             {
                 m_Index = nextIndex;
             }
 
-            if (disableGamepad)
+            if (decision)
                 return;
 
             if (TargetChangeObserver.CheckForGamepad(m_Index, out change))

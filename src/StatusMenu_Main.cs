@@ -67,12 +67,12 @@ namespace ZaldaLia
                     m_Highlight.Erase();
             }
 
-            if (m_Gamepad.UiEvent(Event, out nextIndex, out bool disableGamepad))
+            if (m_Gamepad.UiEvent(Event, out nextIndex, out bool decision))
             {
                 m_Index = nextIndex;
             }
 
-            if (disableGamepad)
+            if (decision)
                 return;
 
             // Redrawn every frame in gamepad mode so the highlight follows m_Index even after

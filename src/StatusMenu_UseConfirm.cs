@@ -102,14 +102,14 @@ namespace ZaldaLia
             }
 
             // ゲームパッド確定確認
-            if (m_Gamepad.UiEvent(Event, out index, out bool gamepadInactive))
+            if (m_Gamepad.UiEvent(Event, out index, out bool decision))
             {
                 // インデックス
                 m_Index = index;
             }
 
             // マウスとキーボード操作中はスキップ
-            if (gamepadInactive)
+            if (decision)
             {
                 // While mouse or keyboard is in control, the gamepad highlight check is skipped so
                 // the two inputs don't fight over the highlight.

@@ -91,14 +91,14 @@ namespace ZaldaLia
             }
 
             // ゲームパッド確定確認
-            if (m_Gamepad.UiEvent(Event, out index, out bool gamepadInactive))
+            if (m_Gamepad.UiEvent(Event, out index, out bool decision))
             {
                 // 添え字
                 m_Index = index;
             }
 
             // マウスとキーボード操作中はスキップ
-            if (gamepadInactive)
+            if (decision)
             {
                 // While mouse or keyboard is in control, the gamepad check and the cancel check
                 // below are both skipped.

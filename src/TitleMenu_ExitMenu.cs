@@ -87,14 +87,14 @@ namespace ZaldaLia
             }
 
             // ゲームパッド確定確認
-            if (m_Gamepad.UiEvent(Event, out index, out bool gamepadInactive))
+            if (m_Gamepad.UiEvent(Event, out index, out bool decision))
             {
                 // 添え字
                 m_Index = index;
             }
 
             // マウスとキーボード操作中はスキップ
-            if (gamepadInactive)
+            if (decision)
             {
                 // This early return also skips the cancel check below.
                 return;

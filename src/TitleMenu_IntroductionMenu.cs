@@ -58,13 +58,13 @@ namespace ZaldaLia
 
             // m_Index changes only through the gamepad; mouse hover moves the highlight but leaves
             // m_Index as it was.
-            if (m_Gamepad.UiEvent(Event, out newIndex, out bool notAssigned))
+            if (m_Gamepad.UiEvent(Event, out newIndex, out bool decision))
             {
                 m_Index = newIndex;
             }
             // While no gamepad target is assigned, the rest of the frame, including cancel, is
             // skipped.
-            if (notAssigned) return;
+            if (decision) return;
 
             if (TargetChangeObserver.CheckForGamepad(m_Index, out targetChanged))
             {

@@ -53,13 +53,13 @@ namespace ZaldaLia
                 }
             }
 
-            if (m_Gamepad.UiEvent(Event, out newIndex, out bool notAssigned))
+            if (m_Gamepad.UiEvent(Event, out newIndex, out bool decision))
             {
                 m_Index = newIndex;
             }
 
             // Without an assigned gamepad target, cancel is not handled this frame.
-            if (notAssigned) return;
+            if (decision) return;
 
             if (TargetChangeObserver.CheckForGamepad(m_Index, out targetChanged))
             {

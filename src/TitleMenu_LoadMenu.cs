@@ -71,12 +71,12 @@ namespace ZaldaLia
                 }
             }
 
-            if (m_Gamepad.UiEvent(Event, out newIndex, out bool notAssigned))
+            if (m_Gamepad.UiEvent(Event, out newIndex, out bool decision))
             {
                 m_Index = newIndex;
             }
 
-            if (notAssigned) return;
+            if (decision) return;
 
             if (TargetChangeObserver.CheckForGamepad(m_Index, out targetChanged))
             {

@@ -68,12 +68,12 @@ namespace ZaldaLia
                 }
             }
 
-            if (m_Gamepad.UiEvent(Event, out newIndex, out bool notAssigned))
+            if (m_Gamepad.UiEvent(Event, out newIndex, out bool decision))
             {
                 m_Index = newIndex;
             }
             // Unlike the other pages, this one has no cancel handling; it is the top level.
-            if (notAssigned) return;
+            if (decision) return;
 
             if (TargetChangeObserver.CheckForGamepad(m_Index, out targetChanged))
             {
