@@ -2,29 +2,74 @@ using UnityEngine;
 
 namespace ZaldaLia
 {
-    public class FlagEvent_ChainsawMan : FlagEventBase
+    /// <summary>
+    /// フラグイベントの基底クラス
+    /// </summary>
+    public class FlagEventBase : MonoBehaviour
     {
-        [Header("次のフェーズ")]
+        #region Head - フラグ
 
-        [SerializeField] private ChainsawMan.Phase m_NextPhase;
+        [Header("フラグ")]
+        public Flag m_Flag;
 
-        [Header("次のステート")]
+        #endregion
 
-        [SerializeField] private ChainsawMan.State m_NextState;
+        #region Head - 拒絶フラグ
 
-        public override void Execute()
+        [Header("拒絶フラグ")]
+        public Flag m_RejectFlag;
+
+        #endregion
+
+        /// <summary>
+        /// フラグの条件を満たしているか?
+        /// </summary>
+        /// <returns>フラグの条件を満たしているか?</returns>
+        public bool CheckFlag()
         {
-            // Forwards the serialized phase and state to the ChainsawMan singleton.
-            ChainsawMan.instance.Event(m_NextPhase, m_NextState);
-        }
-    }
+            // なし disables that half of the test. The condition holds when m_Flag is set, or
+            // なし, and m_RejectFlag is not set, or なし. With both なし it always holds.
+            if (m_Flag != Flag.なし)
+            {
+                if (!BitCalculator.FlagCheck(m_Flag))
+                {
+                    return false;
+                }
 
-    public class FlagEvent_HangedMan : FlagEventBase
-    {
-        public override void Execute()
-        {
-            // Boots the HangedMan singleton.
-            HangedMan.instance.Boot();
+                if (m_RejectFlag != Flag.なし)
+                {
+                    if (!BitCalculator.FlagCheck(m_RejectFlag))
+                    {
+                        return true;
+                    }
+
+                    return false;
+                }
+
+                return true;
+            }
+
+            if (m_RejectFlag != Flag.なし)
+            {
+                if (!BitCalculator.FlagCheck(m_RejectFlag))
+                {
+                    return true;
+                }
+
+                return false;
+            }
+
+            return true;
         }
+
+        /// <summary>
+        /// イベントを実行する
+        /// </summary>
+        public virtual void Execute() { }
+
+        /// <summary>
+        /// Does nothing by default. Only subclasses that override it react.
+        /// </summary>
+        public virtual void SwitchExecute() { }
     }
 }
