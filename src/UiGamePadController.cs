@@ -101,16 +101,14 @@ namespace ZaldaLia
 
             if (InputManager.instance.m_InputAction.UI.UP.WasPressedThisFrame())
             {
-                // The wrap is applied to this first step and to each later step taken by the skip
-                // callback.
+                // The wrap is applied to this first step; GetIndex wraps each later step taken by
+                // the skip callback.
                 m_CurRow--;
                 if (m_CurRow < 0)
                     m_CurRow = m_MaxRow - 1;
                 index = GetIndex(ngIndex, () =>
                 {
                     m_CurRow--;
-                    if (m_CurRow < 0)
-                        m_CurRow = m_MaxRow - 1;
                 });
                 return true;
             }
@@ -123,8 +121,6 @@ namespace ZaldaLia
                 index = GetIndex(ngIndex, () =>
                 {
                     m_CurRow++;
-                    if (m_CurRow > m_MaxRow - 1)
-                        m_CurRow = 0;
                 });
                 return true;
             }
@@ -137,8 +133,6 @@ namespace ZaldaLia
                 index = GetIndex(ngIndex, () =>
                 {
                     m_CurCol--;
-                    if (m_CurCol < 0)
-                        m_CurCol = m_MaxCol - 1;
                 });
                 return true;
             }
@@ -151,8 +145,6 @@ namespace ZaldaLia
                 index = GetIndex(ngIndex, () =>
                 {
                     m_CurCol++;
-                    if (m_CurCol > m_MaxCol - 1)
-                        m_CurCol = 0;
                 });
                 return true;
             }
@@ -255,6 +247,9 @@ namespace ZaldaLia
                 if (System.Array.IndexOf(ngIndex, value) >= 0)
                 {
                     callback();
+                    // Each skip step wraps at the edges as the first step does.
+                    m_CurRow = (m_CurRow + m_MaxRow) % m_MaxRow;
+                    m_CurCol = (m_CurCol + m_MaxCol) % m_MaxCol;
                     value = m_CurRow * m_MaxCol + m_CurCol;
                 }
                 else
