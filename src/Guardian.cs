@@ -434,7 +434,7 @@ namespace ZaldaLia
                         SetState(State.追跡);
 
                         // 攻撃力強化
-                        m_Attack.PowerUp(2.0f);
+                        m_Attack.PowerUp(2.0f, m_Weapons);
                         m_Attack = new EnemyAttackDerive_Normal(GetEnemyName(), 3, m_Weapons);
 
                         return true;

@@ -117,9 +117,13 @@ namespace ZaldaLia.Tests
 
             Engine.Reset();
             boss = Guardian(SceneName.弁護士会館屋上_崩壊後, out _, out Ran finalPhase, out Ran clear);
+            var weapons = (EnemyWeaponObjectBase[])SerializedFields.Get(boss, "m_Weapons");
+            int[] atk = weapons.Select(w => (int)SerializedFields.Get(w, "m_BaseAtk")).ToArray();
             Hit(boss, 10000);
             Engine.Step(5);
             Assert.Equal(1, finalPhase.Count);
+            // The final phase doubles both weapons' blows.
+            Assert.Equal(atk.Select(a => a * 2), weapons.Select(w => (int)SerializedFields.Get(w, "m_BaseAtk")));
             // Blows during a cutscene are lost.
             ModeManager.SetMode(ModeManager.Mode.イベント);
             Hit(boss, 20000);
