@@ -1510,9 +1510,8 @@ namespace ZaldaLia
                     yield return null;
                 }
 
-                // The image is disabled once opaque, so the covered screen shows again after the
-                // fade.
-                m_Image.enabled = false;
+                // The image stays on once opaque, so the screen stays dark until a fade in clears it.
+                m_Image.enabled = true;
             }
 
             public override void Pause()

@@ -230,7 +230,12 @@ namespace ZaldaLia.Tests
             Assert.InRange(fade.color.a, 0.35f, 0.65f);
             Assert.False(background.activeSelf);
 
-            Engine.Step(16);
+            // Once opaque the screen stays dark until the background opens.
+            int frames = 0;
+            for (; frames < 16 && !background.activeSelf; frames++) Engine.Step(1);
+            Assert.True(fade.enabled);
+
+            Engine.Step(16 - frames);
             Assert.True(background.activeSelf);
             Assert.InRange(fade.color.a, 0.5f, 1f);
             Engine.Step(30);
