@@ -64,6 +64,12 @@ namespace ZaldaLia
         /// </summary>
         private IEnumerator Initialize()
         {
+            // GManagerのインスタンスが生成されるまで待たせる
+            while (GManager.instance == null)
+            {
+                yield return null;
+            }
+
             // テキストアセットから1行ずつ抽出
             var textAsset1 = m_TextAssets_OperationGuide_MouseAndKeyboard[(int)GManager.instance.m_SettingData.m_Language];
             // Lines are split on CRLF, so text assets saved with LF-only line endings are not
@@ -71,12 +77,6 @@ namespace ZaldaLia
             m_StrArray_MouseAndKeyboard = TextManager.GetStrArray(textAsset1, "\r\n");
             var textAsset2 = m_TextAssets_OperationGuide_Gamepad[(int)GManager.instance.m_SettingData.m_Language];
             m_StrArray_Gamepad = TextManager.GetStrArray(textAsset2, "\r\n");
-
-            // GManagerのインスタンスが生成されるまで待たせる
-            while (GManager.instance == null)
-            {
-                yield return null;
-            }
 
             // Outside the title and opening scenes the asset references are dropped after loading.
             // The split string arrays are kept.

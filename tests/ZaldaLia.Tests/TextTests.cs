@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace ZaldaLia.Tests
@@ -44,6 +45,29 @@ namespace ZaldaLia.Tests
 
             Assert.Single(UnityEngine.Object.FindObjectsOfType<ItemExplainer>(false));
             Assert.Equal("Pistol", ItemExplainer.instance.GetItemName(ItemName.ハンドガン));
+        }
+
+        [Fact]
+        public void AGuideWokenBeforeTheGameManagerShowsItsLinesOnceTheGameManagerIsUp()
+        {
+            // A new launch: no game manager yet.
+            GManager.instance = null;
+            OperationGuideManager guide = null;
+            Engine.Build(() =>
+            {
+                guide = Add<OperationGuideManager>("OperationGuideManager", ("m_Image_OperationGuide", Ui<Image>("GuideBack")), ("m_Text_OperationGuide", Ui<TextMeshProUGUI>("Guide")),
+                    ("m_TextAssets_OperationGuide_MouseAndKeyboard", new[] { Text("OperationGuide_MouseAndKeyboard.txt") }),
+                    ("m_TextAssets_OperationGuide_Gamepad", new[] { Text("OperationGuide_Gamepad.txt") }));
+                // Off until Display turns it on, as Erase leaves it.
+                guide.enabled = false;
+                Start.BootScene.BuildManagers();
+            });
+            Engine.Step(2);
+
+            Assert.True(guide.Initialized);
+            guide.Display(OperationGuide.オープニング);
+            Assert.Equal("[Left Click] Skip", GameObject.Find("Guide").GetComponent<TextMeshProUGUI>().text);
+            Assert.Empty(Engine.Errors);
         }
     }
 }
