@@ -48,14 +48,18 @@ namespace ZaldaLia.Tests
         {
             Start.BootScene.BuildManagers();
             Add<EventSystem>("EventSystem");
-            Add<OperationGuideManager>("OperationGuideManager", ("m_Image_OperationGuide", Ui<Image>("GuideBack")), ("m_Text_OperationGuide", Ui<TextMeshProUGUI>("Guide")),
-                ("m_TextAssets_OperationGuide_MouseAndKeyboard", new[] { Text("OperationGuide_MouseAndKeyboard.txt") }),
-                ("m_TextAssets_OperationGuide_Gamepad", new[] { Text("OperationGuide_Gamepad.txt") }));
+            Guide();
             Add<UiExplainer>("UiExplainer", ("m_Image_Guide", Ui<Image>("ExplainBack")), ("m_Text_Guide", Ui<TextMeshProUGUI>("Explain")),
                 ("m_TextAssets_Guide", new[] { Text("UiExplanation.txt") }));
             Add<GameMessageManager>("GameMessageManager", ("m_Image", Ui<Image>("MessageBack")), ("m_Text_Message", Ui<TextMeshProUGUI>("Message")),
                 ("m_TextAssets_Message", new[] { Text("GameMessage.txt") }));
         }
+
+        /// <summary>The control guide with its text object "Guide" (call inside Engine.Build).</summary>
+        protected static OperationGuideManager Guide() =>
+            Add<OperationGuideManager>("OperationGuideManager", ("m_Image_OperationGuide", Ui<Image>("GuideBack")), ("m_Text_OperationGuide", Ui<TextMeshProUGUI>("Guide")),
+                ("m_TextAssets_OperationGuide_MouseAndKeyboard", new[] { Text("OperationGuide_MouseAndKeyboard.txt") }),
+                ("m_TextAssets_OperationGuide_Gamepad", new[] { Text("OperationGuide_Gamepad.txt") }));
 
         /// <summary>
         /// A concrete floor of the given width and a player standing on it at the given point, looking

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace ZaldaLia.Tests
@@ -55,9 +54,7 @@ namespace ZaldaLia.Tests
             OperationGuideManager guide = null;
             Engine.Build(() =>
             {
-                guide = Add<OperationGuideManager>("OperationGuideManager", ("m_Image_OperationGuide", Ui<Image>("GuideBack")), ("m_Text_OperationGuide", Ui<TextMeshProUGUI>("Guide")),
-                    ("m_TextAssets_OperationGuide_MouseAndKeyboard", new[] { Text("OperationGuide_MouseAndKeyboard.txt") }),
-                    ("m_TextAssets_OperationGuide_Gamepad", new[] { Text("OperationGuide_Gamepad.txt") }));
+                guide = Guide();
                 // Off until Display turns it on, as Erase leaves it.
                 guide.enabled = false;
                 Start.BootScene.BuildManagers();
